@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
-using MathUtils;
+using System.Runtime.InteropServices;
+using static CSampler_Pro.MathUtils;
 
 namespace CSampler_Pro
 {
@@ -102,7 +103,9 @@ namespace CSampler_Pro
         }
         ~Canal()
         {
-
+            foreach (GCHandle fijacion in new[] { fijacionTiempos, fijacionDistancias, fijacionMuestras })
+                if (fijacion.IsAllocated)
+                    fijacion.Free();
         }
 
         /// <summary>
@@ -351,6 +354,31 @@ namespace CSampler_Pro
         {
             this.tiempos = values;
         }
+        // Pinned handles behind the float* getters; each is pinned again when its array is replaced.
+        private GCHandle fijacionTiempos, fijacionDistancias, fijacionMuestras;
+
+        public unsafe float* getPunteroTiempos()
+        {
+            return fijar(tiempos, ref fijacionTiempos);
+        }
+        public unsafe float* getPunteroDistancias()
+        {
+            return fijar(distancias, ref fijacionDistancias);
+        }
+        public unsafe float* getPunteroMuestras()
+        {
+            return fijar(muestras, ref fijacionMuestras);
+        }
+        private static unsafe float* fijar(float[] valores, ref GCHandle fijacion)
+        {
+            if (!fijacion.IsAllocated || fijacion.Target != valores)
+            {
+                if (fijacion.IsAllocated)
+                    fijacion.Free();
+                fijacion = GCHandle.Alloc(valores, GCHandleType.Pinned);
+            }
+            return (float*)fijacion.AddrOfPinnedObject();
+        }
         public float[] getDistancias()
         {
             return distancias;
@@ -538,5 +566,13 @@ namespace CSampler_Pro
             return esCanalFisico;
         }
         
+    }
+
+    // Interpolation kinds that Canal.getInterpolacion returns and the channel menu sets.
+    public static class GraficoInterpolacion
+    {
+        public const int Ninguna = 0;
+        public const int Lineas = 1;
+        public const int Bezier = 2;
     }
 }

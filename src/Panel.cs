@@ -189,4 +189,10 @@ namespace CSampler_Pro
         public bool getShowDeltaOffset() { return this.showDeltaOffset; }
     }
 
+
+    // Panel content types that the drawing code compares with Panel.getTipoContenido.
+    public static class tipoPanel
+    {
+        public const int PANEL_TIPO_PLANILLAS = Panel.CONTENIDO_REPORTES;
+    }
 }

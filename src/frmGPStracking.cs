@@ -35,6 +35,9 @@ namespace CSampler_Pro
 
         private void frmGPStracking_Resize(object sender, EventArgs e)
         {
+            // Mono rescales the form inside InitializeComponent, before Load captures the size.
+            if (anchoOriginal == 0)
+                return;
             int nuevoAncho = this.Width;
             // Height follows width at the ratio captured in Load. For example, with an original
             // size of 300x277, a width of 400 gives 277*400/300 = 369, with integer division

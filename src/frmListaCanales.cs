@@ -323,6 +323,9 @@ namespace CSampler_Pro
 
         private void frmListaCanales_Resize(object sender, EventArgs e)
         {
+            // Mono rescales the form inside InitializeComponent, before the constructor adds the button.
+            if (botonColumnas == null)
+                return;
             // Layout is in percent of the client area. For a 354x498 client the label sits at top
             // 14 and left 3, and the search box is 247 wide.
             labelCanalesDisponibles.Top = (this.ClientRectangle.Height * 3) / 100;

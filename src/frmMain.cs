@@ -72,7 +72,7 @@ namespace CSampler_Pro
             // The child is created before TP because TP's constructor takes both forms. TP is then
             // handed back to the child.
             frmPrincipal destino = new frmPrincipal();
-            this.TP = new ixlefenPlot((Form)this, (Form)destino, 1f, 1f, alturaCelda, 1f, 12f, 3.5f, 7f, 2f, 10f);
+            this.TP = new ixlefenPlot(this, destino, 1f, 1f, alturaCelda, 1f, 12f, 3.5f, 7f, 2f, 10f);
             destino.setIxlefenPlot(this.TP);
             // WinForms requires the parent to be an MDI container before a form's MdiParent is
             // set.

@@ -38,6 +38,9 @@ namespace CSampler_Pro
         /// </summary>
         private void frmPrincipal_Resize(object sender, EventArgs e)
         {
+            // Mono rescales the form inside InitializeComponent, before TP is set.
+            if (TP == null)
+                return;
             TP.resize();
         }
 

@@ -11,56 +11,8 @@ using System.Drawing.Printing;
 
 namespace CSampler_Pro
 {
-    public class ixlefenPlot
+    public partial class ixlefenPlot
     {
-        private string tituloFormMain;
-        private string PRY_nombreArchivoProyectoActual;
-        private string PRY_pathCompletoArchivoProyectoActual;
-        private bool PRY_modificadoProyectoActual;
-
-        private ListView muestreosCargados;
-
-        private ListView reportePanel;
-
-        private DateTime fechaDesdeReportes;
-        private DateTime fechaHastaReportes;
-
-        private int modoEjeX;
-        private List<Panel> Paneles;
-
-        private List<Muestreo> Muestreos;
-        private List<ColorMuestreo> ColoresMuestreos;
-
-        private frmPrincipal formulario;
-        private frmGPStracking GPStracking;
-
-        private PictureBox pantallaPlot;
-        private int digitosDecimales;
-
-        private int zonaGraf_xIzq;
-        private int panelActual;
-
-        private bool mostrarDesplazarTiemposDistancias;
-        private float tiempoDistanciaIzqPantalla;
-        private float tiempoDistanciaDerPantalla;
-        private float tiempoDistanciaTotal;
-        private float tiempoSegmentoChico;
-
-        private bool mostrarMaximoMinimoMedia;
-
-        private bool desplazandoArchivo1;
-        private bool desplazandoArchivo2;
-
-        private int indiceArchivo1Desplazar;
-        private int indiceArchivo2Desplazar;
-
-        private int cantMuestreosVisibles;
-
-        private bool mostrarCircuito;
-
-        private ColorCanalMuestreoMaster coloresCanalMuestreoMaster;
-
-        private CsamplerAppConfig appConfig;
 
         public void grabaProyecto(bool guardarComo, float VersionArchivo)
         {
@@ -854,7 +806,7 @@ namespace CSampler_Pro
                     for (int k = 0; k < Muestreos[i].getBloqueResultado().getCantCalendarios(); k++)
                     {
                         DateTime fecha = Muestreos[i].getBloqueResultado().getCalendario(k).getDATE();
-                        string timeX = Muestreos[i].getBloqueResultado().getCalendario(k).getTIME_X();
+                        string timeX = Muestreos[i].getBloqueResultado().getCalendario(k).getTIME_X().ToString();
                         int valor_x = Muestreos[i].getBloqueResultado().getCalendario(k).getVALUE_X();
 
                         if ((fecha >= getFechaDesdeReportes()) && (fecha <= getFechaHastaReportes()))

@@ -31,6 +31,8 @@ namespace CSampler_Pro
 
         public const int EJE_X_MODOTIEMPO = 1;
         public const int EJE_X_MODODISTANCIA = 2;
+        public const int MODO_EN_TIEMPOS = EJE_X_MODOTIEMPO;
+        public const int MODO_EN_DISTANCIAS = EJE_X_MODODISTANCIA;
 
         int modoEjeX;
 
@@ -696,6 +698,81 @@ namespace CSampler_Pro
             this.formListaCanales.Left = this.formDatosGraficar.Width + this.formulario.Width;
             this.formListaCanales.Width = GPStracking.Width;
             this.formListaCanales.Height = GPStracking.Top;
+        }
+
+        /// <summary>
+        /// Opens a side window once, as an MDI child of the main window, or brings the open one to
+        /// the front. The field is set before Show because the window's Load calls back.
+        /// </summary>
+        public void abreFormularios(string nombre)
+        {
+            Form abierto = formularioAbierto(nombre);
+            if (abierto != null)
+            {
+                abierto.BringToFront();
+                return;
+            }
+
+            switch (nombre)
+            {
+                case "formdatosgraficar": abierto = formDatosGraficar = new frmDatosGraficar(this); break;
+                case "formlistacanales": abierto = formListaCanales = new frmListaCanales(this); break;
+                case "formgpstracking": abierto = GPStracking = new frmGPStracking(this); break;
+                case "formoperacionesmatematicas": abierto = formOperacionesMateimaticas = new nombreMuestreoResultado(this); break;
+                default: return;
+            }
+
+            abierto.MdiParent = formularioMain;
+            abierto.Show();
+        }
+
+        private Form formularioAbierto(string nombre)
+        {
+            switch (nombre)
+            {
+                case "formdatosgraficar": return formDatosGraficar;
+                case "formlistacanales": return formListaCanales;
+                case "formgpstracking": return GPStracking;
+                case "formoperacionesmatematicas": return formOperacionesMateimaticas;
+                default: return null;
+            }
+        }
+
+        /// <summary>
+        /// Forgets a side window; its callers close or dispose it.
+        /// </summary>
+        public void cierraFormulario(string nombre)
+        {
+            switch (nombre)
+            {
+                case "formdatosgraficar": formDatosGraficar = null; break;
+                case "formlistacanales": formListaCanales = null; break;
+                case "formgpstracking": GPStracking = null; break;
+                case "formoperacionesmatematicas": formOperacionesMateimaticas = null; break;
+            }
+        }
+
+        /// <summary>
+        /// Brings the plot in line with the visible recordings and redraws it.
+        /// </summary>
+        public void refrescaGrafico()
+        {
+            actualizaCanalesVisualizadosSegunFiltros();
+            deltaOffsetNecesitaActualizacion = true;
+            graficaPlot(true);
+        }
+
+        /// <summary>
+        /// Refreshes the recordings strip and each side window that is open.
+        /// </summary>
+        public void refrescaInterface()
+        {
+            muestraMuestreosCargados();
+            if (formListaCanales != null)
+                formListaCanales.muestraListadoCanales();
+            if (formDatosGraficar != null)
+                formDatosGraficar.refrescaDatos();
+            graficaGPStracking();
         }
 
         private void formulario_DragEnter(object sender, DragEventArgs e)

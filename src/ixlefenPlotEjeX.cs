@@ -1,0 +1,13 @@
+namespace CSampler_Pro
+{
+    public partial class ixlefenPlot
+    {
+        public void expresaEjeXenTiempo()
+        {
+        }
+
+        public void expresaEjeXenDistancia()
+        {
+        }
+    }
+}
