@@ -78,6 +78,9 @@ namespace CSampler_Pro
             // set.
             this.IsMdiContainer = true;
             destino.MdiParent = (Form)this;
+            // Mono places a child shown before its parent exists at the default location, over
+            // the position reacomodaFormularios gives it in Load, unless it is placed by hand.
+            destino.StartPosition = FormStartPosition.Manual;
             destino.Show();
             this.WindowState = FormWindowState.Maximized;
             string titulo = this.TP.getTituloFormMain();

@@ -15,6 +15,13 @@ namespace CSampler_Pro.Tests
             return ventana;
         }
 
+        // Clicks a toolbar button of the main window, as a user does.
+        public static void Pulsar(frmMain ventana, string boton)
+        {
+            ((ToolStripItem)typeof(frmMain).GetField(boton, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(ventana)).PerformClick();
+            Application.DoEvents();
+        }
+
         // Answers every modal dialog (message boxes included) that opens while accion runs, and
         // returns the titles and texts it answered.
         public static string[] Responder(DialogResult respuesta, Action accion)
