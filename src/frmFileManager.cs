@@ -311,8 +311,9 @@ namespace CSampler_Pro
             // Splits the path on backslashes and builds a single chain of nodes down to the
             // folder. "C:\Datos\Sesiones" gives the nodes "C:\", "Datos", "Sesiones" with Tags
             // "C:\", "C:\Datos\" and "C:\Datos\Sesiones\". Empty segments, such as the one after a
-            // trailing backslash, are skipped.
-            string[] nodos = dirx.Split(new char[] { '\\' });
+            // trailing backslash, are skipped. Where the separator is '/', the path is split on it
+            // too, and the empty first segment of "/tmp/x" gives the root node "/".
+            string[] nodos = dirx.Split(new char[] { '\\', Path.DirectorySeparatorChar });
             string n;
             TreeNode NodoTreeView = null;
             TreeNode nodoAnt = null;
@@ -321,14 +322,14 @@ namespace CSampler_Pro
             for (int t = 0; t < cantNodos; t++)
             {
                 n = nodos[t];
-                if (n.Length > 0)
+                if ((n.Length > 0) || (t == 0))
                 {
                     if (t == 0)
                     {
-                        // The backslash is appended so the Tag names the drive root. A bare "C:"
+                        // The separator is appended so the Tag names the drive root. A bare "C:"
                         // would refer to the drive's current directory.
-                        NodoTreeView = new TreeNode(n + @"\");
-                        NodoTreeView.Tag = n+@"\";
+                        NodoTreeView = new TreeNode(n + Path.DirectorySeparatorChar);
+                        NodoTreeView.Tag = n + Path.DirectorySeparatorChar;
                         nodoAnt = NodoTreeView;
                         rootNode = NodoTreeView;
                     }
@@ -350,7 +351,7 @@ namespace CSampler_Pro
             for (int i = 0; i < pathsCarpetas.Count(); i++)
             {
                 #region carga los paths de las carpetas de segundo nivel
-                string[] tempNodos = pathsCarpetas[i].Split(new char[] { '\\' });
+                string[] tempNodos = pathsCarpetas[i].Split(new char[] { '\\', Path.DirectorySeparatorChar });
                 nodoTemp = new TreeNode(tempNodos[tempNodos.Count()-1]);
                 // Subfolder Tags hold the path as GetDirectories returns it, with no trailing
                 // backslash, unlike the chain nodes built above.
@@ -670,7 +671,9 @@ namespace CSampler_Pro
                 tp.refrescaGrafico();
             }
             tp.graficaPlot(true);
-            // Disposing the form also closes it.
+            // Closing first ends the modal loop, which enables the other windows again. Under Mono,
+            // disposing alone leaves them disabled.
+            this.Close();
             this.Dispose();
         }
 
@@ -1216,7 +1219,7 @@ namespace CSampler_Pro
             this.discos.Size = new System.Drawing.Size(203, 21);
             this.discos.TabIndex = 2;
             this.discos.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.discos_DrawItem);
-            this.discos.TextChanged += new System.EventHandler(this.discos_TextChanged);
+            this.discos.SelectedIndexChanged += new System.EventHandler(this.discos_TextChanged);
             // 
             // imagenesDiscos
             // 

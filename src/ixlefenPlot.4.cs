@@ -157,7 +157,7 @@ namespace CSampler_Pro
 
                         // procesar cada canal
                         // de cada canal del muestreo original, buscar y crear los canales del muestreo por vuelta
-                        int cantCanales = auxCampoLaps.getNroCanalesPorVuelta();
+                        int cantCanales = auxMuestreo.getCantCanales();
                         for (int indice2 = 0; indice2 < cantCanales; indice2++)
                         {
                             Canal canAux = auxMuestreo.getCanal(indice2);
