@@ -131,10 +131,14 @@ namespace CSampler_Pro
                     for (int a = 0; a < getCantMuestreos(); a++)
                     {
                         // Each sampling's channel count comes before its channels, so a reader can
-                        // walk the channel records without knowing the channel list.
-                        objBinaryWriter.Write((int)Muestreos[a].getCantCanales());
+                        // walk the channel records without knowing the channel list. Calculated
+                        // channels, always after the recorded ones, are left out: the loader reads
+                        // back as many channels as the recording file itself holds.
+                        int cantCanales = 0;
+                        while (cantCanales < Muestreos[a].getCantCanales() && Muestreos[a].getCanal(cantCanales).getEsCanalFisico()) cantCanales++;
+                        objBinaryWriter.Write((int)cantCanales);
 
-                        for (int b = 0; b < Muestreos[a].getCantCanales(); b++)
+                        for (int b = 0; b < cantCanales; b++)
                         {
                             if (Muestreos[a].getCanal(b).getVisibleCanal())
                                 objBinaryWriter.Write((int)1);
