@@ -44,8 +44,9 @@ namespace CSampler_Pro
         private void botonSalir_Click(object sender, EventArgs e)
         {
             // Closes the form without calling grabaOpciones, so ticks not saved with Grabar are
-            // discarded.
-            Dispose();
+            // discarded. Close, not Dispose: under Mono a dialog disposed inside ShowDialog leaves
+            // the main window disabled.
+            Close();
         }
         //-----------------------------------------------------------------------
         public void cargaOpciones()
@@ -183,76 +184,106 @@ namespace CSampler_Pro
         //-----------------------------------------------------------------------
         public void actualizaMuestra()
         {
+            // Shows recording 0 with the positions ticked here, saved or not.
+            muestra.Text = textoMuestreo(tp.getMuestreo(0),
+                opcionNombreDeArchivo.Tag.ToString(),
+                opcionNombreDePiloto.Tag.ToString(),
+                opcionFechaHora.Tag.ToString(),
+                opcionLugar.Tag.ToString(),
+                opcionCircuito.Tag.ToString(),
+                opcionMotor.Tag.ToString(),
+                opcionProtocolo.Tag.ToString(),
+                opcionModeloDeEquipo.Tag.ToString(),
+                opcionNroSerieDeEquipo.Tag.ToString(),
+                opcionVersionDeFirmware.Tag.ToString(),
+                opcionIDvehiculo.Tag.ToString(),
+                opcionDescVehiculo.Tag.ToString(),
+                opcionDuracion.Tag.ToString(),
+                opcionVueltas.Tag.ToString(),
+                opcionSesion.Tag.ToString(),
+                opcionEvento.Tag.ToString(),
+                opcionComentarios.Tag.ToString());
+        }
+        //-----------------------------------------------------------------------
+        /// <summary>
+        /// The description of one recording, also the text of each entry in frmDatosGraficar.
+        /// posiciones holds each field's position in the order of the checkboxes: file name,
+        /// driver, date/time, place, circuit, engine, protocol, equipment model, serial number,
+        /// firmware, vehicle ID, vehicle description, duration, laps, session, event, comments.
+        /// </summary>
+        public static string textoMuestreo(Muestreo m, params string[] posiciones)
+        {
             // Rebuilt from scratch on every call. For each position from 1 to 17, one per
             // checkbox, the fields whose tag equals that position are appended with ", ". A field
             // whose tag lies outside 1..17 is not added.
-            muestra.Text = "";
+            string texto = "";
             //----
             for (int i = 1; i < 18; i++)
             {
                 // A tag of "0" never matches because i starts at 1, so unticked fields are
                 // skipped. If two fields share a position, both are added in the order of these
                 // checks. A tag that is not an integer makes int.Parse throw.
-                if (int.Parse(opcionNombreDeArchivo.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + (Path.GetFileName(tp.getMuestreo(0).getArchivoPla())) + ", ";
+                if (int.Parse(posiciones[0].Trim()) == i)
+                    texto = texto + (Path.GetFileName(m.getArchivoPla())) + ", ";
                 //----
-                if (int.Parse(opcionNombreDePiloto.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getPiloto() + ", ";
+                if (int.Parse(posiciones[1].Trim()) == i)
+                    texto = texto + m.getPiloto() + ", ";
                 //----
-                if (int.Parse(opcionFechaHora.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getFechaHora() + ", ";
+                if (int.Parse(posiciones[2].Trim()) == i)
+                    texto = texto + m.getFechaHora() + ", ";
                 //----
-                if (int.Parse(opcionLugar.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getLugar() + ", ";
+                if (int.Parse(posiciones[3].Trim()) == i)
+                    texto = texto + m.getLugar() + ", ";
                 //----
-                if (int.Parse(opcionCircuito.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getCircuito() + ", ";
+                if (int.Parse(posiciones[4].Trim()) == i)
+                    texto = texto + m.getCircuito() + ", ";
                 //----
-                if (int.Parse(opcionMotor.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getMotor() + ", ";
+                if (int.Parse(posiciones[5].Trim()) == i)
+                    texto = texto + m.getMotor() + ", ";
                 //----
-                if (int.Parse(opcionProtocolo.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getProtocolo() + ", ";
+                if (int.Parse(posiciones[6].Trim()) == i)
+                    texto = texto + m.getProtocolo() + ", ";
                 //----
-                if (int.Parse(opcionModeloDeEquipo.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getModEquipo() + ", ";
+                if (int.Parse(posiciones[7].Trim()) == i)
+                    texto = texto + m.getModEquipo() + ", ";
                 //----
-                if (int.Parse(opcionNroSerieDeEquipo.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getNroSerie() + ", ";
+                if (int.Parse(posiciones[8].Trim()) == i)
+                    texto = texto + m.getNroSerie() + ", ";
                 //----
-                if (int.Parse(opcionVersionDeFirmware.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getVersFirmware() + ", "; 
+                if (int.Parse(posiciones[9].Trim()) == i)
+                    texto = texto + m.getVersFirmware() + ", "; 
                 //----
-                if (int.Parse(opcionIDvehiculo.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getVehiculoID() + ", ";
+                if (int.Parse(posiciones[10].Trim()) == i)
+                    texto = texto + m.getVehiculoID() + ", ";
                 //----
-                if (int.Parse(opcionDescVehiculo.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getVehiculoDESC() + ", ";
+                if (int.Parse(posiciones[11].Trim()) == i)
+                    texto = texto + m.getVehiculoDESC() + ", ";
                 //----
-                if (int.Parse(opcionDuracion.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getDuracionString() + ", ";
+                if (int.Parse(posiciones[12].Trim()) == i)
+                    texto = texto + m.getDuracionString() + ", ";
                 //----
-                if (int.Parse(opcionVueltas.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getCantTotalVueltas().ToString() + ", ";
+                if (int.Parse(posiciones[13].Trim()) == i)
+                    texto = texto + m.getCantTotalVueltas().ToString() + ", ";
                 //----
-                if (int.Parse(opcionSesion.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getSesion() + ", ";
+                if (int.Parse(posiciones[14].Trim()) == i)
+                    texto = texto + m.getSesion() + ", ";
                 //----
-                if (int.Parse(opcionEvento.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getEvento() + ", ";
+                if (int.Parse(posiciones[15].Trim()) == i)
+                    texto = texto + m.getEvento() + ", ";
                 //----
-                if (int.Parse(opcionComentarios.Tag.ToString().Trim()) == i)
-                    muestra.Text = muestra.Text + tp.getMuestreo(0).getComentarios() + ", ";
+                if (int.Parse(posiciones[16].Trim()) == i)
+                    texto = texto + m.getComentarios() + ", ";
             }
             // Only when at least one field was added. Every added field ends with ", ", so the
             // text is at least two characters long here, even if the field values themselves are
             // empty.
-            if (muestra.Text.Trim() != "")
+            if (texto.Trim() != "")
             {
                 // Swaps the trailing ", " for a full stop, e.g. "run.pla, 12, " becomes "run.pla,
                 // 12.".
-                muestra.Text = muestra.Text.ToString().Remove(muestra.Text.ToString().Length - 2, 2) + ".";
+                texto = texto.Remove(texto.Length - 2, 2) + ".";
             }
+            return texto;
         }
         //-----------------------------------------------------------------------
         public void grabaOpciones()

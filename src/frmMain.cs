@@ -213,6 +213,8 @@ namespace CSampler_Pro
             frmFileManager frm = new frmFileManager(TP);
             frm.ShowDialog();
             TP.actualizaCanalesVisualizadosSegunFiltros();
+            // Salir may have made the first recording visible; the side windows show that too.
+            TP.refrescaInterface();
             // The project is marked modified whenever the dialog closes, even if nothing changed.
             TP.setModificadoProyecto(true);
             TP.graficaPlot(true);
