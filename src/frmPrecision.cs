@@ -46,8 +46,11 @@ namespace CSampler_Pro
 
         private void botonSalir_Click(object sender, EventArgs e)
         {
-            // Salir redraws without changing the precision.
+            // Salir redraws without changing the precision. Closing first ends the modal loop,
+            // which enables the other windows again; under Mono, disposing alone leaves them
+            // disabled.
             tp.graficaPlot(true);
+            this.Close();
             this.Dispose();
         }
 
@@ -55,6 +58,7 @@ namespace CSampler_Pro
         {
             tp.setPrecision(opcionesPrecision.SelectedIndex);
             tp.graficaPlot(true);
+            this.Close();
             this.Dispose();
         }
 
