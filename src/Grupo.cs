@@ -73,7 +73,8 @@ namespace CSampler_Pro
 
         public float getLatitudDeY(int y)
         {
-            return (float)(y * gradosPorPixelEnY + lat0);
+            // Rows count downward from lat0, the maximum latitude, as in getYdeLatitud.
+            return (float)(lat0 - y * gradosPorPixelEnY);
         }
 
         /// <summary>

@@ -86,272 +86,282 @@ namespace CSampler_Pro
                     }
 
 
-                    // tiene laps, crear un muestreo por cada vuelta
-                    int indiceLaptime = auxMuestreo.getIndiceDeCanal("R02");
-                    int indiceLapdist = auxMuestreo.getIndiceDeCanal("R03");
-                    // The whole-session entry is marked lap 0 and holds the lap count. Lap n's
-                    // start time and distance are stored on it at index n.
-                    auxMuestreo.setCantTotalVueltas(cantCampoLaps);
-                    auxMuestreo.setNroVuelta(0);
-                    auxMuestreo.setTipoVuelta(0);
-                    auxMuestreo.setTiempoInicioVuelta(0, 0);
-                    auxMuestreo.setDistanciaInicioVuelta(0, 0);
-                    uint offset = 0;
-
-                    for (int indice = 1; indice <= cantCampoLaps; indice++)
-                    {
-                        // Lap records are 0-based while lap numbers start at 1, so lap n reads
-                        // record n-1. Duration and distance come from the lap record, not from the
-                        // channel samples.
-                        uint duracionVuelta = auxCampoLaps.getVuelta(indice - 1).getTime();
-                        uint distanciaVuelta = auxCampoLaps.getVuelta(indice - 1).getDistance();
-                        // The start time of lap n is the recorded offset of record n-1. The start
-                        // distance is the sum of the earlier laps' distances: with laps of 1200
-                        // and 1300, lap 3 starts at 2500.
-                        auxMuestreo.setTiempoInicioVuelta(indice, (float)auxCampoLaps.getVuelta(indice - 1).getOffTime());
-                        auxMuestreo.setDistanciaInicioVuelta(indice, (float)offset);
-                        offset += distanciaVuelta;
-                        Muestreo muestreo1Vuelta = new Muestreo("");
-                        muestreo1Vuelta.setTieneInfoGPS(false);
-                        muestreo1Vuelta.setIndiceCanalGPSLongitude(auxMuestreo.getIndiceCanalGPSLongitude());
-                        muestreo1Vuelta.setIndiceCanalGPSLatitude(auxMuestreo.getIndiceCanalGPSLatitude());
-                        if ((muestreo1Vuelta.getIndiceCanalGPSLatitude() >= 0) && (muestreo1Vuelta.getIndiceCanalGPSLongitude() >= 0))
-                        {
-                            muestreo1Vuelta.setTieneInfoGPS(true);
-                        }
-
-                        muestreo1Vuelta.setArchivoPla(auxMuestreo.getArchivoPla());
-                        muestreo1Vuelta.setFechaHora(auxMuestreo.getFechaHora());
-                        muestreo1Vuelta.setCircuito(auxMuestreo.getCircuito());
-                        muestreo1Vuelta.setLugar(auxMuestreo.getLugar());
-                        muestreo1Vuelta.setPiloto(auxMuestreo.getPiloto());
-                        muestreo1Vuelta.setMotor(auxMuestreo.getMotor());
-                        muestreo1Vuelta.setVehiculoID(auxMuestreo.getVehiculoID());
-                        muestreo1Vuelta.setVehiculoDESC(auxMuestreo.getVehiculoDESC());
-                        muestreo1Vuelta.setCantTotalVueltas(1);
-                        muestreo1Vuelta.setNroVuelta(indice);
-                        muestreo1Vuelta.setTipoVuelta((int)auxCampoLaps.getVuelta(indice - 1).getTipo());
-                        muestreo1Vuelta.setBaseTiempo(auxMuestreo.getBaseTiempo());
-                        muestreo1Vuelta.setComentarios(auxMuestreo.getComentarios());
-                        muestreo1Vuelta.setModEquipo(auxMuestreo.getModEquipo());
-                        muestreo1Vuelta.setNroSerie(auxMuestreo.getNroSerie());
-                        muestreo1Vuelta.setVersFirmware(auxMuestreo.getVersFirmware());
-                        muestreo1Vuelta.setProtocolo(auxMuestreo.getProtocolo());
-                        muestreo1Vuelta.setSesion(auxMuestreo.getSesion());
-                        muestreo1Vuelta.setEvento(auxMuestreo.getEvento());
-                        muestreo1Vuelta.setCantCanales(auxMuestreo.getCantCanales());
-                        muestreo1Vuelta.reservaMemoriaCanalesMuestreoVuelta();
-                        muestreo1Vuelta.setDistanciaTotal((float)distanciaVuelta);
-                        muestreo1Vuelta.setDuracion(duracionVuelta);
-                        Herramientas herram = new Herramientas();
-                        // A time base of 1000 means durations are in milliseconds; any other value
-                        // is treated as microseconds.
-                        if (muestreo1Vuelta.getBaseTiempo() == 1000)
-                        {
-                            muestreo1Vuelta.setDuracionString (herram.milisegs_a_tiempo(duracionVuelta));
-                        }
-                        else
-                        {
-                            muestreo1Vuelta.setDuracionString(herram.microsegs_a_tiempo(duracionVuelta));
-                        }
-
-                        // procesar cada canal
-                        // de cada canal del muestreo original, buscar y crear los canales del muestreo por vuelta
-                        int cantCanales = auxCampoLaps.getNroCanalesPorVuelta();
-                        for (int indice2 = 0; indice2 < cantCanales; indice2++)
-                        {
-                            Canal canAux = auxMuestreo.getCanal(indice2);
-                            float minimo = 9999999f;
-                            float maximo = -9999999f;
-                            float media = 0;
-                            float auxsuma = 0;
-                            int indiceInicio = -1;
-                            int indiceFin = -1;
-                            int cantMuestras = (int)canAux.getCantMuestras();
-                            float offTime = (float)auxCampoLaps.getVuelta(indice - 1).getOffTime();
-                            // The last lap has no following record, so its end is set to a time
-                            // far past any sample, and its slice runs to the final sample.
-                            float offTimeFin = 100000000;
-                            if (indice < cantCampoLaps)
-                            {
-                                offTimeFin = (float)auxCampoLaps.getVuelta(indice).getOffTime();
-                            }
-                            float tiempoActual = 0;
-                            float muestraActual = 0;
-
-                            // corrección del algorito de búsqueda de indiceInicio e indiceFin
-                            //  en caso que no haya periodos estables en el canal analizado
-                            for (int indice4 = 0; indice4 < cantMuestras; indice4++)
-                            {
-                                tiempoActual = canAux.getTiempo(indice4);
-                                // indiceInicio becomes the last sample at or before the lap start.
-                                // indiceFin becomes the sample just before the first one past the
-                                // next lap's start. A channel with no sample before the start
-                                // falls back to index 0. One that never passes the end falls back
-                                // to its last sample.
-                                if (tiempoActual <= offTime)
-                                {
-                                    indiceInicio = indice4;
-                                }
-                                if (tiempoActual > offTimeFin)
-                                {
-                                    indiceFin = indice4 - 1;
-                                    break;
-                                }
-                            }
-                            if (indiceInicio == -1)
-                            {
-                                indiceInicio = 0;
-                            }
-                            if (indiceFin == -1)
-                            {
-                                indiceFin = cantMuestras - 1;
-                            }
-
-                           // redefinición del tamaño total de la vuelta para ese canal
-                            int nuevaCantidadMuestras = indiceFin - indiceInicio + 1;
-                            muestreo1Vuelta.reservaMemoriaCanal(indice2);
-                            Canal aux1 = muestreo1Vuelta.getCanal(indice2); // canal del muestreo destino
-                            aux1.setNroVuelta(indice);
-                            aux1.setCantMuestras((uint)nuevaCantidadMuestras);
-                            aux1.reservaMemoriaBuffers(nuevaCantidadMuestras);
-
-                            aux1.setArchivoPla(canAux.getArchivoPla());
-                            aux1.setFechaHoraInicioRTC(canAux.getFechaHoraInicioRTC());
-                            aux1.setID(canAux.getID());
-                            aux1.setNombre(canAux.getNombre());
-                            aux1.setUnidad(canAux.getUnidad());
-                            aux1.setSUBID(canAux.getSUBID());
-                            aux1.setTipoMuestra(canAux.getTipoMuestra());
-                            aux1.setMuestrasPorSeg(canAux.getMuestrasPorSeg());
-                            aux1.setScrollX(0);
-                            aux1.setScrollY(0);
-
-                            // primero guardar los tiempos del canal
-                            aux1.setTieneTiempos(false);
-                            // Times are rebased so the first sample of the lap is 0. The flag is
-                            // set only when a nonzero raw time exists.
-                            float tiempo0 = canAux.getTiempo(indiceInicio);
-                            int indiceActual = indiceInicio;
-                            int indiceActualN = 0;
-                            while (indiceActual <= indiceFin)
-                            {
-                                float auxActual = canAux.getTiempo(indiceActual);
-                                if (auxActual != 0)
-                                {
-                                    muestreo1Vuelta.getCanal(indice2).setTieneTiempos(true);
-                                }
-                                muestreo1Vuelta.getCanal(indice2).setTiempo(auxActual - tiempo0, indiceActualN);
-                                indiceActual++;
-                                indiceActualN++;
-                            }
-
-
-
-                            // segundo guardar las muestras del canal
-                            indiceActual = indiceInicio;
-                            indiceActualN = 0;
-                            // The value read here is discarded.
-                            canAux.getMuestra(0);
-                            while (indiceActual <= indiceFin)
-                            {
-
-                                muestraActual = canAux.getMuestra(indiceActual);
-                                // On the R02 and R03 channels a zero sample is replaced by the
-                                // channel maximum when that is positive, otherwise by the minimum
-                                // when that is negative. The replaced value also counts toward the
-                                // lap's mean, maximum and minimum.
-                                if ((indice2 == indiceLapdist) || (indice2 == indiceLaptime))
-                                {
-                                    if (muestraActual == 0)
-                                    {
-                                        if (canAux.getMaximo() > 0)
-                                        {
-                                            muestraActual = canAux.getMaximo();
-                                        }
-                                        else if (canAux.getMinimo() < 0)
-                                        {
-                                            muestraActual = canAux.getMinimo();
-                                        }
-                                    }
-                                }
-                                auxsuma += muestraActual;
-                                if (muestraActual > maximo)
-                                {
-                                    maximo = muestraActual;
-                                }
-                                if (muestraActual < minimo)
-                                {
-                                    minimo = muestraActual;
-                                }
-                                muestreo1Vuelta.getCanal(indice2).setMuestra(muestraActual, indiceActualN);
-                                indiceActual++;
-                                indiceActualN++;
-                            }
-                            // nuevaCantidadMuestras can reach 0 when the end index falls one below
-                            // the start. The mean is then 0, and max and min keep their ±9999999
-                            // sentinels.
-                            if (nuevaCantidadMuestras == 0)
-                            {
-                                media = 0;
-                            }
-                            else
-                            {
-                                media = auxsuma / nuevaCantidadMuestras;
-                            }
-                            muestreo1Vuelta.getCanal(indice2).setMaximo(maximo);
-                            muestreo1Vuelta.getCanal(indice2).setMinimo(minimo);
-                            muestreo1Vuelta.getCanal(indice2).setMedia(media);
-
-                            // tercero guardar los tiempos RTC del canal
-                            indiceActual = indiceInicio;
-                            indiceActualN = 0;
-                            muestreo1Vuelta.getCanal(indice2).setTieneTiemposRTC(false);
-                            while (indiceActual <= indiceFin)
-                            {
-                                float auxActual = canAux.getTiempoRTC(indiceActual);
-                                if (auxActual != 0)
-                                {
-                                    muestreo1Vuelta.getCanal(indice2).setTieneTiemposRTC(true);
-                                }
-                                muestreo1Vuelta.getCanal(indice2).setTiempoRTC(auxActual, indiceActualN);
-                                indiceActual++;
-                                indiceActualN++;
-                            }
-
-                            //cuarto guardar las distancias del canal
-                            indiceActual = indiceInicio;
-                            indiceActualN = 0;
-                            // Distances are rebased to the lap's first sample. DistanciaTotal
-                            // starts at the lap record's distance but is raised to any larger raw
-                            // distance seen, so it can exceed the lap length.
-                            float distancia0 = canAux.getDistancia(indiceInicio);
-                            muestreo1Vuelta.getCanal(indice2).setTieneDistancias(false);
-                            while (indiceActual <= indiceFin)
-                            {
-                                float auxActual = canAux.getDistancia(indiceActual);
-                                if(auxActual!=0)
-                                {
-                                    muestreo1Vuelta.getCanal(indice2).setTieneDistancias(true);
-                                }
-                                if (auxActual > muestreo1Vuelta.getDistanciaTotal())
-                                {
-                                    muestreo1Vuelta.setDistanciaTotal(auxActual);
-                                }
-                                muestreo1Vuelta.getCanal(indice2).setDistancia((auxActual - distancia0), indiceActualN);
-                                indiceActual++;
-                                indiceActualN++;
-                            }
-                        }
-
-                        // guardo el nuevo muestreo por vuelta
-                        Muestreos.Add(muestreo1Vuelta);
-
-
-                    }
+                    agregaMuestreosPorVuelta(auxMuestreo, auxCampoLaps, cantCampoLaps);
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// Adds one entry per lap after the whole-session entry auxMuestreo, cutting each channel
+        /// at the lap records' start times. Also stores the lap count and each lap's start time
+        /// and distance on auxMuestreo.
+        /// </summary>
+        private void agregaMuestreosPorVuelta(Muestreo auxMuestreo, CAMPO_LAPS auxCampoLaps, int cantCampoLaps)
+        {
+            // tiene laps, crear un muestreo por cada vuelta
+            int indiceLaptime = auxMuestreo.getIndiceDeCanal("R02");
+            int indiceLapdist = auxMuestreo.getIndiceDeCanal("R03");
+            // The whole-session entry is marked lap 0 and holds the lap count. Lap n's
+            // start time and distance are stored on it at index n.
+            auxMuestreo.setCantTotalVueltas(cantCampoLaps);
+            auxMuestreo.setNroVuelta(0);
+            auxMuestreo.setTipoVuelta(0);
+            auxMuestreo.setTiempoInicioVuelta(0, 0);
+            auxMuestreo.setDistanciaInicioVuelta(0, 0);
+            uint offset = 0;
+
+            for (int indice = 1; indice <= cantCampoLaps; indice++)
+            {
+                // Lap records are 0-based while lap numbers start at 1, so lap n reads
+                // record n-1. Duration and distance come from the lap record, not from the
+                // channel samples.
+                uint duracionVuelta = auxCampoLaps.getVuelta(indice - 1).getTime();
+                uint distanciaVuelta = auxCampoLaps.getVuelta(indice - 1).getDistance();
+                // The start time of lap n is the recorded offset of record n-1. The start
+                // distance is the sum of the earlier laps' distances: with laps of 1200
+                // and 1300, lap 3 starts at 2500.
+                auxMuestreo.setTiempoInicioVuelta(indice, (float)auxCampoLaps.getVuelta(indice - 1).getOffTime());
+                auxMuestreo.setDistanciaInicioVuelta(indice, (float)offset);
+                offset += distanciaVuelta;
+                Muestreo muestreo1Vuelta = new Muestreo("");
+                muestreo1Vuelta.setTieneInfoGPS(false);
+                muestreo1Vuelta.setIndiceCanalGPSLongitude(auxMuestreo.getIndiceCanalGPSLongitude());
+                muestreo1Vuelta.setIndiceCanalGPSLatitude(auxMuestreo.getIndiceCanalGPSLatitude());
+                if ((muestreo1Vuelta.getIndiceCanalGPSLatitude() >= 0) && (muestreo1Vuelta.getIndiceCanalGPSLongitude() >= 0))
+                {
+                    muestreo1Vuelta.setTieneInfoGPS(true);
+                }
+
+                muestreo1Vuelta.setArchivoPla(auxMuestreo.getArchivoPla());
+                muestreo1Vuelta.setFechaHora(auxMuestreo.getFechaHora());
+                muestreo1Vuelta.setCircuito(auxMuestreo.getCircuito());
+                muestreo1Vuelta.setLugar(auxMuestreo.getLugar());
+                muestreo1Vuelta.setPiloto(auxMuestreo.getPiloto());
+                muestreo1Vuelta.setMotor(auxMuestreo.getMotor());
+                muestreo1Vuelta.setVehiculoID(auxMuestreo.getVehiculoID());
+                muestreo1Vuelta.setVehiculoDESC(auxMuestreo.getVehiculoDESC());
+                muestreo1Vuelta.setCantTotalVueltas(1);
+                muestreo1Vuelta.setNroVuelta(indice);
+                muestreo1Vuelta.setTipoVuelta((int)auxCampoLaps.getVuelta(indice - 1).getTipo());
+                muestreo1Vuelta.setBaseTiempo(auxMuestreo.getBaseTiempo());
+                muestreo1Vuelta.setComentarios(auxMuestreo.getComentarios());
+                muestreo1Vuelta.setModEquipo(auxMuestreo.getModEquipo());
+                muestreo1Vuelta.setNroSerie(auxMuestreo.getNroSerie());
+                muestreo1Vuelta.setVersFirmware(auxMuestreo.getVersFirmware());
+                muestreo1Vuelta.setProtocolo(auxMuestreo.getProtocolo());
+                muestreo1Vuelta.setSesion(auxMuestreo.getSesion());
+                muestreo1Vuelta.setEvento(auxMuestreo.getEvento());
+                muestreo1Vuelta.setCantCanales(auxMuestreo.getCantCanales());
+                muestreo1Vuelta.reservaMemoriaCanalesMuestreoVuelta();
+                muestreo1Vuelta.setDistanciaTotal((float)distanciaVuelta);
+                muestreo1Vuelta.setDuracion(duracionVuelta);
+                Herramientas herram = new Herramientas();
+                // A time base of 1000 means durations are in milliseconds; any other value
+                // is treated as microseconds.
+                if (muestreo1Vuelta.getBaseTiempo() == 1000)
+                {
+                    muestreo1Vuelta.setDuracionString (herram.milisegs_a_tiempo(duracionVuelta));
+                }
+                else
+                {
+                    muestreo1Vuelta.setDuracionString(herram.microsegs_a_tiempo(duracionVuelta));
+                }
+
+                // procesar cada canal
+                // de cada canal del muestreo original, buscar y crear los canales del muestreo por vuelta
+                int cantCanales = auxMuestreo.getCantCanales();
+                for (int indice2 = 0; indice2 < cantCanales; indice2++)
+                {
+                    Canal canAux = auxMuestreo.getCanal(indice2);
+                    float minimo = 9999999f;
+                    float maximo = -9999999f;
+                    float media = 0;
+                    float auxsuma = 0;
+                    int indiceInicio = -1;
+                    int indiceFin = -1;
+                    int cantMuestras = (int)canAux.getCantMuestras();
+                    float offTime = (float)auxCampoLaps.getVuelta(indice - 1).getOffTime();
+                    // The last lap has no following record, so its end is set to a time
+                    // far past any sample, and its slice runs to the final sample.
+                    float offTimeFin = 100000000;
+                    if (indice < cantCampoLaps)
+                    {
+                        offTimeFin = (float)auxCampoLaps.getVuelta(indice).getOffTime();
+                    }
+                    float tiempoActual = 0;
+                    float muestraActual = 0;
+
+                    // corrección del algorito de búsqueda de indiceInicio e indiceFin
+                    //  en caso que no haya periodos estables en el canal analizado
+                    for (int indice4 = 0; indice4 < cantMuestras; indice4++)
+                    {
+                        tiempoActual = canAux.getTiempo(indice4);
+                        // indiceInicio becomes the last sample at or before the lap start.
+                        // indiceFin becomes the sample just before the first one past the
+                        // next lap's start. A channel with no sample before the start
+                        // falls back to index 0. One that never passes the end falls back
+                        // to its last sample.
+                        if (tiempoActual <= offTime)
+                        {
+                            indiceInicio = indice4;
+                        }
+                        if (tiempoActual > offTimeFin)
+                        {
+                            indiceFin = indice4 - 1;
+                            break;
+                        }
+                    }
+                    if (indiceInicio == -1)
+                    {
+                        indiceInicio = 0;
+                    }
+                    if (indiceFin == -1)
+                    {
+                        indiceFin = cantMuestras - 1;
+                    }
+
+                   // redefinición del tamaño total de la vuelta para ese canal
+                    int nuevaCantidadMuestras = indiceFin - indiceInicio + 1;
+                    muestreo1Vuelta.reservaMemoriaCanal(indice2);
+                    Canal aux1 = muestreo1Vuelta.getCanal(indice2); // canal del muestreo destino
+                    aux1.setNroVuelta(indice);
+                    aux1.setCantMuestras((uint)nuevaCantidadMuestras);
+                    aux1.reservaMemoriaBuffers(nuevaCantidadMuestras);
+
+                    aux1.setArchivoPla(canAux.getArchivoPla());
+                    aux1.setFechaHoraInicioRTC(canAux.getFechaHoraInicioRTC());
+                    aux1.setID(canAux.getID());
+                    aux1.setNombre(canAux.getNombre());
+                    aux1.setUnidad(canAux.getUnidad());
+                    aux1.setSUBID(canAux.getSUBID());
+                    aux1.setTipoMuestra(canAux.getTipoMuestra());
+                    aux1.setMuestrasPorSeg(canAux.getMuestrasPorSeg());
+                    aux1.setScrollX(0);
+                    aux1.setScrollY(0);
+
+                    // primero guardar los tiempos del canal
+                    aux1.setTieneTiempos(false);
+                    // Times are rebased so the first sample of the lap is 0. The flag is
+                    // set only when a nonzero raw time exists.
+                    float tiempo0 = canAux.getTiempo(indiceInicio);
+                    int indiceActual = indiceInicio;
+                    int indiceActualN = 0;
+                    while (indiceActual <= indiceFin)
+                    {
+                        float auxActual = canAux.getTiempo(indiceActual);
+                        if (auxActual != 0)
+                        {
+                            muestreo1Vuelta.getCanal(indice2).setTieneTiempos(true);
+                        }
+                        muestreo1Vuelta.getCanal(indice2).setTiempo(auxActual - tiempo0, indiceActualN);
+                        indiceActual++;
+                        indiceActualN++;
+                    }
+
+
+
+                    // segundo guardar las muestras del canal
+                    indiceActual = indiceInicio;
+                    indiceActualN = 0;
+                    // The value read here is discarded.
+                    canAux.getMuestra(0);
+                    while (indiceActual <= indiceFin)
+                    {
+
+                        muestraActual = canAux.getMuestra(indiceActual);
+                        // On the R02 and R03 channels a zero sample is replaced by the
+                        // channel maximum when that is positive, otherwise by the minimum
+                        // when that is negative. The replaced value also counts toward the
+                        // lap's mean, maximum and minimum.
+                        if ((indice2 == indiceLapdist) || (indice2 == indiceLaptime))
+                        {
+                            if (muestraActual == 0)
+                            {
+                                if (canAux.getMaximo() > 0)
+                                {
+                                    muestraActual = canAux.getMaximo();
+                                }
+                                else if (canAux.getMinimo() < 0)
+                                {
+                                    muestraActual = canAux.getMinimo();
+                                }
+                            }
+                        }
+                        auxsuma += muestraActual;
+                        if (muestraActual > maximo)
+                        {
+                            maximo = muestraActual;
+                        }
+                        if (muestraActual < minimo)
+                        {
+                            minimo = muestraActual;
+                        }
+                        muestreo1Vuelta.getCanal(indice2).setMuestra(muestraActual, indiceActualN);
+                        indiceActual++;
+                        indiceActualN++;
+                    }
+                    // nuevaCantidadMuestras can reach 0 when the end index falls one below
+                    // the start. The mean is then 0, and max and min keep their ±9999999
+                    // sentinels.
+                    if (nuevaCantidadMuestras == 0)
+                    {
+                        media = 0;
+                    }
+                    else
+                    {
+                        media = auxsuma / nuevaCantidadMuestras;
+                    }
+                    muestreo1Vuelta.getCanal(indice2).setMaximo(maximo);
+                    muestreo1Vuelta.getCanal(indice2).setMinimo(minimo);
+                    muestreo1Vuelta.getCanal(indice2).setMedia(media);
+
+                    // tercero guardar los tiempos RTC del canal
+                    indiceActual = indiceInicio;
+                    indiceActualN = 0;
+                    muestreo1Vuelta.getCanal(indice2).setTieneTiemposRTC(false);
+                    while (indiceActual <= indiceFin)
+                    {
+                        float auxActual = canAux.getTiempoRTC(indiceActual);
+                        if (auxActual != 0)
+                        {
+                            muestreo1Vuelta.getCanal(indice2).setTieneTiemposRTC(true);
+                        }
+                        muestreo1Vuelta.getCanal(indice2).setTiempoRTC(auxActual, indiceActualN);
+                        indiceActual++;
+                        indiceActualN++;
+                    }
+
+                    //cuarto guardar las distancias del canal
+                    indiceActual = indiceInicio;
+                    indiceActualN = 0;
+                    // Distances are rebased to the lap's first sample. DistanciaTotal
+                    // starts at the lap record's distance but is raised to any larger raw
+                    // distance seen, so it can exceed the lap length.
+                    float distancia0 = canAux.getDistancia(indiceInicio);
+                    muestreo1Vuelta.getCanal(indice2).setTieneDistancias(false);
+                    while (indiceActual <= indiceFin)
+                    {
+                        float auxActual = canAux.getDistancia(indiceActual);
+                        if(auxActual!=0)
+                        {
+                            muestreo1Vuelta.getCanal(indice2).setTieneDistancias(true);
+                        }
+                        if (auxActual > muestreo1Vuelta.getDistanciaTotal())
+                        {
+                            muestreo1Vuelta.setDistanciaTotal(auxActual);
+                        }
+                        muestreo1Vuelta.getCanal(indice2).setDistancia((auxActual - distancia0), indiceActualN);
+                        indiceActual++;
+                        indiceActualN++;
+                    }
+                }
+
+                // guardo el nuevo muestreo por vuelta
+                Muestreos.Add(muestreo1Vuelta);
+
+
+            }
         }
 
 

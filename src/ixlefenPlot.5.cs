@@ -1997,6 +1997,7 @@ namespace CSampler_Pro
             if(mostrarCircuito)
             {
                 //dibuja circuito del muestreo master
+                indiceMuestreoMostrarCircuito = getIndiceMuestreoMaster();
                 if(indiceMuestreoMostrarCircuito != -1)
                 {
                     if(Muestreos[ indiceMuestreoMostrarCircuito ].getTieneInfoGPS())
@@ -2022,11 +2023,11 @@ namespace CSampler_Pro
                         {
                             anchoGraficoCircuito = 200;
                             altoGraficoCircuito = (anchoGraficoCircuito * difLati) / difLongi;
-                            xGraficoCircuito = zonaGraf_ySup + (anchoZonaGraficable / 2) - (anchoGraficoCircuito / 2);
+                            xGraficoCircuito = zonaGraf_xIzq + (anchoZonaGraficable / 2) - (anchoGraficoCircuito / 2);
                             yGraficoCircuito = zonaGraf_ySup + (altoZonaGraficable / 2) - altoGraficoCircuito / 2;
                         }
-                        float dimOriX = difLati / anchoGraficoCircuito;
-                        float dimOriY = difLongi / altoGraficoCircuito;
+                        float dimOriX = difLati / altoGraficoCircuito;
+                        float dimOriY = difLongi / anchoGraficoCircuito;
                         int ptos = 0;
                         float yActual = 0;
                         float xActual = 0;
@@ -2072,13 +2073,13 @@ namespace CSampler_Pro
                                     if(latd[ i1 ] <= tiempoDistanciaCursor1)
                                     {
                                         cursor1 = latm[ i1 ];
-                                        xActual = xGraficoCircuito + ((cursor1 - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo()) / dimOriX);
+                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((cursor1 - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo()) / dimOriX);
                                     }
 
                                     if(lond[ i1 ] <= tiempoDistanciaCursor1)
                                     {
                                         cursor2 = lonm[ i1 ];
-                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((cursor2 - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo()) / dimOriY);
+                                        xActual = xGraficoCircuito + ((cursor2 - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo()) / dimOriY);
                                     }
                                 }
                             }
