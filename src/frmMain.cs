@@ -137,7 +137,7 @@ namespace CSampler_Pro
                     case DialogResult.Cancel:
                         return;
                     case DialogResult.Yes:
-                        this.TP.grabaProyecto(false, 1.01f);
+                        this.TP.grabaProyecto(false, 1.03f);
                         break;
                 }
             }
@@ -175,7 +175,7 @@ namespace CSampler_Pro
                     case DialogResult.Cancel:
                         return;
                     case DialogResult.Yes:
-                        this.TP.grabaProyecto(false, 1.01f);
+                        this.TP.grabaProyecto(false, 1.03f);
                         break;
                 }
             }
@@ -201,7 +201,7 @@ namespace CSampler_Pro
                 case DialogResult.No:
                     break;
                 case DialogResult.Yes:
-                    this.TP.grabaProyecto(false, 1.01f);
+                    this.TP.grabaProyecto(false, 1.03f);
                     break;
             }
         }
@@ -535,7 +535,7 @@ namespace CSampler_Pro
                     case DialogResult.Cancel:
                         return;
                     case DialogResult.Yes:
-                        this.TP.grabaProyecto(false, 1.01f);
+                        this.TP.grabaProyecto(false, 1.03f);
                         break;
                 }
             }

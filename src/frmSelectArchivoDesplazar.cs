@@ -121,7 +121,7 @@ namespace CSampler_Pro
         {
             // Closing does not return a result; the choice reaches the caller only through
             // tp.setArchivoDesplazar.
-            this.Dispose();
+            this.Close();
         }
 
         private void botonAceptar_Click(object sender, EventArgs e)
@@ -162,7 +162,7 @@ namespace CSampler_Pro
 
             tp.setArchivoDesplazar(nroArchivoDesplazarEspecificar, pos);
 
-            this.Dispose();
+            this.Close();
         }
     }
 }
