@@ -140,7 +140,7 @@ namespace CSampler_Pro
                     case DialogResult.Cancel:
                         return;
                     case DialogResult.Yes:
-                        this.TP.grabaProyecto(false, 1.01f);
+                        this.TP.grabaProyecto(false, 1.03f);
                         break;
                 }
             }
@@ -178,7 +178,7 @@ namespace CSampler_Pro
                     case DialogResult.Cancel:
                         return;
                     case DialogResult.Yes:
-                        this.TP.grabaProyecto(false, 1.01f);
+                        this.TP.grabaProyecto(false, 1.03f);
                         break;
                 }
             }
@@ -204,7 +204,7 @@ namespace CSampler_Pro
                 case DialogResult.No:
                     break;
                 case DialogResult.Yes:
-                    this.TP.grabaProyecto(false, 1.01f);
+                    this.TP.grabaProyecto(false, 1.03f);
                     break;
             }
         }
@@ -540,7 +540,7 @@ namespace CSampler_Pro
                     case DialogResult.Cancel:
                         return;
                     case DialogResult.Yes:
-                        this.TP.grabaProyecto(false, 1.01f);
+                        this.TP.grabaProyecto(false, 1.03f);
                         break;
                 }
             }
