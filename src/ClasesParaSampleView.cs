@@ -288,6 +288,13 @@ namespace CSampler_Pro
 
     }
 
+    // Meaning of a calendar entry's VALUE_X, which is also the index of its entry in the DATE
+    // field: the start-test date is the first one.
+    public enum METODOS_ENUM
+    {
+        tCH_START_TEST = 0
+    }
+
     public class FECHA_CALENDARIO
     {
         private DateTime DATE;

@@ -1016,6 +1016,16 @@ namespace CSampler_Pro
             {
                 return (-1);
             }
+            // The MUESTREO CANALES descriptors are the hardware channels the result fields name by ID.
+            for (int nroCanal = 1; nroCanal <= this.getBloqueDATOSMUESTREOS_CANT_CANALES(); nroCanal++)
+            {
+                CANAL_HARDWARE ch = new CANAL_HARDWARE();
+                ch.setID_HARD(this.getBloqueDATOSMUESTREOS_ID_CANAL(nroCanal));
+                ch.setNAME_CANAL(this.getBloqueDATOSMUESTREOS_NOMBRE_CANAL(nroCanal));
+                ch.setFREQ_MUESTREO((UInt16)this.getBloqueDATOSMUESTREOS_freq_CANAL(nroCanal));
+                ch.setUNIDAD(this.getBloqueDATOSMUESTREOS_UNIDAD_CANAL(nroCanal));
+                this.br.agregaCanalHardware(ch);
+            }
             //salteo nombre tag del bloque y tamaño del bloque
             offset += (10 + 4);
             Byte cant_campos_bloque = leeUnsignedByte(offset, "M");

@@ -2114,7 +2114,6 @@ namespace CSampler_Pro
                     armaReporte();
                     reportePanel.Visible = true;
 
-                    reportePanel.MouseUp += pantallaPlot_botonMouseUp;
                     pantallaPlot.Controls.Add(reportePanel);
                     reportePanel.BringToFront();
                 }

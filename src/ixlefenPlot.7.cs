@@ -908,16 +908,7 @@ namespace CSampler_Pro
             reportePanel.GridLines = true;
 
             reportePanel.OwnerDraw = true;
-            // These handlers are added again on every rebuild, so each build adds one more call of
-            // each handler per event.
-            reportePanel.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(reportePanel_DrawColumnHeader);
-            reportePanel.DrawItem += new DrawListViewItemEventHandler(reportePanel_DrawItem);
-            reportePanel.DrawSubItem += new DrawListViewSubItemEventHandler(reportePanel_DrawSubItem);
-
-            reportePanel.MouseUp += new MouseEventHandler(reportePanel_MouseUp);
-            reportePanel.MouseMove += new MouseEventHandler(reportePanel_MouseMove);
-            reportePanel.ColumnWidthChanged += new ColumnWidthChangedEventHandler(reportePanel_ColumnWidthChanged);
-            reportePanel.Invalidated += new InvalidateEventHandler(reportePanel_Invalidated);
+            // The handlers are attached once, where reportePanel is created.
 
             reportePanel.Clear();
             reportePanel.Font = new Font("Tahoma", 8, FontStyle.Bold);
@@ -1079,9 +1070,85 @@ namespace CSampler_Pro
             reportePanel.Invalidate();
         }
 
+        /// <summary>
+        /// One row per event, grouped by engine in the order the engines are first seen. The events
+        /// are the alarms the general summary counts: status not 0 and channel not E11.
+        /// </summary>
         private void armaEventosPorMotor()
         {
+            List<string> listaCanal = new List<string>();
 
+            // Cabeceras
+            listaCanal.Add("Motor");
+            listaCanal.Add("Archivo");
+            listaCanal.Add("Piloto");
+            listaCanal.Add("Evento");
+
+            List<string> motores = new List<string>();
+
+            for (int i = 0; i < getCantMuestreos(); i++)
+            {
+                if ((Muestreos[i].getBloqueResultado() != null) && (motores.Contains(Muestreos[i].getMotor()) == false))
+                    motores.Add(Muestreos[i].getMotor());
+            }
+
+            // ARMA ReportePanel
+
+            reportePanel.View = System.Windows.Forms.View.Details;
+            reportePanel.GridLines = true;
+
+            reportePanel.OwnerDraw = true;
+
+            reportePanel.Clear();
+            reportePanel.Font = new Font("Tahoma", 8, FontStyle.Bold);
+            reportePanel.HeaderStyle = ColumnHeaderStyle.Clickable;
+
+            for (int col = 0; col < listaCanal.Count(); col++)
+            {
+                reportePanel.Columns.Add(listaCanal[col]);
+            }
+
+            for (int m = 0; m < motores.Count(); m++)
+            {
+                for (int i = 0; i < getCantMuestreos(); i++)
+                {
+                    if ((Muestreos[i].getBloqueResultado() == null) || (Muestreos[i].getMotor() != motores[m]))
+                        continue;
+
+                    for (int j = 0; j < Muestreos[i].getBloqueResultado().getCampoAlarmas().getNroAlarmas(); j++)
+                    {
+                        if ((Muestreos[i].getBloqueResultado().getCampoAlarmas().getAlarma(j).getSTATUS() != 0 && Muestreos[i].getBloqueResultado().getCampoAlarmas().getAlarma(j).getIDCANAL() != "E11"))
+                        {
+                            string IDCANAL = Muestreos[i].getBloqueResultado().getCampoAlarmas().getAlarma(j).getIDCANAL();
+                            string NAME_CANAL = Muestreos[i].getBloqueResultado().getNAME_CANALfromID_HARD(IDCANAL);
+
+                            ListViewItem item = new ListViewItem();
+                            item.Text = motores[m];
+                            item.BackColor = System.Drawing.Color.FromArgb(255, 234, 242, 221);
+                            item.UseItemStyleForSubItems = false;
+
+                            item.SubItems.Add(System.IO.Path.GetFileName(Muestreos[i].getArchivoPla()));
+                            item.SubItems.Add(Muestreos[i].getPiloto());
+                            item.SubItems.Add(NAME_CANAL);
+
+                            item.SubItems[1].BackColor = System.Drawing.Color.FromArgb(255, 234, 242, 221);
+                            item.SubItems[2].BackColor = System.Drawing.Color.FromArgb(255, 234, 242, 221);
+                            item.SubItems[3].ForeColor = System.Drawing.Color.FromArgb(255, 255, 255, 255);
+                            item.SubItems[3].BackColor = System.Drawing.Color.FromArgb(255, 254, 0, 2);
+
+                            reportePanel.Items.Add(item);
+                        }
+                    }
+                }
+            }
+
+            reportePanel.AllowColumnReorder = true;
+            reportePanel.FullRowSelect = true;
+            reportePanel.MultiSelect = false;
+            //============= autocompleta ancho de columnas:
+
+            for (int col = 0; col < reportePanel.Columns.Count; col++)
+                reportePanel.AutoResizeColumn(col, ColumnHeaderAutoResizeStyle.ColumnContent);
         }
 
         // ----- Reportes: Reportes -----

@@ -286,6 +286,16 @@ namespace CSampler_Pro
 
             muestreosCargados = new ListView();
             reportePanel = new ListView();
+            // The report's handlers are attached here once; the report is rebuilt on every full redraw.
+            reportePanel.DrawColumnHeader += new DrawListViewColumnHeaderEventHandler(reportePanel_DrawColumnHeader);
+            reportePanel.DrawItem += new DrawListViewItemEventHandler(reportePanel_DrawItem);
+            reportePanel.DrawSubItem += new DrawListViewSubItemEventHandler(reportePanel_DrawSubItem);
+
+            reportePanel.MouseUp += new MouseEventHandler(reportePanel_MouseUp);
+            reportePanel.MouseMove += new MouseEventHandler(reportePanel_MouseMove);
+            reportePanel.ColumnWidthChanged += new ColumnWidthChangedEventHandler(reportePanel_ColumnWidthChanged);
+            reportePanel.Invalidated += new InvalidateEventHandler(reportePanel_Invalidated);
+            reportePanel.MouseUp += pantallaPlot_botonMouseUp;
 
             modoEjeX = EJE_X_MODOTIEMPO;
 
