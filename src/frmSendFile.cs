@@ -148,7 +148,10 @@ namespace CSampler_Pro
                     // instead of blending them.
                     g.DrawImage(graphImgTablaMuestreos, tp.getzonaGrafXizq(), 0);
 
-                    image.Save(pathImagenFileTemp);
+                    // Saved through a managed stream, which maps the "\\" path like every other file
+                    // here; a bare file name goes to libgdiplus as it is. PNG is what Save(name) writes.
+                    using (FileStream archivoCaptura = File.Create(pathImagenFileTemp))
+                        image.Save(archivoCaptura, System.Drawing.Imaging.ImageFormat.Png);
 
                     g.Dispose();
                     image.Dispose();
@@ -240,7 +243,9 @@ namespace CSampler_Pro
                     g.CompositingMode = CompositingMode.SourceCopy;
                     g.DrawImage(graphImgTablaMuestreos, tp.getzonaGrafXizq(), 0);
 
-                    image.Save(pathImagenFileTemp);
+                    // Through a managed stream, as in botonEnviarEmail_Click.
+                    using (FileStream archivoCaptura = File.Create(pathImagenFileTemp))
+                        image.Save(archivoCaptura, System.Drawing.Imaging.ImageFormat.Png);
 
                     g.Dispose();
                     image.Dispose();
@@ -320,6 +325,7 @@ namespace CSampler_Pro
                     }
                     catch (Exception e4)
                     {
+                        pantallaEspera.cerrarAhora = true;
                         // On a failed copy the temporary files are still deleted. If that deletion
                         // also fails, its message is shown instead of the copy error.
                         try
