@@ -100,6 +100,9 @@ namespace CSampler_Pro
         private void botonSalir_Click(object sender, EventArgs e)
         {
             borraArchivosTemp();
+            // Closing first ends the modal loop, which enables the other windows again. Under Mono,
+            // disposing alone leaves them disabled.
+            this.Close();
             this.Dispose();
         }
 
