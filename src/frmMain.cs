@@ -641,7 +641,16 @@ namespace CSampler_Pro
                 // through the shell association, and any failure, such as a missing file or no
                 // viewer, shows the message.
                 string manual = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Manual_CSampler.pdf";
-                System.Diagnostics.Process.Start(manual); // Abre con visor predeterminado
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    // Mono tries to run a document instead of opening it, so the manual is handed
+                    // to the desktop's opener; a missing manual fails as Process.Start does.
+                    if (!File.Exists(manual))
+                        throw new FileNotFoundException(manual);
+                    System.Diagnostics.Process.Start("xdg-open", "\"" + manual.Replace('\\', Path.DirectorySeparatorChar) + "\"");
+                }
+                else
+                    System.Diagnostics.Process.Start(manual); // Abre con visor predeterminado
             }
             catch (Exception)
             {

@@ -587,14 +587,36 @@ namespace CSampler_Pro
         {
             Bitmap bm2print = new Bitmap(getTablaMuestreosCargados().Width, getTablaMuestreosCargados().Height);
             getTablaMuestreosCargados().DrawToBitmap(bm2print, new Rectangle(0, 0, getTablaMuestreosCargados().Width, getTablaMuestreosCargados().Height));
+            dibujaFilasTablaMuestreos(bm2print);
             Bitmap fondo = new Bitmap(getImagen());
             Graphics g = Graphics.FromImage(fondo);
             // SourceCopy replaces the pixels under the table instead of blending into them.
             g.CompositingMode = CompositingMode.SourceCopy;
+            // libgdiplus copies the source over the whole bitmap, clearing it outside the table,
+            // unless the copy is clipped to the table.
+            g.SetClip(new Rectangle(getzonaGrafXizq(), 0, bm2print.Width, bm2print.Height));
             // draw one image over the other
             g.DrawImage(bm2print, getzonaGrafXizq(), 0);
             // draw the combined image to the print document
             e.Graphics.DrawImage(fondo, e.MarginBounds);
+        }
+
+        /// <summary>
+        /// Mono draws a ListView's rows in an inner control that DrawToBitmap leaves out, so the
+        /// rows of the loaded-files table are drawn onto its bitmap here. Elsewhere there is no
+        /// such control and nothing is drawn.
+        /// </summary>
+        public void dibujaFilasTablaMuestreos(Bitmap tabla)
+        {
+            Control filas = typeof(ListView).GetField("item_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(getTablaMuestreosCargados()) as Control;
+            if (filas == null || filas.Width <= 0 || filas.Height <= 0)
+                return;
+            using (Bitmap bmFilas = new Bitmap(filas.Width, filas.Height))
+            using (Graphics g = Graphics.FromImage(tabla))
+            {
+                filas.DrawToBitmap(bmFilas, new Rectangle(0, 0, filas.Width, filas.Height));
+                g.DrawImage(bmFilas, filas.Left, filas.Top);
+            }
         }
 
         //-------------- SCROLL DESPLAZAR TIEMPOS / DISTANCIAS

@@ -637,6 +637,20 @@ namespace CSampler_Pro
                 tsbCImpresora.Visible = true;
                 ts.Items.Add(tsbCImpresora);
             }
+            else
+            {
+                // Mono's preview has a ToolBar instead, whose print button prints nothing, and it
+                // leaves the document on its preview controller; the document is printed here.
+                foreach (Control c in Controls)
+                    if (c is ToolBar)
+                        ((ToolBar)c).ButtonClick += (s, e) =>
+                        {
+                            if (e.Button.ToolTipText != "Print")
+                                return;
+                            Document.PrintController = new System.Drawing.Printing.StandardPrintController();
+                            Document.Print();
+                        };
+            }
         }
 
         /// <summary>
