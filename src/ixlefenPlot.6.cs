@@ -1052,6 +1052,8 @@ namespace CSampler_Pro
 
             formularioMain.actualizaBotones();
 
+            // The side windows still list the recordings of the project left behind.
+            refrescaInterface();
         }
 
         //si lo estoy usando de modo plugin no puedo esconderlo en este caso

@@ -33,8 +33,13 @@ namespace CSampler_Pro.Tests
         [InlineData("botonResetearTodo")]
         public void NuevoYResetearPreguntanSiHayCambiosYVacianElProyecto(string boton)
         {
+            string archivo = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "nuevo-" + System.Guid.NewGuid().ToString("N") + ".pla");
+            PlaFile.Simple(laps: 1).Write(archivo);
             using (frmMain ventana = Programa.Abrir())
             {
+                Assert.True(ventana.TP.agregaMuestreo(archivo));
+                ventana.TP.setVisibleMuestreo(0, true);
+                ventana.TP.refrescaInterface();
                 ventana.TP.getPanel(0).setNombre("Otro");
                 marcarModificado(ventana.TP);
 
@@ -46,6 +51,9 @@ namespace CSampler_Pro.Tests
                 Assert.Contains("modificado", Assert.Single(dialogos));
                 Assert.False(ventana.TP.modificadoProyecto());
                 Assert.Equal("Panel 1", ventana.TP.getPanel(0).getNombre());
+                // The side windows no longer list the recording or its channels.
+                Assert.Empty(ventana.MdiChildren.OfType<frmDatosGraficar>().Single().Controls.OfType<TreeView>().Single().Nodes);
+                Assert.Empty(ventana.MdiChildren.OfType<frmListaCanales>().Single().Controls.OfType<ListView>().Single().Items);
             }
         }
 
