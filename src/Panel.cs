@@ -116,9 +116,9 @@ namespace CSampler_Pro
             if (totalGrupos >= 8)
                 return;
 
-            // The new group's number is the count before adding it. After deletions this can
-            // repeat a number that is still in use.
-            Grupo agregaGrupo = new Grupo(this.cantGrupos);
+            // The new group's number is one above the highest in use, so it stays unique after
+            // deletions and IntercambiaGrupos can still swap it.
+            Grupo agregaGrupo = new Grupo(this.cantGrupos == 0 ? 0 : this.Grupos.Max(g => g.getNroGrupo()) + 1);
             this.Grupos.Add(agregaGrupo);
             this.cantGrupos = this.Grupos.Count();
 

@@ -353,6 +353,9 @@ namespace CSampler_Pro
 
         private void frmListaCanales_KeyDown(object sender, KeyEventArgs e)
         {
+            // Keys typed in the search box are text, not window shortcuts.
+            if (buscar.Focused)
+                return;
             if (e.KeyCode == Keys.D)
             {
                 tp.abreFormularios("formdatosgraficar");

@@ -30,7 +30,7 @@ namespace CSampler_Pro {
         }
 
         private void botonSalir_Click(object sender, EventArgs e) {
-            Dispose();
+            Close();
         }
 
         private void frmSetEscala_Load(object sender, EventArgs e) {
@@ -78,7 +78,8 @@ namespace CSampler_Pro {
             }
             // The chart is redrawn in both modes before the dialog closes.
             tp.graficaPlot(true);
-            Dispose();
+            // Close ends ShowDialog; a Dispose here leaves the other windows disabled under Mono.
+            Close();
         }
 
         /// <summary>

@@ -461,6 +461,8 @@ namespace CSampler_Pro
 		/// </summary>
 		private void lostFocusNombrePanel(object sender, EventArgs e)
 		{
+			// Disposing the focused box raises LostFocus again (Mono), so the handler is removed first.
+			(sender as TextBox).LostFocus -= lostFocusNombrePanel;
 			Paneles[panelActual].setNombre((sender as TextBox).Text);
 			(sender as TextBox).Dispose();
 			TextBoxNombrePanel = null;
