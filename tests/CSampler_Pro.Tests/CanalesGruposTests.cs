@@ -7,6 +7,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
+using static CSampler_Pro.Tests.Programa;
+
 namespace CSampler_Pro.Tests
 {
     // Channel list, groups, panels, marks and channel properties, with two recordings visible.
@@ -48,8 +50,6 @@ namespace CSampler_Pro.Tests
             Directory.Delete(dir, true);
         }
 
-        static T Campo<T>(object o, string nombre) => (T)o.GetType().GetField(nombre, Privado).GetValue(o);
-        static object Llamar(object o, string metodo, params object[] args) => o.GetType().GetMethod(metodo, Privado).Invoke(o, args);
 
         frmListaCanales Lista => Campo<frmListaCanales>(tp, "formListaCanales");
         string[] CanalesEnLista => Campo<ListView>(Lista, "listadoCanales").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();

@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
 
+using static CSampler_Pro.Tests.Programa;
+
 namespace CSampler_Pro.Tests
 {
     // Sending the loaded recordings as a zip by e-mail (frmSendFile, MapiMailMessage). The mail
@@ -29,8 +31,6 @@ namespace CSampler_Pro.Tests
             Directory.Delete(dir, true);
         }
 
-        const BindingFlags Todo = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-        static void Llamar(object o, string metodo) => o.GetType().GetMethod(metodo, Todo).Invoke(o, new object[] { null, EventArgs.Empty });
 
         [Fact]
         public void EnviarEmailComprimeLasGrabacionesSeleccionadasYLasAdjuntaAUnMensajeNuevo()
@@ -53,10 +53,10 @@ namespace CSampler_Pro.Tests
                     timer.Stop();
                     try
                     {
-                        var lista = (ListView)envio.GetType().GetField("listaArchivosCargados", Todo).GetValue(envio);
+                        var lista = Campo<ListView>(envio, "listaArchivosCargados");
                         Assert.Equal(2, lista.Items.Count);
                         foreach (ListViewItem item in lista.Items) item.Selected = true;
-                        vistos = Programa.Responder(DialogResult.OK, () => Llamar(envio, "botonEnviarEmail_Click"));
+                        vistos = Programa.Responder(DialogResult.OK, () => Llamar(envio, "botonEnviarEmail_Click", null, EventArgs.Empty));
 
                         Assert.Empty(Application.OpenForms.OfType<frmEspera>());
                         string[] mensaje = File.ReadAllLines(Directory.GetFiles(correo).Single());
@@ -71,10 +71,10 @@ namespace CSampler_Pro.Tests
                         }
                     }
                     catch (Exception ex) { error = ExceptionDispatchInfo.Capture(ex); }
-                    Llamar(envio, "botonSalir_Click");
+                    Llamar(envio, "botonSalir_Click", null, EventArgs.Empty);
                 };
                 timer.Start();
-                Llamar(ventana, "botonEnviarArchivos_Click");
+                Llamar(ventana, "botonEnviarArchivos_Click", null, EventArgs.Empty);
                 timer.Dispose();
                 error?.Throw();
 

@@ -6,6 +6,8 @@ using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using Xunit;
 
+using static CSampler_Pro.Tests.Programa;
+
 namespace CSampler_Pro.Tests
 {
     // The file manager (frmFileManager) and the loading of recordings with their laps.
@@ -16,10 +18,6 @@ namespace CSampler_Pro.Tests
         public FileManagerTests() { Directory.CreateDirectory(dir); }
         public void Dispose() { Directory.Delete(dir, true); }
 
-        static object Llamar(object o, string metodo, params object[] args) =>
-            o.GetType().GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
-        static T Campo<T>(object o, string nombre) =>
-            (T)o.GetType().GetField(nombre, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
         string Escribir(string nombre, PlaFile p)
         {

@@ -9,16 +9,26 @@ namespace CSampler_Pro.Tests
     {
         public static frmMain Abrir()
         {
+            // The real pointer is kept in a corner no window reaches, so it sends them no events.
+            Cursor.Position = new System.Drawing.Point(Screen.PrimaryScreen.Bounds.Right - 1, Screen.PrimaryScreen.Bounds.Bottom - 1);
             frmMain ventana = new frmMain();
             ventana.Show();
             Application.DoEvents();
             return ventana;
         }
 
+        private const System.Reflection.BindingFlags Miembros = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
+
+        // A field of a form or object, private ones included.
+        public static T Campo<T>(object o, string nombre) => (T)o.GetType().GetField(nombre, Miembros).GetValue(o);
+
+        // Calls a method of a form or object, private handlers included.
+        public static object Llamar(object o, string metodo, params object[] args) => o.GetType().GetMethod(metodo, Miembros).Invoke(o, args);
+
         // Clicks a toolbar button of the main window, as a user does.
         public static void Pulsar(frmMain ventana, string boton)
         {
-            ((ToolStripItem)typeof(frmMain).GetField(boton, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(ventana)).PerformClick();
+            Campo<ToolStripItem>(ventana, boton).PerformClick();
             Application.DoEvents();
         }
 

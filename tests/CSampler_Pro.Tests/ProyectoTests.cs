@@ -5,6 +5,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
+using static CSampler_Pro.Tests.Programa;
+
 namespace CSampler_Pro.Tests
 {
     // Projects (.cpf) save and open, shifting files with the arrow keys, Delta-T.
@@ -33,8 +35,6 @@ namespace CSampler_Pro.Tests
 
         string Pla(string nombre, PlaFile pla) { string p = Path.Combine(dir, nombre); pla.Write(p); return p; }
 
-        static T Campo<T>(object obj, string nombre) => (T)obj.GetType().GetField(nombre, Priv).GetValue(obj);
-        static void Boton(frmMain v, string nombre) => Campo<ToolStripButton>(v, nombre).PerformClick();
         static void Tecla(ixlefenPlot tp, Keys k) => typeof(Control).GetMethod("OnKeyDown", Priv).Invoke(tp.getFormulario(), new object[] { new KeyEventArgs(k) });
 
         // Answers a file dialog with the given path, the file-shift picker with its A1 row, and
@@ -97,12 +97,12 @@ namespace CSampler_Pro.Tests
                 float desplazamiento = tp.getMuestreo(3).getScrollX();
                 v.botonDeltaT.PerformClick();
 
-                Assert.Equal(new[] { "Save" }, Contestar(cpf, () => Boton(v, "botonGrabarProyecto")));
+                Assert.Equal(new[] { "Save" }, Contestar(cpf, () => Pulsar(v, "botonGrabarProyecto")));
                 Assert.True(File.Exists(cpf));
                 Assert.Equal(dir, (string)settings.GetType().GetProperty("carpetaProyectos").GetValue(settings));
-                Boton(v, "botonResetearTodo");
+                Pulsar(v, "botonResetearTodo");
                 Assert.Equal(0, tp.getCantMuestreos());
-                Assert.Equal(new[] { "Open" }, Contestar(cpf, () => Boton(v, "botonAbrirProyecto")));
+                Assert.Equal(new[] { "Open" }, Contestar(cpf, () => Pulsar(v, "botonAbrirProyecto")));
 
                 Assert.Equal(7, tp.getCantMuestreos());
                 Assert.Equal(new[] { 0, 3 }, Enumerable.Range(0, 7).Where(i => tp.getMuestreo(i).getVisible()));
@@ -178,8 +178,8 @@ namespace CSampler_Pro.Tests
                 tp.agregaMuestreo(b);                    // a: 0, 1; b: 2, 3
                 tp.setVisibleMuestreo(0, true);
                 tp.setVisibleMuestreo(2, true);
-                Boton(v, "botonActivarDesactivarScroll");
-                Assert.Equal(new[] { "picker: P,A1" }, Contestar(null, () => Boton(v, "botonDesplazarArchivo1")));
+                Pulsar(v, "botonActivarDesactivarScroll");
+                Assert.Equal(new[] { "picker: P,A1" }, Contestar(null, () => Pulsar(v, "botonDesplazarArchivo1")));
                 Assert.Equal(2, tp.getArchivoDesplazar(0));
                 // The picker closed: Mono enables the other windows again.
                 var hwnd = typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd");
@@ -195,7 +195,7 @@ namespace CSampler_Pro.Tests
                 Assert.Equal(cursor, tp.getTiempoDistanciaCursor1());
                 Assert.True(tp.modificadoProyecto());
 
-                Boton(v, "botonActivarDesactivarScroll");
+                Pulsar(v, "botonActivarDesactivarScroll");
                 Assert.False(tp.getMostrarDesplazarTiemposDistancias());
                 Assert.Equal(0f, tp.getMuestreo(2).getScrollX());
             }
@@ -212,7 +212,7 @@ namespace CSampler_Pro.Tests
                 v.TP.setVisibleMuestreo(0, true);
                 typeof(ixlefenPlot).GetField("PRY_pathCompletoArchivoProyectoActual", Priv).SetValue(v.TP, cpf);
                 v.TP.setModificadoProyecto(true);
-                string[] dialogos = Programa.Responder(DialogResult.Yes, () => Boton(v, "botonResetearTodo"));
+                string[] dialogos = Programa.Responder(DialogResult.Yes, () => Pulsar(v, "botonResetearTodo"));
                 Assert.Single(dialogos);
                 Assert.Contains("modificado", dialogos[0]);
                 Assert.Equal(1.03f, BitConverter.ToSingle(File.ReadAllBytes(cpf), 0));

@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
+using static CSampler_Pro.Tests.Programa;
+
 namespace CSampler_Pro.Tests
 {
     // Report panels: the general summary per engine, the events per engine and the date range.
@@ -17,7 +19,6 @@ namespace CSampler_Pro.Tests
         public void Dispose() { Directory.Delete(dir, true); }
 
         const BindingFlags Todo = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-        static T Campo<T>(object o, string nombre) => (T)o.GetType().GetField(nombre, Todo).GetValue(o);
 
         // Loads the recordings as the file manager does and shows the first one.
         void Cargar(frmMain ventana, params (string Nombre, PlaFile Pla)[] archivos)
@@ -42,7 +43,7 @@ namespace CSampler_Pro.Tests
         }
 
         static void MenuReporte(frmMain ventana, string item) =>
-            ventana.TP.GetType().GetMethod("SubMenuPopUp_ClickItem", Todo).Invoke(ventana.TP, new object[] { new ToolStripMenuItem(item), EventArgs.Empty });
+            Llamar(ventana.TP, "SubMenuPopUp_ClickItem", new ToolStripMenuItem(item), EventArgs.Empty);
 
         static string[][] Filas(ListView lista) =>
             lista.Items.Cast<ListViewItem>().Select(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text ?? "").ToArray()).ToArray();
