@@ -141,11 +141,14 @@ namespace CSampler_Pro
                     Bitmap graphImgTablaMuestreos = new Bitmap(tp.getTablaMuestreosCargados().Width, tp.getTablaMuestreosCargados().Height);
 
                     tp.getTablaMuestreosCargados().DrawToBitmap(graphImgTablaMuestreos, new Rectangle(0, 0, tp.getTablaMuestreosCargados().Width, tp.getTablaMuestreosCargados().Height));
+                    tp.dibujaFilasTablaMuestreos(graphImgTablaMuestreos);
 
                     Bitmap image = new Bitmap(tp.getImagen());
 
                     Graphics g = Graphics.FromImage(image);
                     g.CompositingMode = CompositingMode.SourceCopy;
+                    // libgdiplus clears the rest of the image unless the copy is clipped to the table.
+                    g.SetClip(new Rectangle(tp.getzonaGrafXizq(), 0, graphImgTablaMuestreos.Width, graphImgTablaMuestreos.Height));
                     // The loaded-samples table is pasted over a copy of the chart image at x =
                     // getzonaGrafXizq, y = 0. SourceCopy replaces the pixels, alpha included,
                     // instead of blending them.
@@ -239,11 +242,14 @@ namespace CSampler_Pro
                     Bitmap graphImgTablaMuestreos = new Bitmap(tp.getTablaMuestreosCargados().Width, tp.getTablaMuestreosCargados().Height);
 
                     tp.getTablaMuestreosCargados().DrawToBitmap(graphImgTablaMuestreos, new Rectangle(0, 0, tp.getTablaMuestreosCargados().Width, tp.getTablaMuestreosCargados().Height));
+                    tp.dibujaFilasTablaMuestreos(graphImgTablaMuestreos);
 
                     Bitmap image = new Bitmap(tp.getImagen());
 
                     Graphics g = Graphics.FromImage(image);
                     g.CompositingMode = CompositingMode.SourceCopy;
+                    // libgdiplus clears the rest of the image unless the copy is clipped to the table.
+                    g.SetClip(new Rectangle(tp.getzonaGrafXizq(), 0, graphImgTablaMuestreos.Width, graphImgTablaMuestreos.Height));
                     g.DrawImage(graphImgTablaMuestreos, tp.getzonaGrafXizq(), 0);
 
                     // Through a managed stream, as in botonEnviarEmail_Click.

@@ -56,6 +56,7 @@ namespace CSampler_Pro.Tests
                         var lista = Campo<ListView>(envio, "listaArchivosCargados");
                         Assert.Equal(2, lista.Items.Count);
                         foreach (ListViewItem item in lista.Items) item.Selected = true;
+                        Campo<CheckBox>(envio, "opcionInluirCapturaPantalla").Checked = true;
                         vistos = Programa.Responder(DialogResult.OK, () => Llamar(envio, "botonEnviarEmail_Click", null, EventArgs.Empty));
 
                         Assert.Empty(Application.OpenForms.OfType<frmEspera>());
@@ -68,6 +69,9 @@ namespace CSampler_Pro.Tests
                         {
                             entradas = z.Cast<ZipEntry>().Select(en => en.Name).ToArray();
                             Assert.Equal(File.ReadAllBytes(b), new BinaryReader(z.GetInputStream(z.GetEntry("b.pla"))).ReadBytes((int)new FileInfo(b).Length));
+                            // The capture keeps the plot around the recordings table pasted on it.
+                            using (var captura = new System.Drawing.Bitmap(z.GetInputStream(z.GetEntry("Captura.jpg"))))
+                                Assert.Equal(System.Drawing.Color.White.ToArgb(), captura.GetPixel(captura.Width / 2, captura.Height - 1).ToArgb());
                         }
                     }
                     catch (Exception ex) { error = ExceptionDispatchInfo.Capture(ex); }
@@ -79,7 +83,8 @@ namespace CSampler_Pro.Tests
                 error?.Throw();
 
                 Assert.Empty(vistos);
-                Assert.Equal(new[] { "a.pla", "b.pla" }, entradas);
+                Assert.Equal(new[] { "a.pla", "b.pla", "Captura.jpg" }, entradas);
+                Assert.True(ventana.Enabled);
             }
         }
 
