@@ -119,6 +119,7 @@ namespace CSampler_Pro.Tests
                 Assert.True(desplazamiento < 0);
                 Assert.Equal(desplazamiento, tp.getMuestreo(3).getScrollX());
                 Assert.True(p.getDeltaTActiva());
+                Assert.True(v.botonDeltaT.Checked);
                 Assert.Equal("Delta-Offset (A1 - P)", p.getGrupoDeltaT().getCanalVisualizado(0).getNombre());
                 Assert.StartsWith("prueba.cpf", tp.getFormulario().Text);
             }
