@@ -930,20 +930,7 @@ namespace CSampler_Pro
 
             // ARMA ReportePanel
 
-            reportePanel.View = System.Windows.Forms.View.Details;
-            reportePanel.GridLines = true;
-
-            reportePanel.OwnerDraw = true;
-            // The handlers are attached once, where reportePanel is created.
-
-            reportePanel.Clear();
-            reportePanel.Font = new Font("Tahoma", 8, FontStyle.Bold);
-            reportePanel.HeaderStyle = ColumnHeaderStyle.Clickable;
-
-            for (int col = 0; col < listaCanal.Count(); col++)
-            {
-                reportePanel.Columns.Add(listaCanal[col]);
-            }
+            preparaReportePanel(listaCanal);
 
             for (int row = 0; row < cantDatos; row++)
             {
@@ -1097,6 +1084,27 @@ namespace CSampler_Pro
         }
 
         /// <summary>
+        /// Empties the report sheet and gives it the style and the columns both reports share.
+        /// </summary>
+        private void preparaReportePanel(List<string> listaCanal)
+        {
+            reportePanel.View = System.Windows.Forms.View.Details;
+            reportePanel.GridLines = true;
+
+            reportePanel.OwnerDraw = true;
+            // The handlers are attached once, where reportePanel is created.
+
+            reportePanel.Clear();
+            reportePanel.Font = new Font("Tahoma", 8, FontStyle.Bold);
+            reportePanel.HeaderStyle = ColumnHeaderStyle.Clickable;
+
+            for (int col = 0; col < listaCanal.Count(); col++)
+            {
+                reportePanel.Columns.Add(listaCanal[col]);
+            }
+        }
+
+        /// <summary>
         /// One row per event, grouped by engine in the order the engines are first seen. The events
         /// are the alarms the general summary counts: status not 0 and channel not E11.
         /// </summary>
@@ -1120,19 +1128,7 @@ namespace CSampler_Pro
 
             // ARMA ReportePanel
 
-            reportePanel.View = System.Windows.Forms.View.Details;
-            reportePanel.GridLines = true;
-
-            reportePanel.OwnerDraw = true;
-
-            reportePanel.Clear();
-            reportePanel.Font = new Font("Tahoma", 8, FontStyle.Bold);
-            reportePanel.HeaderStyle = ColumnHeaderStyle.Clickable;
-
-            for (int col = 0; col < listaCanal.Count(); col++)
-            {
-                reportePanel.Columns.Add(listaCanal[col]);
-            }
+            preparaReportePanel(listaCanal);
 
             for (int m = 0; m < motores.Count(); m++)
             {
