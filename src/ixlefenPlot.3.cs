@@ -185,8 +185,8 @@ namespace CSampler_Pro
                     if (posRelativa.X > this.zonaGraf_xIzq && posRelativa.X < this.zonaGraf_xDer)
                         this.tiempoDistanciaCursor1 = this.getTiempoDistanciaDePixel(posRelativa.X);
                     this.graficaPlot(false);
-                    seHizoDobleClickEnMaximoMinimoVisible = false;
                 }
+                seHizoDobleClickEnMaximoMinimoVisible = false;
             }
 
             if (e.Button == MouseButtons.Right)

@@ -484,6 +484,9 @@ namespace CSampler_Pro
 
 		public void pantallaPlot_botonMouseDown(object sender, MouseEventArgs e)
 		{
+			// A click on the picture gives the keys back to the plot window (Mono leaves them with
+			// the main window after a dialog closes).
+			formulario.Focus();
 			// In group-move mode the position is read from Control.MousePosition and converted to
 			// plot coordinates. A drag starts from the group under the pointer.
 			if (moviendoGrupo)

@@ -281,9 +281,17 @@ namespace CSampler_Pro.Tests
             float xMinimo = Campo<int>("zonaGraf_xDer") - ancho * 3 + ancho / 2;
 
             tp.pantallaPlot_botonMouseDown(null, Raton(xMinimo, y, 2));
+            tp.pantallaPlot_botonMouseUp(null, Raton(xMinimo, y, 2));
 
             Assert.Equal(canal.getTiempoDistanciaMinimoVisibleCanal(), tp.getTiempoDistanciaCursor1());
             Assert.True(tp.getTiempoDistanciaCursor1() > 0);
+
+            // Only that release is skipped: the next click places cursor 1 under the pointer.
+            Point p = new Point((int)PixelA(0.25f), (int)YMedio);
+            Cursor.Position = Campo<PictureBox>("pantallaPlot").PointToScreen(p);
+            tp.pantallaPlot_botonMouseDown(null, Raton(p.X, p.Y));
+            tp.pantallaPlot_botonMouseUp(null, Raton(p.X, p.Y));
+            Assert.Equal(tp.getTiempoDistanciaDePixel(p.X), tp.getTiempoDistanciaCursor1());
         }
 
         [Fact]
@@ -312,6 +320,10 @@ namespace CSampler_Pro.Tests
             Assert.Equal(4, tp.getDecimalesParaCanal("S02"));
             Assert.Empty(Application.OpenForms.OfType<frmPrecision>());
             Assert.True(ventana.Enabled);
+
+            // A click on the plot gives the keys back to the plot window (KeyPreview takes them there).
+            tp.pantallaPlot_botonMouseDown(null, Raton(PixelA(0.5f), YMedio));
+            Assert.True(Campo<Form>("formulario").ContainsFocus);
         }
     }
 }
