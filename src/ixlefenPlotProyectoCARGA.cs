@@ -576,6 +576,12 @@ namespace CSampler_Pro
                     desplazandoArchivo1 = false;
                     desplazandoArchivo2 = true;
                 }
+                // Only the interface is loaded then: no recording is left to shift.
+                if (!todosCargados)
+                {
+                    mostrarDesplazarTiemposDistancias = desplazandoArchivo1 = desplazandoArchivo2 = false;
+                    indiceArchivo1Desplazar = indiceArchivo2Desplazar = -1;
+                }
                 //******comienzo paneles
                 int cantPaneles = sr.ReadInt32();
 
@@ -828,6 +834,12 @@ namespace CSampler_Pro
                 {
                     desplazandoArchivo1 = false;
                     desplazandoArchivo2 = true;
+                }
+                // Only the interface is loaded then: no recording is left to shift.
+                if (!todosCargados)
+                {
+                    mostrarDesplazarTiemposDistancias = desplazandoArchivo1 = desplazandoArchivo2 = false;
+                    indiceArchivo1Desplazar = indiceArchivo2Desplazar = -1;
                 }
                 //******comienzo paneles
                 int cantPaneles = sr.ReadInt32();

@@ -126,6 +126,32 @@ namespace CSampler_Pro.Tests
         }
 
         [Fact]
+        public void AbrirConDesplazamientoYSinSuSegundoArchivoCargaSoloLaInterface()
+        {
+            string a = Pla("a.pla", PlaFile.Simple(laps: 1)), b = Pla("b.pla", PlaFile.Simple(laps: 1));
+            string cpf = Path.Combine(dir, "p.cpf");
+            using (frmMain v = Programa.Abrir())
+            {
+                var tp = v.TP;
+                tp.agregaMuestreo(a);
+                tp.agregaMuestreo(b);                    // a: 0, 1; b: 2, 3
+                tp.setVisibleMuestreo(0, true);
+                tp.setVisibleMuestreo(2, true);
+                tp.getPanel(0).getGrupoRenderable(0).agregaFiltro("Corr Speed");
+                Pulsar(v, "botonActivarDesactivarScroll");
+                Contestar(null, () => Pulsar(v, "botonDesplazarArchivo1"));
+                Contestar(cpf, () => Pulsar(v, "botonGrabarProyecto"));
+                File.Delete(b);
+
+                Assert.Contains(Contestar(cpf, () => Pulsar(v, "botonAbrirProyecto")), m => m.Contains("SOLO LA INTERFACE"));
+                Assert.Equal(0, tp.getCantMuestreos());
+                Assert.Equal("Corr Speed", tp.getPanel(0).getGrupo(0).getFiltro(0));
+                Assert.False(tp.getMostrarDesplazarTiemposDistancias());
+                Assert.False(Campo<ToolStripButton>(v, "botonDesplazarArchivo1").Checked);
+            }
+        }
+
+        [Fact]
         public void DeltaTDeDosVueltasTerminaEnSuDiferenciaDeTiempo()
         {
             PlaFile pla = PlaFile.Simple(laps: 2);
