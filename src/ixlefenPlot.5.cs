@@ -2111,9 +2111,8 @@ namespace CSampler_Pro
                 // to the front only on a full redraw. Any other panel type hides it.
                 if(recalcularGrafico)
                 {
-                    reportePanel.Left = zonaGraf_xIzq; reportePanel.Top = zonaGraf_ySup; reportePanel.Width = (int)anchoZonaGraficable; reportePanel.Height = (int)altoZonaGraficable; reportePanel.Visible = false;
+                    reportePanel.Left = zonaGraf_xIzq; reportePanel.Top = zonaGraf_ySup; reportePanel.Width = (int)anchoZonaGraficable; reportePanel.Height = (int)altoZonaGraficable; reportePanel.Visible = true;
                     armaReporte();
-                    reportePanel.Visible = true;
 
                     pantallaPlot.Controls.Add(reportePanel);
                     reportePanel.BringToFront();

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -108,6 +109,36 @@ namespace CSampler_Pro.Tests
                 Assert.Equal(desde, ventana.TP.getFechaDesdeReportes());
                 Assert.Equal("Archivo", hoja.Columns[0].Text);
                 Assert.Equal(3, hoja.Items.Count);
+            }
+        }
+
+        // The header row as the screen shows it: reportePanel_DrawColumnHeader fills it yellow.
+        static bool CabeceraVisible(ListView hoja)
+        {
+            Application.DoEvents();
+            using (var bmp = new Bitmap(hoja.Width, 8))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                    g.CopyFromScreen(hoja.PointToScreen(Point.Empty), Point.Empty, bmp.Size);
+                return Enumerable.Range(0, bmp.Width).Any(x => bmp.GetPixel(x, 4).ToArgb() == Color.Yellow.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void LaHojaMuestraSusCabecerasTrasCambiarDeTipoYVolverDeXY()
+        {
+            using (var ventana = Programa.Abrir())
+            {
+                Cargar(ventana, ("a.pla", PlaFile.Simple(laps: 1)));
+                Pulsar(ventana, "botonReportes");
+                ListView hoja = Campo<ListView>(ventana.TP, "reportePanel");
+
+                MenuReporte(ventana, "Eventos por Motor");
+                Assert.True(CabeceraVisible(hoja));
+
+                Pulsar(ventana, "botonGraficoXY");
+                Pulsar(ventana, "botonReportes");
+                Assert.True(CabeceraVisible(hoja));
             }
         }
 
