@@ -64,6 +64,7 @@ namespace CSampler_Pro
             this.listadoCanales.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.listadoCanales_ColumnClick);
             this.listadoCanales.Enter += new System.EventHandler(this.listadoCanales_Enter);
             this.listadoCanales.MouseDown += new System.Windows.Forms.MouseEventHandler(this.listadoCanales_MouseDown);
+            this.listadoCanales.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.listadoCanales_MouseDoubleClick);
             // 
             // labelCanalesDisponibles
             // 

@@ -237,30 +237,8 @@ namespace CSampler_Pro
             }
             else if (e.Button == MouseButtons.Left)
             {
-                // The first press of a double-click has Clicks == 1, so it has already gone
-                // through the drag branch.
-                if (e.Clicks == 2)
-                {
-                    // Doble-clic → abrir propiedades
-                    ListViewItem item = listadoCanales.GetItemAt(e.X, e.Y);
-                    if (item == null)
-                        return;
-
-                    string canalID = item.Tag as string;
-                    Canal canal = tp.getCanalPorID(canalID);
-                    if (canal == null)
-                        return;
-
-                    using (var f = new frmPropiedadesCanal(canal, tp))
-                    {
-                        if (f.ShowDialog(this) == DialogResult.OK)
-                        {
-                            // Forzar refresco inmediato
-                            muestraListadoCanales();
-                        }
-                    }
-                }
-                else if (e.Clicks == 1)
+                // The second press of a double-click is left to MouseDoubleClick.
+                if (e.Clicks == 1)
                 {
                     // Single click → drag & marcar seleccionado
                     ListViewItem item = listadoCanales.GetItemAt(e.X, e.Y);
@@ -272,6 +250,39 @@ namespace CSampler_Pro
                     listadoCanales.Refresh();
                     String canal = item.Text.ToString();
                     this.DoDragDrop(canal, DragDropEffects.Copy);
+                    // Mono's drag loop swallows the button-up, and Mono's list handles this press in an
+                    // inner control only after this handler; without a button-up it keeps the pressed
+                    // item, and a later press on the empty part of a shorter list (after a search) is
+                    // sent to that item's old row and throws. So the inner control gets the button-up
+                    // then. Windows has no such control.
+                    Control filas = typeof(ListView).GetField("item_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(listadoCanales) as Control;
+                    if (filas != null)
+                        BeginInvoke(new Action(() => typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(filas, new object[] { e })));
+                }
+            }
+        }
+
+        private void listadoCanales_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            // Raised on the button-up, after the list has had it: Mono counts clicks up to the
+            // button-up, so a dialog shown from MouseDown took it and every later press came with
+            // Clicks == 2. The first press of a double-click has already gone through the drag.
+            // Doble-clic → abrir propiedades
+            ListViewItem item = listadoCanales.GetItemAt(e.X, e.Y);
+            if (item == null)
+                return;
+
+            string canalID = item.Tag as string;
+            Canal canal = tp.getCanalPorID(canalID);
+            if (canal == null)
+                return;
+
+            using (var f = new frmPropiedadesCanal(canal, tp))
+            {
+                if (f.ShowDialog(this) == DialogResult.OK)
+                {
+                    // Forzar refresco inmediato
+                    muestraListadoCanales();
                 }
             }
         }

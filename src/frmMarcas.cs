@@ -38,6 +38,8 @@ namespace CSampler_Pro
             tablaMarcas.Columns[2].DefaultCellStyle.ForeColor = Color.DarkGray;
             tablaMarcas.CellBorderStyle = DataGridViewCellBorderStyle.RaisedHorizontal;
             tablaMarcas.AllowUserToAddRows = false;
+            // Delete is tablaMarcas_KeyDown's alone: Mono runs the grid's own delete despite e.Handled.
+            tablaMarcas.AllowUserToDeleteRows = false;
             tablaMarcas.RowHeadersVisible = false;
             tablaMarcas.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             // Selected rows keep their normal colours so each mark's colour stays visible; the

@@ -203,7 +203,7 @@ namespace CSampler_Pro.Tests
                 f.GetType().GetField("_colorSeleccionado", Privado).SetValue(f, elegido);
                 Campo<NumericUpDown>(f, "spinDecimales").Value = 4;
                 Campo<Button>(f, "btnOK").PerformClick();
-            }, () => Llamar(Lista, "listadoCanales_MouseDown", lv, new MouseEventArgs(MouseButtons.Left, 2, item.Bounds.X + 5, item.Bounds.Y + 3, 0)));
+            }, () => Llamar(Lista, "listadoCanales_MouseDoubleClick", lv, new MouseEventArgs(MouseButtons.Left, 2, item.Bounds.X + 5, item.Bounds.Y + 3, 0)));
 
             SoltarEnGrupo("Distance", 0);
             string id = "S05";
@@ -215,6 +215,16 @@ namespace CSampler_Pro.Tests
             Bitmap bmp = Campo<Bitmap>(tp, "pantallaPlotOculta");
             Assert.Contains(Enumerable.Range(0, bmp.Width).SelectMany(x => Enumerable.Range(0, bmp.Height).Select(y => new Point(x, y))),
                 p => bmp.GetPixel(p.X, p.Y).ToArgb() == elegido.ToArgb());
+        }
+
+        [Fact]
+        public void PulsacionConClicksDosNoAbrePropiedades()
+        {
+            // Mono reports every press after a double-click with Clicks == 2 until the list gets a button-up.
+            ListView lv = Campo<ListView>(Lista, "listadoCanales");
+            Rectangle r = lv.Items.Cast<ListViewItem>().First(i => i.Text == "RPM").Bounds;
+
+            Assert.Empty(Programa.Responder(DialogResult.Cancel, () => Llamar(Lista, "listadoCanales_MouseDown", lv, new MouseEventArgs(MouseButtons.Left, 2, r.X + 5, r.Y + 3, 0))));
         }
 
         [Fact]
@@ -330,6 +340,26 @@ namespace CSampler_Pro.Tests
             Assert.Equal(1, tp.getPanel(0).getGrupo(0).getCantMarcas());
             Assert.Equal(valor, tp.getPanel(0).getGrupo(0).getMarca(0).getValor());
             Assert.True(LineaDeColor(0, color));
+        }
+
+        [Fact]
+        public void SuprimirBorraSoloLaMarcaSeleccionada()
+        {
+            Llamar(ventana, "botonMarcas_Click", null, EventArgs.Empty);
+            frmMarcas marcas = Application.OpenForms.OfType<frmMarcas>().Single();
+            DataGridView tabla = Campo<DataGridView>(marcas, "tablaMarcas");
+            foreach (string v in new[] { "10", "20", "30" })
+            {
+                Llamar(marcas, "btnAgregar_Click", null, EventArgs.Empty);
+                tabla[1, tabla.Rows.Count - 1].Value = v;
+            }
+            tabla.CurrentCell = tabla[1, 1];
+
+            // The key goes through the grid, which raises KeyDown and then does its own handling.
+            Llamar(tabla, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+
+            Assert.Equal(new[] { "10", "30" }, tabla.Rows.Cast<DataGridViewRow>().Select(f => (string)f.Cells[1].Value));
+            Llamar(marcas, "botonSalir_Click", null, EventArgs.Empty);
         }
 
         [Fact]
