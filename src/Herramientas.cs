@@ -8,6 +8,14 @@ namespace CSampler_Pro {
         }
         ~Herramientas() {
         }
+
+        /// <summary>
+        /// The inner control in which Mono draws a ListView's rows and handles their mouse; null
+        /// where there is no such control (Windows).
+        /// </summary>
+        public static System.Windows.Forms.Control filasDeListView(System.Windows.Forms.ListView lista) {
+            return typeof(System.Windows.Forms.ListView).GetField("item_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(lista) as System.Windows.Forms.Control;
+        }
         
         /// <summary>
         /// Formats milliseconds as "hh:mm:ss,fff". For example, 3723004 gives "01:02:03,004". Hours

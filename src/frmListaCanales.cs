@@ -255,7 +255,7 @@ namespace CSampler_Pro
                     // item, and a later press on the empty part of a shorter list (after a search) is
                     // sent to that item's old row and throws. So the inner control gets the button-up
                     // then. Windows has no such control.
-                    Control filas = typeof(ListView).GetField("item_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(listadoCanales) as Control;
+                    Control filas = Herramientas.filasDeListView(listadoCanales);
                     if (filas != null)
                         BeginInvoke(new Action(() => typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(filas, new object[] { e })));
                 }

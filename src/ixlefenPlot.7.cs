@@ -612,7 +612,7 @@ namespace CSampler_Pro
         /// </summary>
         public void dibujaFilasTablaMuestreos(Bitmap tabla)
         {
-            Control filas = typeof(ListView).GetField("item_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(getTablaMuestreosCargados()) as Control;
+            Control filas = Herramientas.filasDeListView(getTablaMuestreosCargados());
             if (filas == null || filas.Width <= 0 || filas.Height <= 0)
                 return;
             using (Bitmap bmFilas = new Bitmap(filas.Width, filas.Height))
