@@ -160,7 +160,7 @@ namespace CSampler_Pro
                     this.Canales[nroCanal].setMedia(valor);
                     cuentaOffsetBloqueMuestreos += 4;
                     // The lap-number channel overrides the header lap count. A maximum of 5 gives
-                    // 6 laps, counting lap 0.
+                    // 6 laps, counting lap 0; the count is taken again once the laps are renumbered.
                     if (nombreCanal.ToLower().CompareTo("ptc lapnumber") == 0)
                         this.cantTotalVueltas = (int)maximo + 1;
                     if (nombreCanal.ToLower().CompareTo("gps latitude") == 0)
@@ -343,12 +343,16 @@ namespace CSampler_Pro
                                 {
                                     this.Canales[nroCanal].setMuestra(nroVueltaPrevia, k);
                                     // The outer index is moved past the run that was just
-                                    // renumbered. The outer loop then adds 1 more, so the sample
-                                    // after the run is skipped and not checked.
+                                    // renumbered.
                                     i++;
                                 }
+                                // The outer loop adds 1 more, so step back to check the sample
+                                // after the run.
+                                i--;
                             }
                         }
+                        // Laps 0 to the last renumbered one, so gaps in the raw numbers add none.
+                        this.cantTotalVueltas = (int)nroVueltaPrevia + 1;
                     }
 
 

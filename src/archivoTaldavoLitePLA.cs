@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Globalization;
 
 namespace CSampler_Pro
 {
@@ -275,11 +276,11 @@ namespace CSampler_Pro
                     offset += 10 + 5;
                     UInt32 tam_datos_param = this.leeUnsignedLong(offset, "M");
                     offset += 4; //salteo tamaño datos param
-                    base_dist = (int)leeUnsignedLong(offset, "M");
+                    Int32 valor_param = (int)leeUnsignedLong(offset, "M");
 
                     if (string.Compare(id_param, "B_DISTANC") == 0)
                     {
-                        return base_dist;
+                        return valor_param;
                     }
                     offset += (Int32)tam_datos_param; //salteo datos param
                 }
@@ -309,11 +310,11 @@ namespace CSampler_Pro
                     offset += 10 + 5;
                     UInt32 tam_datos_param = this.leeUnsignedLong(offset, "M");
                     offset += 4; //salteo tamaño datos param
-                    tiempo = (int)leeUnsignedLong(offset, "M");
+                    Int32 valor_param = (int)leeUnsignedLong(offset, "M");
 
                     if (String.Compare(id_param, "B_TIME") == 0)
                     {
-                        return tiempo;
+                        return valor_param;
                     }
                     offset += (Int32)tam_datos_param; //salteo datos param
                 }
@@ -325,13 +326,22 @@ namespace CSampler_Pro
         //-----------------------------------------------------------------------------
         public Int32 getOffsetDatosDeBLOQUE(String nombreBloque)
         {
-            return this.getOffsetBloque(nombreBloque) + 10 + 4; //retorna offset de posicion de comienzo de datos
+            Int32 offset = this.getOffsetBloque(nombreBloque);
+            if (offset == -1)
+            {
+                return -1;
+            }
+            return offset + 10 + 4; //retorna offset de posicion de comienzo de datos
         }
 
         //----------------------------------------------------------------------
         public Int32 getTamDatosDeBLOQUE(String nombreBloque)
         {
             Int32 offset = this.getOffsetBloque(nombreBloque);
+            if (offset == -1)
+            {
+                return -1;
+            }
 
             //salteo nombre bloque y comienzo datos
             offset += 10;
@@ -491,6 +501,7 @@ namespace CSampler_Pro
                             return (Int32)freq_canal;
                         }
                     }
+                    return (-1); // no channel nroCanal in the list
                 }
                 offset += (Int32)tam_campo; //salteo campo
             }
@@ -538,6 +549,7 @@ namespace CSampler_Pro
                             return (id_canal);
                         }
                     }
+                    return ""; // no channel nroCanal in the list
                 }
                 offset += (Int32)tam_campo; //salteo campo
             }
@@ -585,6 +597,7 @@ namespace CSampler_Pro
                             return (sub_id_canal);
                         }
                     }
+                    return (-1); // no channel nroCanal in the list
                 }
                 offset += (Int32)tam_campo; //salteo campo
             }
@@ -632,6 +645,7 @@ namespace CSampler_Pro
                             return (nombre_canal);
                         }
                     }
+                    return ""; // no channel nroCanal in the list
                 }
                 offset += (Int32)tam_campo; //salteo campo
             }
@@ -679,6 +693,7 @@ namespace CSampler_Pro
                             return (unidad_canal);
                         }
                     }
+                    return ""; // no channel nroCanal in the list
                 }
                 offset += (Int32)tam_campo; //salteo campo
             }
@@ -727,6 +742,7 @@ namespace CSampler_Pro
                             return ((Char)tipo_canal).ToString();
                         }
                     }
+                    return ""; // no channel nroCanal in the list
                 }
                 offset += (Int32)tam_campo; //salteo campo
             }
@@ -984,7 +1000,7 @@ namespace CSampler_Pro
             float TaldavoLITEVer;
             try
             {
-                TaldavoLITEVer = float.Parse(aux11.Replace(".", ","));
+                TaldavoLITEVer = float.Parse(aux11, CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
@@ -1103,7 +1119,8 @@ namespace CSampler_Pro
                         }
                         else
                         {
-                            if (laux.getChannel(posCanal).getMax() > vueltasValidas)
+                            // Without an S04 lap-number channel nothing tells records apart, so each is a lap.
+                            if (posCanal == -1 || laux.getChannel(posCanal).getMax() > vueltasValidas)
                             {
                                 vueltasValidas++;
                                 if (v != null)

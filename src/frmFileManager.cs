@@ -408,7 +408,7 @@ namespace CSampler_Pro
                 {
                     // Unparsable text falls back to 0.100, which the check below treats as not
                     // listable.
-                    mas = float.Parse(af.getCAMPO_DE_BLOQUE_Nombre("INFO GRAL", 8).Replace(".", ","));
+                    mas = float.Parse(af.getCAMPO_DE_BLOQUE_Nombre("INFO GRAL", 8), CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {

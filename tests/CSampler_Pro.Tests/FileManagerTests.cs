@@ -88,9 +88,11 @@ namespace CSampler_Pro.Tests
             var a = PlaFile.Simple(laps: 1); a.Piloto = "Zeta";
             var b = PlaFile.Simple(laps: 1); b.Piloto = "Alfa"; b.Inicio = a.Inicio.AddDays(1);
             var viejo = PlaFile.Simple(laps: 1); viejo.Firmware = "0";
+            var v09 = PlaFile.Simple(laps: 2); v09.Firmware = "0.9";
             Escribir("a.pla", a);
             Escribir("b.pla", b);
             Escribir("viejo.pla", viejo);
+            string pathV09 = Escribir("v09.pla", v09);
             Directory.CreateDirectory(Path.Combine(dir, "vacia"));
 
             using (frmMain ventana = Programa.Abrir())
@@ -114,6 +116,50 @@ namespace CSampler_Pro.Tests
                 Assert.Equal(new[] { "Alfa", "Zeta" }, lista.Items.Cast<ListViewItem>().Select(f => f.SubItems[3].Text));
                 Llamar(fm, "listaArchivos_ColumnClick", lista, new ColumnClickEventArgs(3));
                 Assert.Equal(new[] { "Zeta", "Alfa" }, lista.Items.Cast<ListViewItem>().Select(f => f.SubItems[3].Text));
+
+                // Version 0.9 is below 1 whatever the machine's number format: loaded by other
+                // means, its laps are not read.
+                Assert.True(ventana.TP.agregaMuestreo(pathV09));
+                Assert.Single(ventana.TP.getLista());
+            }
+        }
+
+        [Fact]
+        public void SinCanalS04CadaRegistroDeVueltaEsUnaVuelta()
+        {
+            var p = PlaFile.Simple(laps: 3);
+            p.Canales.Single(c => c.Id == "S04").Id = "S14";
+            string path = Escribir("sin_s04.pla", p);
+
+            using (frmMain ventana = Programa.Abrir())
+            using (var fm = new frmFileManager(ventana.TP))
+            {
+                fm.Show();
+                fm.cargaPathEnTreeView(dir);
+                Assert.Equal("sin_s04.pla", Campo<ListView>(fm, "listaArchivos").Items.Cast<ListViewItem>().Single().SubItems[2].Text);
+
+                Assert.True(ventana.TP.agregaMuestreo(path));
+                Assert.Equal(new[] { 0, 1, 2, 3 }, ventana.TP.getLista().Select(m => m.getNroVuelta()));
+            }
+        }
+
+        [Fact]
+        public void NumeroDeVueltaConSaltosSeRenumeraSeguidoYDaLaCantidadDeVueltas()
+        {
+            // Without lap records the lap count comes from PTC LapNumber, here 0, 3, 6 for laps 0..2.
+            var p = PlaFile.Simple(laps: 3);
+            p.Vueltas.Clear();
+            PlaCanal nroVuelta = p.Canales.Single(c => c.Id == "S04");
+            nroVuelta.Valores = nroVuelta.Valores.Select(v => v * 3).ToArray();
+
+            using (frmMain ventana = Programa.Abrir())
+            {
+                Assert.True(ventana.TP.agregaMuestreo(Escribir("saltos.pla", p)));
+                Muestreo m = ventana.TP.getLista().Single();
+                Canal canal = m.getCanal(m.getIndiceDeCanal("S04"));
+                float[] valores = Enumerable.Range(0, (int)canal.getCantMuestras()).Select(canal.getMuestra).ToArray();
+                Assert.Equal(nroVuelta.Valores.Select(v => v / 3), valores);
+                Assert.Equal(3, m.getCantTotalVueltas());
             }
         }
 
