@@ -481,14 +481,14 @@ namespace CSampler_Pro
                         {
                             minimoGrupo = canalesVisualizados[i].getMinimo();
                         }
+                    }
 
-                        // A flat range is widened by 0.5 on each side so the span is never zero.
-                        // For example, 3..3 becomes 2.5..3.5.
-                        if (maximoGrupo - minimoGrupo == 0)
-                        {
-                            minimoGrupo = minimoGrupo - 0.5f;
-                            maximoGrupo = maximoGrupo + 0.5f;
-                        }
+                    // A flat range is widened by 0.5 on each side so the span is never zero.
+                    // For example, 3..3 becomes 2.5..3.5.
+                    if (maximoGrupo - minimoGrupo == 0)
+                    {
+                        minimoGrupo = minimoGrupo - 0.5f;
+                        maximoGrupo = maximoGrupo + 0.5f;
                     }
                 }
                 else

@@ -49,14 +49,15 @@ namespace CSampler_Pro {
         /// <summary>
         /// Hours are read up to the first ':'. Minutes are the two characters after that colon,
         /// seconds the two after the last ':', and milliseconds the three after the last ','. Text
-        /// with no ':' makes Substring throw.
+        /// with no ':' makes Substring throw. A leading '-' makes the whole time negative.
         /// </summary>
         public long tiempo_a_milisegundos(string tiempoString) {
-            long horas = long.Parse(tiempoString.Substring(0, tiempoString.IndexOf(':')));
+            long signo = tiempoString.StartsWith("-") ? -1 : 1;
+            long horas = long.Parse(tiempoString.Substring(0, tiempoString.IndexOf(':')).TrimStart('-'));
             long minutos = long.Parse(tiempoString.Substring(tiempoString.IndexOf(':') + 1, 2));
             long segundos = long.Parse(tiempoString.Substring(tiempoString.LastIndexOf(':') + 1, 2));
             long milisegundos = long.Parse(tiempoString.Substring(tiempoString.LastIndexOf(',') + 1, 3));
-            return horas * 3600000 + minutos * 60000 + segundos * 1000 + milisegundos;
+            return signo * (horas * 3600000 + minutos * 60000 + segundos * 1000 + milisegundos);
         }
 
         /// <summary>
@@ -64,6 +65,11 @@ namespace CSampler_Pro {
         /// "01:02:03,000004".
         /// </summary>
         public string microsegs_a_tiempo(long tiempo) {
+            // As in milisegs_a_tiempo, the sign is prefixed once to the whole string.
+            bool negative = tiempo < 0;
+            if (tiempo < 0)
+                tiempo *= -1;
+
             string horas = (tiempo/3600000000).ToString();
             horas = horas.PadLeft(2, '0');
             long tiempoResidual = tiempo % 3600000000;
@@ -79,6 +85,7 @@ namespace CSampler_Pro {
             string microsegundos = tiempoResidual.ToString();
             microsegundos = microsegundos.PadLeft(6, '0');
 
+            if (negative) return "-" + horas + ":" + minutos + ":" + segundos + "," + microsegundos;
             return horas + ":" + minutos + ":" + segundos + "," + microsegundos;
         }
 
@@ -87,11 +94,12 @@ namespace CSampler_Pro {
         /// taken.
         /// </summary>
         public long tiempo_a_microsegundos(string tiempoString) {
-            long horas = long.Parse(tiempoString.Substring(0, tiempoString.IndexOf(':')));
+            long signo = tiempoString.StartsWith("-") ? -1 : 1;
+            long horas = long.Parse(tiempoString.Substring(0, tiempoString.IndexOf(':')).TrimStart('-'));
             long minutos = long.Parse(tiempoString.Substring(tiempoString.IndexOf(':') + 1, 2));
             long segundos = long.Parse(tiempoString.Substring(tiempoString.LastIndexOf(':') + 1, 2));
             long microsegundos = long.Parse(tiempoString.Substring(tiempoString.LastIndexOf(',') + 1, 6));
-            return horas * 3600000 * 1000 + minutos * 60000 * 1000 + segundos * 1000 * 1000 + microsegundos;
+            return signo * (horas * 3600000 * 1000 + minutos * 60000 * 1000 + segundos * 1000 * 1000 + microsegundos);
         }
 
         public string metros_a_distancia(float metros) {

@@ -362,7 +362,7 @@ namespace CSampler_Pro
             double max = values[0];
             for (int i = 1; i < values.Length; i++)
             {
-                if (values[i] < values[i - 1])
+                if (values[i] > max)
                 {
                     max = values[i];
                 }
@@ -378,7 +378,7 @@ namespace CSampler_Pro
             double min = values[0];
             for (int i = 1; i < values.Length; i++)
             {
-                if (values[i] > values[i - 1])
+                if (values[i] < min)
                 {
                     min = values[i];
                 }
@@ -402,7 +402,7 @@ namespace CSampler_Pro
                 sumX += i;
                 sumY += data[i];
                 sumXY += i * data[i];
-                sumX2 += i * i;
+                sumX2 += (double)i * i;
             }
 
             double meanX = sumX / n;
@@ -438,7 +438,7 @@ namespace CSampler_Pro
                 sumX += i;
                 sumY += data[i];
                 sumXY += i * data[i];
-                sumX2 += i * i;
+                sumX2 += (double)i * i;
             }
 
             double meanX = sumX / n;

@@ -95,6 +95,23 @@ namespace CSampler_Pro.Tests
         }
 
         [Fact]
+        public void MaximoYMinimoAcumuladosYRegresionDeUnaSerieLarga()
+        {
+            // Index 0 copies index 1, as in the moving average.
+            Assert.Equal(new double[] { 3, 3, 3, 5, 5 }, MathUtils.CalculateMaximum(new double[] { 1, 3, 2, 5, 4 }));
+            Assert.Equal(new double[] { 3, 3, 3, 1, 1 }, MathUtils.CalculateMinimum(new double[] { 5, 3, 4, 1, 2 }));
+
+            // 50000 samples on the line 2i + 1: the index squared passes int's range past 46340.
+            double[] recta = Enumerable.Range(0, 50000).Select(i => 2.0 * i + 1).ToArray();
+            MathUtils.CalculateLinearRegression(recta, out double pendiente, out double ordenada);
+            Assert.Equal(2, pendiente, 6);
+            Assert.Equal(1, ordenada, 3);
+            MathUtils.CalculateLinearRegression(recta, 10000, 49999, out pendiente, out ordenada);
+            Assert.Equal(2, pendiente, 6);
+            Assert.Equal(1, ordenada, 3);
+        }
+
+        [Fact]
         public void NombreRepetidoOVacioSeRechaza()
         {
             using (frmMain ventana = AbrirConVelocidad(out var form))
