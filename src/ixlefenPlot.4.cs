@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Ports;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace CSampler_Pro
@@ -336,8 +337,8 @@ namespace CSampler_Pro
                     indiceActual = indiceInicio;
                     indiceActualN = 0;
                     // Distances are rebased to the lap's first sample. DistanciaTotal
-                    // starts at the lap record's distance but is raised to any larger raw
-                    // distance seen, so it can exceed the lap length.
+                    // starts at the lap record's distance but is raised to any larger rebased
+                    // distance seen, so it can slightly exceed the lap length.
                     float distancia0 = canAux.getDistancia(indiceInicio);
                     muestreo1Vuelta.getCanal(indice2).setTieneDistancias(false);
                     while (indiceActual <= indiceFin)
@@ -347,9 +348,9 @@ namespace CSampler_Pro
                         {
                             muestreo1Vuelta.getCanal(indice2).setTieneDistancias(true);
                         }
-                        if (auxActual > muestreo1Vuelta.getDistanciaTotal())
+                        if ((auxActual - distancia0) > muestreo1Vuelta.getDistanciaTotal())
                         {
-                            muestreo1Vuelta.setDistanciaTotal(auxActual);
+                            muestreo1Vuelta.setDistanciaTotal(auxActual - distancia0);
                         }
                         muestreo1Vuelta.getCanal(indice2).setDistancia((auxActual - distancia0), indiceActualN);
                         indiceActual++;
@@ -428,9 +429,8 @@ namespace CSampler_Pro
                 }
                 // eliminar los offentime
                 float tiempoTotal = 0; // en ms
-                // tiempoInicio, tiempoFin and distanciaInicio are not reset between laps. The
-                // start found for lap 1 therefore stays for every later lap, and only tiempoFin
-                // advances.
+                // tiempoInicio and tiempoFin are reset for each lap before its search, and
+                // distanciaInicio is taken with the lap's first sample.
                 float tiempoInicio = -1; //en ms
                 float tiempoFin = -1; // en ms
                 float distanciaInicio = -1; // en m
@@ -482,6 +482,8 @@ namespace CSampler_Pro
 
 
                     // busco los delimitadores de la vuelta -> tiempos
+                    tiempoInicio = -1;
+                    tiempoFin = -1;
                     for (int indice2 = 0; indice2 < muestreoVuelta.getCantCanales(); indice2++)
                     {
                         if (auxMuestreo.getCanal(indice2).getNombre().ToLower().CompareTo("ptc lapnumber") == 0)
@@ -507,6 +509,8 @@ namespace CSampler_Pro
                         MessageBox.Show("El archivo " + Path.GetFileName(archivoPLA) + " no puede cargarse porque tiene un error en el canal PTC LAPNUMBER...");
                         return false;
                     }
+                    // The lap's start distance is known only now, once its first sample is found.
+                    auxMuestreo.setDistanciaInicioVuelta(indice, distanciaInicio);
 
                     // busco la duración de la vuelta
                     float tiempoTotalStr = 0; // en string de ms
@@ -581,8 +585,12 @@ namespace CSampler_Pro
                                 indice3 = cantMuestras;
                             }
                         }
-                        // Unlike agregaMuestreo, indiceInicio has no fallback here. It stays -1
-                        // when no sample precedes the start, and that -1 is then used as an index.
+                        // As in agregaMuestreo, a channel with no sample at or before the start
+                        // begins at index 0.
+                        if (indiceInicio == -1)
+                        {
+                            indiceInicio = 0;
+                        }
                         if (indiceFin==-1)
                         {
                             indiceFin = cantMuestras - 1;
@@ -703,9 +711,9 @@ namespace CSampler_Pro
                             {
                                 muestreoVuelta.getCanal(indice2).setTieneDistancias(true);
                             }
-                            if (auxactual > muestreoVuelta.getDistanciaTotal())
+                            if ((auxactual - auxMuestreo.getCanal(indice2).getDistancia(indiceInicio)) > muestreoVuelta.getDistanciaTotal())
                             {
-                                muestreoVuelta.setDistanciaTotal(auxactual);
+                                muestreoVuelta.setDistanciaTotal(auxactual - auxMuestreo.getCanal(indice2).getDistancia(indiceInicio));
                             }
                             muestreoVuelta.getCanal(indice2).setDistancia((auxactual - auxMuestreo.getCanal(indice2).getDistancia(indiceInicio)), indiceActual);
                             indiceActual = indiceActual + 1;
@@ -742,7 +750,7 @@ namespace CSampler_Pro
         /// Removes the whole-session entry and every per-lap entry of a file, matching the path
         /// case-insensitively. Before removal it clears any scroll or circuit selection pointing at
         /// a removed index and hides that entry. Exceptions from that pass are swallowed, and
-        /// removal still happens.
+        /// removal still happens. Selections on the entries kept follow them to their new places.
         /// </summary>
         public void borraTodosMuestreosDePLA(String archivoPLA)
         {
@@ -773,7 +781,13 @@ namespace CSampler_Pro
             }
             // Removal happens after the loop so the indices compared above stay valid while it
             // runs.
+            Muestreo desplazar1 = Muestreos.ElementAtOrDefault(indiceArchivo1Desplazar);
+            Muestreo desplazar2 = Muestreos.ElementAtOrDefault(indiceArchivo2Desplazar);
+            Muestreo circuito = Muestreos.ElementAtOrDefault(indiceMuestreoMostrarCircuito);
             Muestreos.RemoveAll(element => element.getArchivoPla().ToLower().Equals(archivoPLA.ToLower()));
+            indiceArchivo1Desplazar = Muestreos.IndexOf(desplazar1);
+            indiceArchivo2Desplazar = Muestreos.IndexOf(desplazar2);
+            indiceMuestreoMostrarCircuito = Muestreos.IndexOf(circuito);
 
             muestraMuestreosCargados();
 
@@ -811,6 +825,19 @@ namespace CSampler_Pro
                         // Removing inside the forward loop shifts later entries down, so the entry
                         // right after a removed one is not checked.
                         Muestreos.Remove(Muestreos[indice]);
+                        // The later entries move down one place, and the selections on them follow.
+                        if (indiceArchivo1Desplazar > indice)
+                        {
+                            indiceArchivo1Desplazar--;
+                        }
+                        if (indiceArchivo2Desplazar > indice)
+                        {
+                            indiceArchivo2Desplazar--;
+                        }
+                        if (indiceMuestreoMostrarCircuito > indice)
+                        {
+                            indiceMuestreoMostrarCircuito--;
+                        }
                         ok = true;
                     }
                 }

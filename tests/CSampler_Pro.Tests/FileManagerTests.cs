@@ -179,6 +179,8 @@ namespace CSampler_Pro.Tests
                     Muestreo vuelta = lista[v];
                     Assert.Equal(v, vuelta.getNroVuelta());
                     Assert.Equal(8, vuelta.getCantCanales());
+                    // Its distance is one lap of 1000 m, counted from the lap's start.
+                    Assert.InRange(vuelta.getDistanciaTotal(), 1000f, 1010f);
                     for (int c = 0; c < 8; c++)
                     {
                         Canal canal = vuelta.getCanal(c);
@@ -190,6 +192,33 @@ namespace CSampler_Pro.Tests
                         float periodo = 1000f / canal.getMuestrasPorSeg();
                         Assert.InRange(fin, vueltas[v - 1].Tiempo - periodo, vueltas[v - 1].Tiempo + periodo);
                     }
+                }
+            }
+        }
+
+        [Fact]
+        public void ElCargadorAnteriorCortaCadaVueltaDesdeSuPrimeraMuestra()
+        {
+            // RPM starts 10 ms after the other channels: it has no sample at lap 1's start.
+            var p = PlaFile.Simple(laps: 3);
+            PlaCanal rpm = p.Canales.Single(c => c.Id == "IN1");
+            rpm.Tiempos = rpm.Tiempos.Select(t => t + 10).ToArray();
+            string path = Escribir("anterior.pla", p);
+
+            using (frmMain ventana = Programa.Abrir())
+            {
+                Assert.Empty(Programa.Responder(DialogResult.OK, () => Assert.True(ventana.TP.agregaMuestreo_old(path))));
+                var lista = ventana.TP.getLista();
+                Assert.Equal(4, lista.Count);
+                for (int v = 1; v <= 3; v++)
+                {
+                    Muestreo vuelta = lista[v];
+                    // PTC LapNumber holds v - 1 all through lap v, and nothing of the laps before.
+                    Canal nroVuelta = vuelta.getCanal(1);
+                    Assert.All(Enumerable.Range(0, (int)nroVuelta.getCantMuestras()), i => Assert.Equal(v - 1, nroVuelta.getMuestra(i)));
+                    Assert.Equal(0f, vuelta.getCanal(5).getTiempo(0));
+                    Assert.InRange(vuelta.getDistanciaTotal(), 950f, 1010f);
+                    Assert.InRange(lista[0].getDistanciaInicioVuelta(v), (v - 1) * 1000f, (v - 1) * 1000f + 10);
                 }
             }
         }

@@ -229,6 +229,49 @@ namespace CSampler_Pro.Tests
         }
 
         [Fact]
+        public void QuitarUnaVueltaOUnArchivoDejaElegidoElMismoArchivoADesplazar()
+        {
+            Pla("a.pla", PlaFile.Simple(laps: 2));
+            Pla("b.pla", PlaFile.Simple(laps: 2));
+            using (frmMain v = Programa.Abrir())
+            using (var fm = new frmFileManager(v.TP))
+            {
+                var tp = v.TP;
+                fm.Show();
+                fm.cargaPathEnTreeView(dir);
+                ListView lista = Campo<ListView>(fm, "listaArchivos");
+                // A double-click loads the file selected, or unloads it when it is loaded.
+                void DobleClic(string nombre)
+                {
+                    foreach (ListViewItem fila in lista.Items) fila.Selected = fila.SubItems[2].Text == nombre;
+                    Contestar(null, () => Llamar(fm, "listaArchivos_MouseDown", lista, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+                }
+                DobleClic("a.pla");
+                DobleClic("b.pla");                      // a: 0 (whole), 1, 2 (laps); b: 3 (whole), 4, 5
+                tp.setVisibleMuestreo(0, true);
+                tp.setVisibleMuestreo(3, true);
+                Pulsar(v, "botonActivarDesactivarScroll");
+                Contestar(null, () => Pulsar(v, "botonDesplazarArchivo1"));
+                Muestreo elegido = tp.getMuestreo(3);
+                Assert.Equal(3, tp.getArchivoDesplazar(0));
+
+                // Quitar on the row of a's lap 1 (borraMuestreo): b moves to 2.
+                ListView cargados = Campo<ListView>(fm, "listaArchivosCargados");
+                foreach (ListViewItem fila in cargados.Items) fila.Selected = fila.SubItems[2].Text == "a.pla" && fila.SubItems[10].Text == "1";
+                Llamar(fm, "botonQuitar_Click", null, EventArgs.Empty);
+                Assert.Equal(5, tp.getCantMuestreos());
+                Assert.Same(elegido, tp.getMuestreo(tp.getArchivoDesplazar(0)));
+
+                // Unloading the rest of a (borraTodosMuestreosDePLA): b moves to 0.
+                DobleClic("a.pla");
+                Assert.Equal(3, tp.getCantMuestreos());
+                Assert.Same(elegido, tp.getMuestreo(tp.getArchivoDesplazar(0)));
+                Tecla(tp, Keys.Right);
+                Assert.True(elegido.getScrollX() < 0);
+            }
+        }
+
+        [Fact]
         public void GrabarAlResetearUnProyectoModificadoEscribeLaVersionActual()
         {
             string a = Pla("a.pla", PlaFile.Simple(laps: 1));
