@@ -752,6 +752,9 @@ namespace CSampler_Pro
                         else
                         {
                             //se actualizan solo los que entran despues de este
+                            // Its colour is freed first; a later sample moving into its order
+                            // takes it again.
+                            ColoresMuestreos[nroMuestreoSale].setColorUsado(false);
                             for (int o = 0; o < getCantMuestreos(); o++)
                             {
                                 if (Muestreos[o].getVisible() && Muestreos[o].getOrdenCarga() > nroMuestreoSale)
@@ -1086,6 +1089,7 @@ namespace CSampler_Pro
             // returns before the version dispatch.
             if (OpenFileDialog1.ShowDialog() != DialogResult.Cancel)
             {
+                FileStream f = null;
                 try
                 {
                     Cursor.Current = Cursors.WaitCursor;
@@ -1093,7 +1097,7 @@ namespace CSampler_Pro
                     DirProyectos = System.IO.Path.GetDirectoryName(NombreArchivo);
 
                     //abrimos el archivo
-                    FileStream f = new FileStream(NombreArchivo, FileMode.Open, FileAccess.Read, FileShare.Read);
+                    f = new FileStream(NombreArchivo, FileMode.Open, FileAccess.Read, FileShare.Read);
                     // The reader only takes the leading 4-byte float version. The file is closed
                     // again here, and the chosen cargaProyectoVxxx opens it again by name.
                     BinaryReader reader = new BinaryReader(f);
@@ -1111,6 +1115,7 @@ namespace CSampler_Pro
                 }
                 catch (Exception Exc)
                 {
+                    f?.Close();
                     Cursor.Current = Cursors.Default;
                     MessageBox.Show("Error al Leer Archivo: " + Exc.ToString());
                     return;

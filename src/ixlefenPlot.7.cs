@@ -65,6 +65,7 @@ namespace CSampler_Pro
             if (nombreArchivoGrabar != "")
 
             {
+                System.IO.FileStream objArchivo = null;
                 try
                 {
                     System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
@@ -73,7 +74,7 @@ namespace CSampler_Pro
 
                     // FileMode.Create truncates an existing file, so a failure part way through
                     // leaves a shortened project file.
-                    System.IO.FileStream objArchivo = new FileStream(nombreArchivoGrabar, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
+                    objArchivo = new FileStream(nombreArchivoGrabar, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
 
                     BinaryWriter objBinaryWriter = new BinaryWriter(objArchivo);
 
@@ -270,7 +271,16 @@ namespace CSampler_Pro
                 catch (Exception e)
                 {
                     // On failure the method returns before the project state is updated, so the
-                    // modified flag stays set and the project path is left as it was.
+                    // modified flag stays set and the project path is left as it was. The file is
+                    // closed; closing writes what is still buffered, which fails again on a full
+                    // disk, and that repeat of the error is not reported.
+                    try
+                    {
+                        objArchivo?.Close();
+                    }
+                    catch (IOException)
+                    {
+                    }
                     System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                     MessageBox.Show("Error al Escribir Archivo: " + e.ToString());
                     return;
@@ -603,6 +613,9 @@ namespace CSampler_Pro
             g.DrawImage(bm2print, getzonaGrafXizq(), 0);
             // draw the combined image to the print document
             e.Graphics.DrawImage(fondo, e.MarginBounds);
+            g.Dispose();
+            fondo.Dispose();
+            bm2print.Dispose();
         }
 
         /// <summary>
@@ -999,7 +1012,10 @@ namespace CSampler_Pro
         {
             e.Graphics.FillRectangle(Brushes.Yellow, e.Bounds);
             e.DrawText(); // we'll use the standard text        
-            e.Graphics.DrawRectangle(new Pen(System.Drawing.Color.Black, 2), e.Bounds);
+            using (Pen borde = new Pen(System.Drawing.Color.Black, 2))
+            {
+                e.Graphics.DrawRectangle(borde, e.Bounds);
+            }
 
         }
 
@@ -1007,7 +1023,10 @@ namespace CSampler_Pro
         {
             e.DrawBackground();
             e.DrawText();
-            e.Graphics.DrawRectangle(new Pen(System.Drawing.Color.Black, 2), e.Bounds);
+            using (Pen borde = new Pen(System.Drawing.Color.Black, 2))
+            {
+                e.Graphics.DrawRectangle(borde, e.Bounds);
+            }
         }
 
         // Pintura individual de subitems
@@ -1027,7 +1046,10 @@ namespace CSampler_Pro
                 e.Graphics.DrawString(e.SubItem.Text, reportePanel.Font, SystemBrushes.ControlText, e.Bounds);
             }
 
-            e.Graphics.DrawRectangle(new Pen(System.Drawing.Color.Black, 2), e.Bounds);
+            using (Pen borde = new Pen(System.Drawing.Color.Black, 2))
+            {
+                e.Graphics.DrawRectangle(borde, e.Bounds);
+            }
         }
 
         void reportePanel_MouseUp(object sender, MouseEventArgs e)
