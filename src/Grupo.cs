@@ -320,12 +320,14 @@ namespace CSampler_Pro
 
         public float getMaximoGrupo()
         {
-            return maximoGrupo;
+            // A flat range, which a manual scale can set, is widened by 0.5 on each side as
+            // recalculaMaxMinGrupo does, so the span the plot divides by is never zero.
+            return maximoGrupo == minimoGrupo ? maximoGrupo + 0.5f : maximoGrupo;
         }
 
         public float getMinimoGrupo()
         {
-            return minimoGrupo;
+            return maximoGrupo == minimoGrupo ? minimoGrupo - 0.5f : minimoGrupo;
         }
 
         public void agregaFiltro(string filtro)

@@ -283,13 +283,12 @@ namespace CSampler_Pro
             // toward zero.
             float num1 = (float)((int)((double)this.TP.getTiempoDistanciaCursor1() / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
             float num2 = (float)(((int)((double)this.TP.getTiempoDistanciaCursor2() / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
-            // Cursor 2 may lie left of cursor 1, so the edges are swapped to keep left below
-            // right.
-            if ((double)num1 > (double)num2)
+            // Cursor 2 may lie left of cursor 1. The edges are then taken from the other cursor,
+            // so the left edge still snaps down and the right edge up.
+            if ((double)this.TP.getTiempoDistanciaCursor1() > (double)this.TP.getTiempoDistanciaCursor2())
             {
-                float num3 = num1;
-                num1 = num2;
-                num2 = num3;
+                num1 = (float)((int)((double)this.TP.getTiempoDistanciaCursor2() / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
+                num2 = (float)(((int)((double)this.TP.getTiempoDistanciaCursor1() / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
             }
             this.TP.setTiempoDistanciaIzqPantalla(num1);
             this.TP.setTiempoDistanciaDerPantalla(num2);

@@ -404,9 +404,7 @@ namespace CSampler_Pro
 
             if (e.Shift && e.KeyCode == Keys.Left)
             {
-                // Unlike the other keys, Shift+Left does not check for index -1 before indexing
-                // Muestreos.
-                if (desplazandoArchivo1)
+                if (desplazandoArchivo1 && indiceArchivo1Desplazar != -1)
                 {
                     Muestreos[indiceArchivo1Desplazar].setScrollX(Muestreos[indiceArchivo1Desplazar].getScrollX() + porcMov);
                     PRY_modificadoProyectoActual = true;
@@ -414,7 +412,7 @@ namespace CSampler_Pro
                     return;
                 }
 
-                if (desplazandoArchivo2)
+                if (desplazandoArchivo2 && indiceArchivo2Desplazar != -1)
                 {
                     Muestreos[indiceArchivo2Desplazar].setScrollX(Muestreos[indiceArchivo2Desplazar].getScrollX() + porcMov);
                     PRY_modificadoProyectoActual = true;
@@ -742,6 +740,7 @@ namespace CSampler_Pro
 
                     Pen p = new Pen(Color.FromArgb(180, 180, 180), 3);
                     g.DrawLine(p, zonaGraf_xIzq, e.Y, zonaGraf_xDer, e.Y);
+                    p.Dispose();
                     g.Dispose();
 
 

@@ -40,7 +40,7 @@ namespace CSampler_Pro
                 popUp.Items.Add("Borrar Archivo").Click += this.SubMenuPopUp_ClickItem;
                 popUp.Items.Add("Borrar TODOS los Archivos").Click += this.SubMenuPopUp_ClickItem;
                 // The menu opens 20 pixels below the pointer.
-                popUp.Show(e.X, e.Y + 20);
+                popUp.Show(muestreosCargados, e.X, e.Y + 20);
             }
         }
 
@@ -103,13 +103,13 @@ namespace CSampler_Pro
                         // 3.5, and an end at 5.2 gives index 10 and time (10+1)*0.5 = 5.5.
                         float tiemposel2 = (float)(indicesel2 + 1) * this.tiempoSegmentoChico;
 
-                        // A drag from right to left gives the larger time first, so the two times
-                        // are swapped to keep the left edge before the right edge.
-                        if (tiemposel1 > tiemposel2)
+                        // A drag from right to left gives the larger index first, so the edges
+                        // are taken the other way round: the start rounds down from the release
+                        // and the end takes the end of the press's segment.
+                        if (indicesel1 > indicesel2)
                         {
-                            float temp = tiemposel1;
-                            tiemposel1 = tiemposel2;
-                            tiemposel2 = temp;
+                            tiemposel1 = (float)indicesel2 * this.tiempoSegmentoChico;
+                            tiemposel2 = (float)(indicesel1 + 1) * this.tiempoSegmentoChico;
                         }
 
                         // Equal edges would give a zero-width window, so no zoom is applied.
@@ -156,16 +156,21 @@ namespace CSampler_Pro
                 if (this.mostrarFlechitasNombresPaneles)
                 {
                     Graphics g = Graphics.FromImage(this.pantallaPlotOculta);
+                    Font fuenteFlecha = new Font("Arial", 8f, FontStyle.Regular);
+                    SolidBrush fondo = new SolidBrush(this.colorFondoNombrePaneles);
                     string carFlecha = Convert.ToChar(9668).ToString();
-                    SizeF sizeFlecha = g.MeasureString(carFlecha, new Font("Arial", 8f, FontStyle.Regular));
-                    g.FillRectangle(new SolidBrush(this.colorFondoNombrePaneles), this.zonaGraf_xDer - (int)sizeFlecha.Width * 2, this.zonaGraf_ySeparaEncabezDeNombrePaneles + 1, (int)sizeFlecha.Width, this.zonaGraf_ySup - this.zonaGraf_ySeparaEncabezDeNombrePaneles - 1);
+                    SizeF sizeFlecha = g.MeasureString(carFlecha, fuenteFlecha);
+                    g.FillRectangle(fondo, this.zonaGraf_xDer - (int)sizeFlecha.Width * 2, this.zonaGraf_ySeparaEncabezDeNombrePaneles + 1, (int)sizeFlecha.Width, this.zonaGraf_ySup - this.zonaGraf_ySeparaEncabezDeNombrePaneles - 1);
                     SolidBrush b = new SolidBrush(this.colorLetrasNombrePaneles);
-                    g.DrawString(carFlecha, new Font("Arial", 8f, FontStyle.Regular), b, new PointF((float)(this.zonaGraf_xDer - 1 - (int)sizeFlecha.Width * 2), (float)this.zonaGraf_ySeparaEncabezDeNombrePaneles + ((float)(this.zonaGraf_ySup - this.zonaGraf_ySeparaEncabezDeNombrePaneles) - sizeFlecha.Height) / 2f));
+                    g.DrawString(carFlecha, fuenteFlecha, b, new PointF((float)(this.zonaGraf_xDer - 1 - (int)sizeFlecha.Width * 2), (float)this.zonaGraf_ySeparaEncabezDeNombrePaneles + ((float)(this.zonaGraf_ySup - this.zonaGraf_ySeparaEncabezDeNombrePaneles) - sizeFlecha.Height) / 2f));
                     this.pantallaPlot.Image = this.pantallaPlotOculta;
                     carFlecha = Convert.ToChar(9658).ToString();
-                    g.FillRectangle(new SolidBrush(this.colorFondoNombrePaneles), this.zonaGraf_xDer - (int)sizeFlecha.Width, this.zonaGraf_ySeparaEncabezDeNombrePaneles + 1, (int)sizeFlecha.Width, this.zonaGraf_ySup - this.zonaGraf_ySeparaEncabezDeNombrePaneles - 1);
-                    g.DrawString(carFlecha, new Font("Arial", 8f, FontStyle.Regular), b, new PointF((float)(this.zonaGraf_xDer - 1 - (int)sizeFlecha.Width), (float)this.zonaGraf_ySeparaEncabezDeNombrePaneles + ((float)(this.zonaGraf_ySup - this.zonaGraf_ySeparaEncabezDeNombrePaneles) - sizeFlecha.Height) / 2f));
+                    g.FillRectangle(fondo, this.zonaGraf_xDer - (int)sizeFlecha.Width, this.zonaGraf_ySeparaEncabezDeNombrePaneles + 1, (int)sizeFlecha.Width, this.zonaGraf_ySup - this.zonaGraf_ySeparaEncabezDeNombrePaneles - 1);
+                    g.DrawString(carFlecha, fuenteFlecha, b, new PointF((float)(this.zonaGraf_xDer - 1 - (int)sizeFlecha.Width), (float)this.zonaGraf_ySeparaEncabezDeNombrePaneles + ((float)(this.zonaGraf_ySup - this.zonaGraf_ySeparaEncabezDeNombrePaneles) - sizeFlecha.Height) / 2f));
                     this.pantallaPlot.Image = this.pantallaPlotOculta;
+                    fuenteFlecha.Dispose();
+                    fondo.Dispose();
+                    b.Dispose();
                     g.Dispose();
                 }
 
@@ -201,8 +206,9 @@ namespace CSampler_Pro
                 int altoLeyendas = -1;
                 int leftStringFiltro = 0;
                 Graphics g = this.pantallaPlot.CreateGraphics();
-                SizeF sizeXX = g.MeasureString("XX", new Font("Tahoma", 7f));
-                SizeF sizeNumero = g.MeasureString("*9999999*", new Font("Tahoma", 7f));
+                Font letras = new Font("Tahoma", 7f);
+                SizeF sizeXX = g.MeasureString("XX", letras);
+                SizeF sizeNumero = g.MeasureString("*9999999*", letras);
                 int anchoBorrar = (int)sizeXX.Width + (int)sizeNumero.Width;
 
                 // The first pass finds the widest filter label over all groups. That keeps the hit
@@ -223,7 +229,7 @@ namespace CSampler_Pro
                     for (int iFil = 0; iFil < this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCantFiltros(); iFil++)
                     {
                         string categoria = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getFiltro(iFil);
-                        SizeF sizeLetras = g.MeasureString(categoria, new Font("Tahoma", 7f, FontStyle.Regular));
+                        SizeF sizeLetras = g.MeasureString(categoria, letras);
                         if (xp + sizeLetras.Width > (float)maxAnchoLeyendas)
                         {
                             maxAnchoLeyendas = (int)xp + (int)sizeLetras.Width;
@@ -235,7 +241,9 @@ namespace CSampler_Pro
                     }
                 }
 
-                SizeF sizeMuestra = g.MeasureString("99999999.99999", new Font("Tahoma", 7f, FontStyle.Regular));
+                SizeF sizeMuestra = g.MeasureString("99999999.99999", letras);
+                letras.Dispose();
+                g.Dispose();
                 // The hovered group resets to -1 and stays -1 when the click is outside every
                 // group band.
                 this.grupoMouseEnPanelActual = -1;
@@ -453,7 +461,6 @@ namespace CSampler_Pro
                     }
                 }
 
-                g.Dispose();
                 // A cell is 3% of the drawable height. For example, a height of 200 gives a cell
                 // of 6. The first offset row then starts at yInf+12, and the second starts at
                 // yInf+6*3.75 = yInf+22.5.

@@ -165,12 +165,12 @@ namespace CSampler_Pro
 				// the view becomes 1.5..3.5.
 				float ini = (int)(this.tiempoDistanciaCursor1 / this.tiempoSegmentoChico) * this.tiempoSegmentoChico;
 				float fin = ((int)(this.tiempoDistanciaCursor2 / this.tiempoSegmentoChico) + 1) * this.tiempoSegmentoChico;
-				// Cursor 1 may sit to the right of cursor 2, so the bounds are ordered here.
-				if (ini > fin)
+				// Cursor 1 may sit to the right of cursor 2. The bounds are then taken from the
+				// other cursor, so the start still snaps down and the end up.
+				if (this.tiempoDistanciaCursor1 > this.tiempoDistanciaCursor2)
 				{
-					float aux = ini;
-					ini = fin;
-					fin = aux;
+					ini = (int)(this.tiempoDistanciaCursor2 / this.tiempoSegmentoChico) * this.tiempoSegmentoChico;
+					fin = ((int)(this.tiempoDistanciaCursor1 / this.tiempoSegmentoChico) + 1) * this.tiempoSegmentoChico;
 				}
 				tiempoDistanciaIzqPantalla = ini;
 				tiempoDistanciaDerPantalla = fin;
@@ -525,10 +525,11 @@ namespace CSampler_Pro
 				// A c t i v o   l o s    m a x i m o s   y   m i n i m o s   d e    c a d a    c a n a l   v i s i b l e
 
 				Graphics aux = Graphics.FromImage(pantallaPlotOculta);
-				SizeF sizeAux1 = aux.MeasureString("XX", new Font("Tahoma", 7));
+				Font letras = new Font("Tahoma", 7);
+				SizeF sizeAux1 = aux.MeasureString("XX", letras);
 				// The width is measured from a sample text that includes one digit per decimal
 				// place, so the cells widen as precision increases.
-				SizeF sizeAux2 = aux.MeasureString("*9999999*" + new String('8', digitosDecimales), new Font("Tahoma", 7));
+				SizeF sizeAux2 = aux.MeasureString("*9999999*" + new String('8', digitosDecimales), letras);
 				int anchoMaxCanal = (int)sizeAux1.Width + (int)sizeAux2.Width;
 				int anchoFiltro = zonaGraf_xDer;
 				if ((e.X >= this.zonaGraf_xIzq) && (e.X <= this.zonaGraf_xDer) && (e.Y >= this.zonaGraf_ySup) && (e.Y <= this.zonaGraf_yInf))
@@ -548,11 +549,11 @@ namespace CSampler_Pro
 						if ((e.Y >= Paneles[panelActual].getGrupoRenderable(igrupo).getyArriba()) && (e.Y <= Paneles[panelActual].getGrupoRenderable(igrupo).getyAbajo()))
 						{
 							int y = (int)area_ytop + (int)marginright;
-							int x = anchoFiltro - anchoMaxCanal * 3;
 							for (int ifiltro = 0; ifiltro < Paneles[panelActual].getGrupoRenderable(igrupo).getCantFiltros(); ifiltro++)
 							{
+								int x = anchoFiltro - anchoMaxCanal * 3;
 								string textoFiltro = Paneles[panelActual].getGrupoRenderable(igrupo).getFiltro(ifiltro);
-								SizeF sizeAux = aux.MeasureString(textoFiltro, new Font("Tahoma", 7, FontStyle.Regular));
+								SizeF sizeAux = aux.MeasureString(textoFiltro, letras);
 								float maxVisibleCanal = -1;
 								float minVisibleCanal = -1;
 								float tiempoDistanciaMaximoVisible= - 1;
@@ -568,8 +569,15 @@ namespace CSampler_Pro
 									}
 								// -1 means no visualized channel carries this filter's name. In
 								// that case the search stops entirely.
-								if (maxVisibleCanal == -1) return;
+								if (maxVisibleCanal == -1)
+								{
+									aux.Dispose();
+									letras.Dispose();
+									return;
+								}
 								if ((e.Y > y) && (e.Y < y + (int)sizeAux.Height) && (e.X > x) && (e.X < x + anchoMaxCanal))								{
+									aux.Dispose();
+									letras.Dispose();
 									tiempoDistanciaCursor1 = tiempoDistanciaMinimoVisible;
 									seHizoDobleClickEnMaximoMinimoVisible = true;
 									graficaPlot(true);
@@ -578,6 +586,8 @@ namespace CSampler_Pro
 								x = x + anchoMaxCanal;
 								if ((e.Y > y) && (e.Y < y + (int)sizeAux.Height) && (e.X > x) && (e.X < x + anchoMaxCanal))
 								{
+									aux.Dispose();
+									letras.Dispose();
 									tiempoDistanciaCursor1 = tiempoDistanciaMaximoVisible;
 									seHizoDobleClickEnMaximoMinimoVisible = true;
 									graficaPlot(true);
@@ -589,6 +599,8 @@ namespace CSampler_Pro
 						}
 					}
 				}
+				aux.Dispose();
+				letras.Dispose();
 				// A double click never falls through to the single-click handling below.
 				return;
 			}
@@ -719,7 +731,10 @@ namespace CSampler_Pro
 				// Laps belong to the main recording. Without one there is nothing to hit.
 				int indiceMuestreo= getIndiceMuestreoMaster();
 				if (indiceMuestreo == -1)
+				{
+					auxGraphics.Dispose();
 					return;
+				}
 
 				SizeF sizeColVueltasValor = auxGraphics.MeasureString(Muestreos[indiceMuestreo].getCantTotalVueltas().ToString(), new Font("Tahoma", 8));
 				// Each lap gets an equal integer slot, so leftover pixels fall to the right. For

@@ -258,6 +258,28 @@ namespace CSampler_Pro.Tests
         }
 
         [Fact]
+        public void EscalaManualConMinimoIgualAlMaximoDibujaLaCurvaEnElMedio()
+        {
+            SoltarEnGrupo("PTC LapNumber", 0);
+            typeof(ixlefenPlot).GetField("grupoMouseEnPanelActual", Privado).SetValue(tp, 0);
+            ConDialogo<frmSetEscala>(f =>
+            {
+                Campo<RadioButton>(f, "opcionManual").Checked = true;
+                Campo<TextBox>(f, "minimo").Text = "1";
+                Campo<TextBox>(f, "maximo").Text = "1";
+                Campo<Button>(f, "botonAceptar").PerformClick();
+            }, () => Menu("Escala"));
+
+            // The second lap reads 1, the middle of the scale drawn from 0.5 to 1.5.
+            Bitmap bmp = Campo<Bitmap>(tp, "pantallaPlotOculta");
+            float margen = (Campo<int>(tp, "zonaGraf_yInf") - Campo<int>(tp, "zonaGraf_ySup")) * 2 / 100f;
+            int medio = (int)((Grupo(0).getyArriba() + margen + Grupo(0).getyAbajo() - margen) / 2);
+            int x = (int)tp.getPixeldeTiempoDistancia(tp.getTiempoDistanciaTotal() * 0.9f);
+            var colores = Enumerable.Range(0, Grupo(0).getCantCanalesVisualizados()).Select(c => Grupo(0).getCanalVisualizado(c).getColorCanal().ToArgb()).ToList();
+            Assert.Contains(Enumerable.Range(medio - 1, 3), yy => colores.Contains(bmp.GetPixel(x, yy).ToArgb()));
+        }
+
+        [Fact]
         public void AgregarYBorrarGrupoDesdeElMenu()
         {
             Menu("Agregar Grupo");

@@ -80,6 +80,27 @@ namespace CSampler_Pro.Tests
         }
 
         [Fact]
+        public void ClicDerechoEnUnaGrabacionGraficadaAbreSuMenuJuntoAlPuntero()
+        {
+            using (frmMain ventana = Programa.Abrir())
+            {
+                Arbol(Cargar(ventana)).Nodes[0].Checked = true;
+                ListView tabla = ventana.TP.getTablaMuestreosCargados();
+                int y = tabla.Items[0].Bounds.Height / 2;
+
+                ventana.TP.muestreosCargados_botonMouseUp(tabla, new MouseEventArgs(MouseButtons.Right, 1, 5, y, 0));
+
+                // Mono keeps every ToolStrip it creates in ToolStripManager.toolstrips.
+                var creados = (System.Collections.Generic.List<WeakReference>)typeof(ToolStripManager)
+                    .GetField("toolstrips", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                ContextMenuStrip menu = creados.Select(w => w.Target).OfType<ContextMenuStrip>()
+                    .Last(m => m.Visible && m.Items.Count > 0 && m.Items[0].Text == "Establecer como PRINCIPAL");
+                Assert.Equal(tabla.PointToScreen(new System.Drawing.Point(5, y + 20)), menu.Location);
+                menu.Close();
+            }
+        }
+
+        [Fact]
         public void ElTextoSigueElOrdenDeLasOpciones()
         {
             // The program's Settings class is internal to it.

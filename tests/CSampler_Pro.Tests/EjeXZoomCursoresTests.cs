@@ -292,6 +292,20 @@ namespace CSampler_Pro.Tests
             tp.pantallaPlot_botonMouseDown(null, Raton(p.X, p.Y));
             tp.pantallaPlot_botonMouseUp(null, Raton(p.X, p.Y));
             Assert.Equal(tp.getTiempoDistanciaDePixel(p.X), tp.getTiempoDistanciaCursor1());
+
+            // A second filter's row starts again at the min cell: its max cell gives its maximum.
+            tp.getPanel(0).getGrupoRenderable(0).agregaFiltro("RPM");
+            tp.actualizaCanalesVisualizadosSegunFiltros();
+            tp.graficaPlot(true);
+            Canal rpm = tp.getPanel(0).getGrupoRenderable(0).getCanalVisualizado(1);
+            Assert.Equal("RPM", rpm.getNombre());
+            float fila;
+            using (Graphics g = Graphics.FromImage(Campo<Bitmap>("pantallaPlotOculta")))
+                fila = (int)g.MeasureString("Corr Speed", new Font("Tahoma", 7)).Height;
+            tp.pantallaPlot_botonMouseDown(null, Raton(xMinimo + ancho, y + fila, 2));
+            tp.pantallaPlot_botonMouseUp(null, Raton(xMinimo + ancho, y + fila, 2));
+            Assert.Equal(rpm.getTiempoDistanciaMaximoVisibleCanal(), tp.getTiempoDistanciaCursor1());
+            Assert.NotEqual(rpm.getTiempoDistanciaMinimoVisibleCanal(), tp.getTiempoDistanciaCursor1());
         }
 
         [Fact]

@@ -225,6 +225,17 @@ namespace CSampler_Pro.Tests
                 Pulsar(v, "botonActivarDesactivarScroll");
                 Assert.False(tp.getMostrarDesplazarTiemposDistancias());
                 Assert.Equal(0f, tp.getMuestreo(2).getScrollX());
+
+                // Unticking the chosen file in Datos a Graficar forgets it while its button stays
+                // down: Shift+Left then pans the view.
+                Pulsar(v, "botonActivarDesactivarScroll");
+                Contestar(null, () => Pulsar(v, "botonDesplazarArchivo1"));
+                tp.setVisibleMuestreo(2, false);
+                Assert.Equal(-1, tp.getArchivoDesplazar(0));
+                tp.setTiempoDistanciaIzqPantalla(tp.getTiempoDistanciaTotal() / 2);
+                tp.setTiempoDistanciaDerPantalla(tp.getTiempoDistanciaTotal());
+                Tecla(tp, Keys.Shift | Keys.Left);
+                Assert.True(tp.getTiempoDistanciaIzqPantalla() < tp.getTiempoDistanciaTotal() / 2);
             }
         }
 
