@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.IO;
+using System.Linq;
 
 namespace CSampler_Pro
 {
@@ -213,12 +214,13 @@ namespace CSampler_Pro
         /// </summary>
         public static string textoMuestreo(Muestreo m, params string[] posiciones)
         {
-            // Rebuilt from scratch on every call. For each position from 1 to 17, one per
-            // checkbox, the fields whose tag equals that position are appended with ", ". A field
-            // whose tag lies outside 1..17 is not added.
+            // Rebuilt from scratch on every call. For each position from 1 to the highest tag,
+            // the fields whose tag equals that position are appended with ", ". Positions can pass
+            // 17, since a re-ticked box gets the highest tag plus one.
             string texto = "";
+            int ultima = posiciones.Max(p => int.Parse(p.Trim()));
             //----
-            for (int i = 1; i < 18; i++)
+            for (int i = 1; i <= ultima; i++)
             {
                 // A tag of "0" never matches because i starts at 1, so unticked fields are
                 // skipped. If two fields share a position, both are added in the order of these

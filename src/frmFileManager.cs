@@ -185,8 +185,8 @@ namespace CSampler_Pro
         public void muestraMemoriaDisponible()
         {
             // memoriaDisponible is created with Visible = false in InitializeComponent.
-            PerformanceCounter counter = new PerformanceCounter("Memory", "Available MBytes");
-            this.memoriaDisponible.Text = "Memoria Disponible: " + counter.NextValue().ToString() + "Mb";
+            using (PerformanceCounter counter = new PerformanceCounter("Memory", "Available MBytes"))
+                this.memoriaDisponible.Text = "Memoria Disponible: " + counter.NextValue().ToString() + "Mb";
         }
 
         /// <summary>
@@ -327,9 +327,11 @@ namespace CSampler_Pro
                     if (t == 0)
                     {
                         // The separator is appended so the Tag names the drive root. A bare "C:"
-                        // would refer to the drive's current directory.
-                        NodoTreeView = new TreeNode(n + Path.DirectorySeparatorChar);
-                        NodoTreeView.Tag = n + Path.DirectorySeparatorChar;
+                        // would refer to the drive's current directory. A network path
+                        // ("\\server\share") keeps both of its leading backslashes.
+                        string raiz = dirx.StartsWith(@"\\") ? @"\\" : n + Path.DirectorySeparatorChar;
+                        NodoTreeView = new TreeNode(raiz);
+                        NodoTreeView.Tag = raiz;
                         nodoAnt = NodoTreeView;
                         rootNode = NodoTreeView;
                     }
@@ -406,9 +408,9 @@ namespace CSampler_Pro
                 float mas;
                 try
                 {
-                    // Unparsable text falls back to 0.100, which the check below treats as not
-                    // listable.
-                    mas = float.Parse(af.getCAMPO_DE_BLOQUE_Nombre("INFO GRAL", 8).Replace(".", ","));
+                    // '.' or ',' is the decimal mark, whatever the culture. Unparsable text falls
+                    // back to 0.100, which the check below treats as not listable.
+                    mas = float.Parse(af.getCAMPO_DE_BLOQUE_Nombre("INFO GRAL", 8).Replace(",", "."), CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {
@@ -731,8 +733,10 @@ namespace CSampler_Pro
 
         private void listaArchivosCargados_DragEnter(object sender, DragEventArgs e)
         {
-            // Any dragged data is accepted as Copy. Its content is only read on drop.
-            e.Effect = DragDropEffects.Copy;
+            // Only text is accepted, as Copy: the format built by the browse list's drag. Other
+            // data, such as files dragged from the file explorer, is refused. Its content is only
+            // read on drop.
+            e.Effect = e.Data.GetDataPresent(DataFormats.Text) ? DragDropEffects.Copy : DragDropEffects.None;
         }
 
         private void listaArchivosCargados_DragDrop(object sender, DragEventArgs e)
@@ -791,7 +795,7 @@ namespace CSampler_Pro
                 this.MenuPopUp.Items.Add("Abrir ubicación del Archivo");
                 this.MenuPopUp.AutoClose = true;
                 this.MenuPopUp.ItemClicked += new ToolStripItemClickedEventHandler(this.menuPopUp_ClickItem);
-                this.MenuPopUp.Show(new Point(this.listaArchivosCargados.Left + e.X, this.listaArchivosCargados.Top + e.Y + 90)); 
+                this.MenuPopUp.Show(this.listaArchivosCargados, e.Location);
             }
         }
         /// <summary>

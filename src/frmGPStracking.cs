@@ -10,6 +10,8 @@ namespace CSampler_Pro
 
         private int anchoOriginal;
         private int altoOriginal;
+        // The last context menu shown over the picture.
+        private ContextMenuStrip menuAnterior;
 
         public frmGPStracking(ixlefenPlot tinchoplot)
         {
@@ -88,6 +90,10 @@ namespace CSampler_Pro
         private void imagen_MouseUp(object sender, MouseEventArgs e)
         {
             ContextMenuStrip subMenuPopUp = new ContextMenuStrip();
+            // The previous menu has closed by now and is disposed as this one replaces it.
+            if (menuAnterior != null)
+                menuAnterior.Dispose();
+            menuAnterior = subMenuPopUp;
             var it = subMenuPopUp.Items.Add("Dividir en Vueltas");
             it.Click += SubMenuPopUp_ClickItem;
             System.Drawing.Point mposition = Control.MousePosition;

@@ -14,6 +14,8 @@ namespace CSampler_Pro
         private ListViewColumnSorter lvwColumnSorter;
         private ToolTip toolTipColor;
         private Button botonColumnas;
+        // The last context menu shown, by a channel row or the column button.
+        private ContextMenuStrip menuAnterior;
 
         public ixlefenPlot tp;
 
@@ -218,6 +220,10 @@ namespace CSampler_Pro
                 // -------- Menú contextual --------
 
                 ContextMenuStrip ctx = new ContextMenuStrip();
+                // The previous menu has closed by now and is disposed as this one replaces it.
+                if (menuAnterior != null)
+                    menuAnterior.Dispose();
+                menuAnterior = ctx;
 
                 ToolStripMenuItem opt = new ToolStripMenuItem("Propiedades del Canal");
                 opt.Click += (s, args) =>
@@ -466,6 +472,10 @@ namespace CSampler_Pro
         {
             int cols = tp.getColumnasListaCanales();
             ContextMenuStrip cms = new ContextMenuStrip();
+            // The previous menu has closed by now and is disposed as this one replaces it.
+            if (menuAnterior != null)
+                menuAnterior.Dispose();
+            menuAnterior = cms;
 
             ToolStripMenuItem iUnidad = new ToolStripMenuItem("Unidad");
             // Checked only reflects the state when the menu opened. A new menu is built on every

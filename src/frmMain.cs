@@ -213,8 +213,8 @@ namespace CSampler_Pro
 
         private void botonCargarDescargarArchivos_Click(object sender, EventArgs e)
         {
-            frmFileManager frm = new frmFileManager(TP);
-            frm.ShowDialog();
+            using (frmFileManager frm = new frmFileManager(TP))
+                frm.ShowDialog();
             TP.actualizaCanalesVisualizadosSegunFiltros();
             // Salir may have made the first recording visible; the side windows show that too.
             TP.refrescaInterface();
@@ -283,13 +283,13 @@ namespace CSampler_Pro
             // toward zero.
             float num1 = (float)((int)((double)this.TP.getTiempoDistanciaCursor1() / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
             float num2 = (float)(((int)((double)this.TP.getTiempoDistanciaCursor2() / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
-            // Cursor 2 may lie left of cursor 1, so the edges are swapped to keep left below
-            // right.
-            if ((double)num1 > (double)num2)
+            // Cursor 2 may lie left of cursor 1. Then the edges are swapped to keep left below
+            // right, each moved one segment so the left one still snaps down and the right one up.
+            if ((double)this.TP.getTiempoDistanciaCursor1() > (double)this.TP.getTiempoDistanciaCursor2())
             {
                 float num3 = num1;
-                num1 = num2;
-                num2 = num3;
+                num1 = num2 - this.TP.getTiempoSegmentoChico();
+                num2 = num3 + this.TP.getTiempoSegmentoChico();
             }
             this.TP.setTiempoDistanciaIzqPantalla(num1);
             this.TP.setTiempoDistanciaDerPantalla(num2);
@@ -1133,7 +1133,7 @@ namespace CSampler_Pro
                     // Unchecked and not hovered, the button is painted in the plain control
                     // colour, so only the checked state shows as dark gray.
                     Rectangle bounds = new Rectangle(0, 0, e.Item.Size.Width - 1, e.Item.Size.Height - 1);
-                    e.Graphics.FillRectangle((Brush)new SolidBrush(SystemColors.Control), bounds);
+                    e.Graphics.FillRectangle(SystemBrushes.Control, bounds);
                 }
             }
         }

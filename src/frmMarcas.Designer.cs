@@ -27,6 +27,8 @@ namespace CSampler_Pro
                 components.Dispose();
             }
             base.Dispose(disposing);
+            if (disposing)
+                fontFlechas.Dispose();
         }
 
         #region Windows Form Designer generated code

@@ -10,6 +10,8 @@ namespace CSampler_Pro
     {
         public ixlefenPlot tp;
         private TextBox editingBox;
+        // The arrows' font, shared by every selection and disposed with the form.
+        private readonly Font fontFlechas = new Font("Arial", 8, FontStyle.Regular);
 
         public frmMarcas(ixlefenPlot tinchoplot)
         {
@@ -118,6 +120,8 @@ namespace CSampler_Pro
 
             editingBox = tb;
 
+            // The grid reuses the same editing box, so the handler is removed before it is added.
+            tb.KeyPress -= new System.Windows.Forms.KeyPressEventHandler(this.tb_KeyPress);
             tb.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.tb_KeyPress);
         }
 
@@ -184,11 +188,11 @@ namespace CSampler_Pro
                 tablaMarcas.CurrentCell = tablaMarcas[1, tablaMarcas.CurrentCell.RowIndex];
 
             // Typing a number key while not editing opens the editor with that key as its whole
-            // text, replacing the old value, with the caret after it.
+            // text, replacing the old value, with the caret after it. Backspace opens it empty.
             if (Char.IsNumber(e.KeyChar) || e.KeyChar == '.' || e.KeyChar == '-' || e.KeyChar == 8)
             {
                 tablaMarcas.BeginEdit(true);
-                (tablaMarcas.EditingControl as TextBox).Text = e.KeyChar.ToString();
+                (tablaMarcas.EditingControl as TextBox).Text = e.KeyChar == 8 ? "" : e.KeyChar.ToString();
                 (tablaMarcas.EditingControl as TextBox).SelectionStart = 1;
                 (tablaMarcas.EditingControl as TextBox).SelectionLength = 0;
             }
@@ -197,15 +201,18 @@ namespace CSampler_Pro
         private void tablaMarcas_SortCompare(object sender, DataGridViewSortCompareEventArgs e)
         {
             // The value column is compared as numbers, not text, so "10" sorts after "9"; rows
-            // with a null value keep the default comparison.
+            // with a null value or one that is not a number yet, such as a lone "-", keep the
+            // default comparison.
             if (e.Column.Name != "Valor")
                 return;
 
             if (e.CellValue1 == null || e.CellValue2 == null)
                 return;
 
-            float val1 = float.Parse(e.CellValue1.ToString(), CultureInfo.InvariantCulture);
-            float val2 = float.Parse(e.CellValue2.ToString(), CultureInfo.InvariantCulture);
+            float val1, val2;
+            if (!float.TryParse(e.CellValue1.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val1) ||
+                !float.TryParse(e.CellValue2.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out val2))
+                return;
 
             if (val1 < val2)
                 e.SortResult = -1;
@@ -249,9 +256,11 @@ namespace CSampler_Pro
 
         private void botonGrabar_Click(object sender, EventArgs e)
         {
+            float numero;
             for (int i = 0; i < tablaMarcas.Rows.Count; i++)
             {
-                if (tablaMarcas[1, i].Value == null || tablaMarcas[1, i].Value.ToString() == "")
+                // Rows with no number, empty or a lone "-" or ".", are dropped before saving.
+                if (tablaMarcas[1, i].Value == null || !float.TryParse(tablaMarcas[1, i].Value.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out numero))
                 {
                     tablaMarcas.Rows.RemoveAt(i);
                     // Steps back so the row that shifts into slot i is checked too.
@@ -299,13 +308,11 @@ namespace CSampler_Pro
                 tablaMarcas[2, i].Value = "";
             }
 
-            Font font = new Font("Arial", 8, FontStyle.Regular);
-
             tablaMarcas.SelectedRows[0].Cells[2].Value = "◄";
-            tablaMarcas.SelectedRows[0].Cells[2].Style.Font = font;
+            tablaMarcas.SelectedRows[0].Cells[2].Style.Font = fontFlechas;
             tablaMarcas.SelectedRows[0].Cells[0].Value = "►";
-            tablaMarcas.SelectedRows[0].Cells[0].Style.Font = font;
-            tablaMarcas.DefaultCellStyle.SelectionBackColor = tablaMarcas.SelectedRows[0].Cells[1].Style.BackColor;
+            tablaMarcas.SelectedRows[0].Cells[0].Style.Font = fontFlechas;
+            tablaMarcas.DefaultCellStyle.SelectionBackColor = tablaMarcas.SelectedRows[0].DefaultCellStyle.BackColor;
         }
 
         private void tablaMarcas_SelectionChanged(object sender, EventArgs e)

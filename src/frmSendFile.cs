@@ -477,54 +477,57 @@ namespace CSampler_Pro
             {
                 // SharpZipLib levels run 0 to 9; level 1 favours speed over size.
                 int nivelCompresion = 1;
-                ZipOutputStream zip = new ZipOutputStream(File.Create(pathZipFile));
-                zip.SetLevel(nivelCompresion);
-
-                for (int i = 0; i <= listaArchivosCargados.SelectedItems.Count - 1; i++)
+                // Closed on any exception too, so a failed zip does not keep Archivos.zip open.
+                using (ZipOutputStream zip = new ZipOutputStream(File.Create(pathZipFile)))
                 {
-                    string archivoPath = listaArchivosCargados.SelectedItems[i].Text.ToString();
-                    // Entries hold only the file name, so folder paths are not kept in the
-                    // archive.
-                    ZipEntry entrada = new ZipEntry(Path.GetFileName(archivoPath));
-                    // Entries carry the time of zipping, not the file's own timestamp.
-                    entrada.DateTime = DateTime.Now;
+                    zip.SetLevel(nivelCompresion);
 
-                    using (FileStream archivo = File.OpenRead(archivoPath))
+                    for (int i = 0; i <= listaArchivosCargados.SelectedItems.Count - 1; i++)
                     {
-                        // The whole file is loaded into one array, so its length must fit in a
-                        // byte array. Size is set before PutNextEntry so the entry header is
-                        // written with it.
-                        byte[] datos = new byte[archivo.Length];
-                        archivo.Read(datos, 0, datos.Length);
-                        entrada.Size = archivo.Length;
-                        archivo.Close();
+                        string archivoPath = listaArchivosCargados.SelectedItems[i].Text.ToString();
+                        // Entries hold only the file name, so folder paths are not kept in the
+                        // archive.
+                        ZipEntry entrada = new ZipEntry(Path.GetFileName(archivoPath));
+                        // Entries carry the time of zipping, not the file's own timestamp.
+                        entrada.DateTime = DateTime.Now;
 
-                        zip.PutNextEntry(entrada);
-                        zip.Write(datos, 0, datos.Length);
+                        using (FileStream archivo = File.OpenRead(archivoPath))
+                        {
+                            // The whole file is loaded into one array, so its length must fit in a
+                            // byte array. Size is set before PutNextEntry so the entry header is
+                            // written with it.
+                            byte[] datos = new byte[archivo.Length];
+                            archivo.Read(datos, 0, datos.Length);
+                            entrada.Size = archivo.Length;
+                            archivo.Close();
+
+                            zip.PutNextEntry(entrada);
+                            zip.Write(datos, 0, datos.Length);
+                        }
                     }
-                }
 
-                if (pathImagenFileTemp != "")
-                {
-                    ZipEntry entradaImagen = new ZipEntry(Path.GetFileName(pathImagenFileTemp));
-                    entradaImagen.DateTime = DateTime.Now;
-
-                    using (FileStream archivoImagen = File.OpenRead(pathImagenFileTemp))
+                    if (pathImagenFileTemp != "")
                     {
-                        byte[] datosImagen = new byte[archivoImagen.Length];
-                        archivoImagen.Read(datosImagen, 0, datosImagen.Length);
-                        entradaImagen.Size = archivoImagen.Length;
-                        archivoImagen.Close();
+                        ZipEntry entradaImagen = new ZipEntry(Path.GetFileName(pathImagenFileTemp));
+                        entradaImagen.DateTime = DateTime.Now;
 
-                        zip.PutNextEntry(entradaImagen);
-                        zip.Write(datosImagen, 0, datosImagen.Length);
+                        using (FileStream archivoImagen = File.OpenRead(pathImagenFileTemp))
+                        {
+                            byte[] datosImagen = new byte[archivoImagen.Length];
+                            archivoImagen.Read(datosImagen, 0, datosImagen.Length);
+                            entradaImagen.Size = archivoImagen.Length;
+                            archivoImagen.Close();
+
+                            zip.PutNextEntry(entradaImagen);
+                            zip.Write(datosImagen, 0, datosImagen.Length);
+                        }
                     }
-                }
 
-                // Finish writes the zip's central directory before Close. Any exception above
-                // returns false and may leave a partial Archivos.zip in Temp until the next clear.
-                zip.Finish();
-                zip.Close();
+                    // Finish writes the zip's central directory before Close. Any exception above
+                    // returns false and may leave a partial Archivos.zip in Temp until the next clear.
+                    zip.Finish();
+                    zip.Close();
+                }
             }
             catch (Exception)
             {

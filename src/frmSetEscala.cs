@@ -59,11 +59,14 @@ namespace CSampler_Pro {
             }
             if (opcionManual.Checked) {
                 float min = 0;
-                // A failed parse sets min to 0, so an empty or unparsable box counts as zero.
-                // Parsing uses the current culture.
-                float.TryParse(minimo.Text, out min);
+                // An empty or unparsable box is refused and the dialog stays open, rather than
+                // counting as zero. Parsing uses the current culture.
+                bool minValido = float.TryParse(minimo.Text, out min);
                 float max = 0;
-                float.TryParse(maximo.Text, out max);
+                if (!float.TryParse(maximo.Text, out max) || !minValido) {
+                    MessageBox.Show("Valor MINIMO o MAXIMO no válido...");
+                    return;
+                }
                 // Reversed bounds are swapped rather than rejected. Equal bounds pass through
                 // unchanged.
                 if (min > max) {

@@ -19,8 +19,8 @@ namespace CSampler_Pro
 
 			if (nombreItem == "Cargar / Descargar Archivos")
 			{
-				frmFileManager ventana = new frmFileManager(this);
-				ventana.ShowDialog();
+				using (frmFileManager ventana = new frmFileManager(this))
+					ventana.ShowDialog();
 				actualizaCanalesVisualizadosSegunFiltros();
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);

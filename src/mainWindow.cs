@@ -673,8 +673,9 @@ namespace CSampler_Pro
         protected void ConfiguracionImpresora(Object sender, EventArgs e)
         {
             PrintDialog printDialog1 = new PrintDialog();
-            // This dialog has no document assigned, so its choices are not passed to the preview
-            // document.
+            // Edits the printer settings of the previewed document, so the chosen printer and
+            // options are the ones it prints with.
+            printDialog1.Document = Document;
             printDialog1.ShowDialog();
 
             PrintPreviewControl.InvalidatePreview();
@@ -706,8 +707,9 @@ namespace CSampler_Pro
                     return;
                 }
 
-                // Deja hacer backspace
-                if (chr == (char)Keys.Back) {
+                // Deja hacer backspace, and lets through the other control keys (copy, paste, cut,
+                // select all), which insert no character
+                if (Char.IsControl(chr)) {
                     return;
                 }
 
@@ -717,6 +719,9 @@ namespace CSampler_Pro
                 if (tb.SelectionLength == sFinal.Length) {
                     position = 0;
                     sFinal = "";
+                } else {
+                    // The typed character replaces the selected text
+                    sFinal = sFinal.Remove(position, tb.SelectionLength);
                 }
 
                 // Chequeos del menos

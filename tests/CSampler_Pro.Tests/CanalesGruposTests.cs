@@ -258,6 +258,31 @@ namespace CSampler_Pro.Tests
         }
 
         [Fact]
+        public void EnLaEscalaManualPasanLasTeclasDeCopiarYPegarYLoEscritoReemplazaLaSeleccion()
+        {
+            SoltarEnGrupo("RPM", 0);
+            typeof(ixlefenPlot).GetField("grupoMouseEnPanelActual", Privado).SetValue(tp, 0);
+            var rechazadas = new List<string>();
+
+            ConDialogo<frmSetEscala>(f =>
+            {
+                TextBox minimo = Campo<TextBox>(f, "minimo");
+                minimo.Text = "-5";
+                // Ctrl+A, Ctrl+C, Ctrl+V, Ctrl+X; then a '-' typed over the selected '-'.
+                foreach (char c in "\u0001\u0003\u0016\u0018-")
+                {
+                    minimo.Select(0, 1);
+                    var tecla = new KeyPressEventArgs(c);
+                    Llamar(f, "minimo_KeyPress", minimo, tecla);
+                    if (tecla.Handled) rechazadas.Add(((int)c).ToString());
+                }
+                Campo<Button>(f, "botonSalir").PerformClick();
+            }, () => Menu("Escala"));
+
+            Assert.Empty(rechazadas);
+        }
+
+        [Fact]
         public void AgregarYBorrarGrupoDesdeElMenu()
         {
             Menu("Agregar Grupo");
@@ -359,6 +384,38 @@ namespace CSampler_Pro.Tests
             Llamar(tabla, "OnKeyDown", new KeyEventArgs(Keys.Delete));
 
             Assert.Equal(new[] { "10", "30" }, tabla.Rows.Cast<DataGridViewRow>().Select(f => (string)f.Cells[1].Value));
+            Llamar(marcas, "botonSalir_Click", null, EventArgs.Empty);
+        }
+
+        [Fact]
+        public void ValoresSinNumeroNoRompenOrdenarNiGrabar()
+        {
+            Llamar(ventana, "botonMarcas_Click", null, EventArgs.Empty);
+            frmMarcas marcas = Application.OpenForms.OfType<frmMarcas>().Single();
+            DataGridView tabla = Campo<DataGridView>(marcas, "tablaMarcas");
+            foreach (string v in new[] { "30", "-", "9", ".", "10" })
+            {
+                Llamar(marcas, "btnAgregar_Click", null, EventArgs.Empty);
+                tabla[1, tabla.Rows.Count - 1].Value = v;
+            }
+
+            // Sorting the value column compares numbers; a lone "-" is left to the grid's own comparison.
+            // (Mono's grid does not raise SortCompare, so the handler is called as Windows' grid does.)
+            var numeros = new DataGridViewSortCompareEventArgs(tabla.Columns[1], "9", "10", 2, 4);
+            var menos = new DataGridViewSortCompareEventArgs(tabla.Columns[1], "-", "10", 1, 4);
+            Llamar(marcas, "tablaMarcas_SortCompare", tabla, numeros);
+            Llamar(marcas, "tablaMarcas_SortCompare", tabla, menos);
+            Assert.True(numeros.Handled && numeros.SortResult == -1);
+            Assert.False(menos.Handled);
+
+            // Backspace on a cell not being edited opens its editor empty.
+            tabla.CurrentCell = tabla[1, 0];
+            Llamar(marcas, "tablaMarcas_KeyPress", tabla, new KeyPressEventArgs('\b'));
+            Assert.Equal("", tabla.EditingControl.Text);
+            tabla.EndEdit();
+
+            Llamar(marcas, "botonGrabar_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { 9f, 10f }, Enumerable.Range(0, tp.getPanel(0).getGrupo(0).getCantMarcas()).Select(i => tp.getPanel(0).getGrupo(0).getMarca(i).getValor()));
             Llamar(marcas, "botonSalir_Click", null, EventArgs.Empty);
         }
 

@@ -131,5 +131,36 @@ namespace CSampler_Pro.Tests
                 Assert.True(ventana.Enabled);
             }
         }
+
+        [Fact]
+        public void UnCampoVueltoATildarSigueEnLaMuestra()
+        {
+            using (frmMain ventana = Programa.Abrir())
+            {
+                frmDatosGraficar datos = Cargar(ventana);
+                string muestra = null;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (o, e) =>
+                {
+                    foreach (frmConfiguracionDatos f in Application.OpenForms.OfType<frmConfiguracionDatos>().ToList())
+                    {
+                        timer.Stop();
+                        // All 17 boxes ticked in order, then the file name unticked and ticked again: position 18.
+                        Programa.Llamar(f, "botonDesmarcarTodos_Click", null, EventArgs.Empty);
+                        Programa.Llamar(f, "botonMarcarTodos_Click", null, EventArgs.Empty);
+                        CheckBox archivo = Programa.Campo<CheckBox>(f, "opcionNombreDeArchivo");
+                        archivo.Checked = false;
+                        archivo.Checked = true;
+                        muestra = Programa.Campo<Label>(f, "muestra").Text;
+                        f.Controls.OfType<Button>().Single(b => b.Text == "&Salir").PerformClick();
+                    }
+                };
+                timer.Start();
+                BotonConfiguracion(datos).PerformClick();
+                timer.Dispose();
+
+                Assert.EndsWith(", " + Path.GetFileName(ventana.TP.getMuestreo(0).getArchivoPla()) + ".", muestra);
+            }
+        }
     }
 }

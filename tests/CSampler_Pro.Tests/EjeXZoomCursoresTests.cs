@@ -108,6 +108,14 @@ namespace CSampler_Pro.Tests
             Assert.Equal(total, Der);
             Assert.Equal(total * 3 / 100, tp.getTiempoDistanciaCursor1(), 1);
             Assert.Equal(total * 97 / 100, tp.getTiempoDistanciaCursor2(), 1);
+
+            // With cursor 2 left of cursor 1 the window is the same, both cursors inside it.
+            tp.setTiempoDistanciaCursor1(total * 0.6f);
+            tp.setTiempoDistanciaCursor2(total * 0.3f);
+            tp.graficaPlot(false);
+            Boton("botonZoomEntreCursores_Click");
+            Assert.Equal((int)(total * 0.3f / chico) * chico, Izq, 3);
+            Assert.Equal(((int)(total * 0.6f / chico) + 1) * chico, Der, 3);
         }
 
         [Fact]

@@ -89,6 +89,41 @@ namespace CSampler_Pro.Tests
         }
 
         [Fact]
+        public void UnaGrabacionQueFaltaAlComprimirAvisaYNoDejaElZipAbierto()
+        {
+            using (var ventana = Programa.Abrir())
+            {
+                string a = Path.Combine(dir, "a.pla");
+                PlaFile.Simple(laps: 1).Write(a);
+                Assert.True(ventana.TP.agregaMuestreo(a));
+
+                string[] vistos = null;
+                string abiertos = null;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    var envio = Application.OpenForms.OfType<frmSendFile>().FirstOrDefault(f => f.Visible);
+                    if (envio == null) return;
+                    timer.Stop();
+                    Campo<ListView>(envio, "listaArchivosCargados").Items[0].Selected = true;
+                    File.Delete(a);
+                    vistos = Programa.Responder(DialogResult.OK, () => Llamar(envio, "botonEnviarEmail_Click", null, EventArgs.Empty));
+                    // The files this process holds open, as Linux lists them.
+                    var ls = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ls", "-l /proc/" + System.Diagnostics.Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true });
+                    abiertos = ls.StandardOutput.ReadToEnd();
+                    ls.WaitForExit();
+                    Llamar(envio, "botonSalir_Click", null, EventArgs.Empty);
+                };
+                timer.Start();
+                Llamar(ventana, "botonEnviarArchivos_Click", null, EventArgs.Empty);
+                timer.Dispose();
+
+                Assert.Contains(": Error al crear archivo ZIP...", vistos);
+                Assert.DoesNotContain("Archivos.zip", abiertos);
+            }
+        }
+
+        [Fact]
         public void UnCodigoDeErrorDeMapiSeVuelveUnaExcepcion()
         {
             // The stand-in cannot make its mail folder under a file and answers MAPI_E_FAILURE.

@@ -216,5 +216,26 @@ namespace CSampler_Pro.Tests
                 Assert.Empty(Campo<ListView>(fm, "listaArchivosCargados").Items);
             }
         }
+
+        [Fact]
+        public void ArchivosSoltadosDesdeElExploradorSeRechazanYElTextoDeLaListaSeCarga()
+        {
+            string a = Escribir("a.pla", PlaFile.Simple(laps: 1));
+            using (frmMain ventana = Programa.Abrir())
+            using (var fm = new frmFileManager(ventana.TP))
+            {
+                fm.Show();
+                ListView cargados = Campo<ListView>(fm, "listaArchivosCargados");
+                // As the toolkit does: DragDrop follows only when DragEnter accepted the data.
+                foreach (var datos in new[] { new DataObject(DataFormats.FileDrop, new[] { a }), new DataObject(DataFormats.Text, a) })
+                {
+                    var arrastre = new DragEventArgs(datos, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+                    Llamar(fm, "listaArchivosCargados_DragEnter", cargados, arrastre);
+                    if (arrastre.Effect != DragDropEffects.None)
+                        Llamar(fm, "listaArchivosCargados_DragDrop", cargados, arrastre);
+                    Assert.Equal(datos.GetDataPresent(DataFormats.Text) ? 2 : 0, ventana.TP.getLista().Count);
+                }
+            }
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -57,6 +58,52 @@ namespace CSampler_Pro.Tests
             }
         }
     
+        [Fact]
+        public void ConfigurarImpresoraEnLaVistaPreviaEditaElDocumento()
+        {
+            string archivo = Path.Combine(Path.GetTempPath(), "impresora-" + Guid.NewGuid().ToString("N") + ".pla");
+            PlaFile.Simple(laps: 1).Write(archivo);
+            using (frmMain ventana = Programa.Abrir())
+            {
+                Assert.True(ventana.TP.agregaMuestreo(archivo));
+                Form vista = null;
+                Exception error = null;
+                decimal copias = 0;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        if (f is PrintPreviewDialog && vista == null)
+                        {
+                            // The document asks for two copies; its "Configurar Impresora" button, then the preview is closed.
+                            vista = f;
+                            ((PrintPreviewDialog)f).Document.PrinterSettings.Copies = 2;
+                            f.BeginInvoke(new Action(() =>
+                            {
+                                try { Programa.Llamar(f, "ConfiguracionImpresora", null, EventArgs.Empty); }
+                                catch (Exception ex) { error = ex; }
+                                f.Close();
+                            }));
+                        }
+                        else if (!(f is PrintPreviewDialog))
+                        {
+                            // The printer dialog shows the document's settings. (Mono's OK fails on its page range.)
+                            copias = f.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<NumericUpDown>()).Single().Value;
+                            f.Controls.OfType<Button>().Single(b => b.Text == "Cancel").PerformClick();
+                        }
+                    }
+                };
+                timer.Start();
+                ventana.TP.ImprimeGrafico();
+                timer.Dispose();
+
+                Assert.Null(error);
+                Assert.Equal(2, copias);
+            }
+            File.Delete(archivo);
+        }
+
         [Fact]
         public void AyudaAbreElManualConElVisorDelEscritorio()
         {
