@@ -1000,7 +1000,7 @@ namespace CSampler_Pro
             float TaldavoLITEVer;
             try
             {
-                TaldavoLITEVer = float.Parse(aux11, CultureInfo.InvariantCulture);
+                TaldavoLITEVer = float.Parse(aux11.Replace(",", "."), CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {

@@ -213,8 +213,8 @@ namespace CSampler_Pro
 
         private void botonCargarDescargarArchivos_Click(object sender, EventArgs e)
         {
-            frmFileManager frm = new frmFileManager(TP);
-            frm.ShowDialog();
+            using (frmFileManager frm = new frmFileManager(TP))
+                frm.ShowDialog();
             TP.actualizaCanalesVisualizadosSegunFiltros();
             // Salir may have made the first recording visible; the side windows show that too.
             TP.refrescaInterface();
@@ -1132,7 +1132,7 @@ namespace CSampler_Pro
                     // Unchecked and not hovered, the button is painted in the plain control
                     // colour, so only the checked state shows as dark gray.
                     Rectangle bounds = new Rectangle(0, 0, e.Item.Size.Width - 1, e.Item.Size.Height - 1);
-                    e.Graphics.FillRectangle((Brush)new SolidBrush(SystemColors.Control), bounds);
+                    e.Graphics.FillRectangle(SystemBrushes.Control, bounds);
                 }
             }
         }

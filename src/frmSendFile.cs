@@ -477,7 +477,9 @@ namespace CSampler_Pro
             {
                 // SharpZipLib levels run 0 to 9; level 1 favours speed over size.
                 int nivelCompresion = 1;
-                ZipOutputStream zip = new ZipOutputStream(File.Create(pathZipFile));
+                // Disposed when the try block is left, by an exception too, so a failed zip does not
+                // keep Archivos.zip open.
+                using ZipOutputStream zip = new ZipOutputStream(File.Create(pathZipFile));
                 zip.SetLevel(nivelCompresion);
 
                 for (int i = 0; i <= listaArchivosCargados.SelectedItems.Count - 1; i++)
