@@ -190,9 +190,9 @@ namespace CSampler_Pro
                     tiempoDistanciaDerPantalla = tiempoDistanciaTotal;
                 }
 
-                // A right edge of 0 means there is no data, as happens when Muestreos was cleared.
-                // Only the layout is kept, nothing is drawn, and the success bookkeeping after the
-                // try block still runs.
+                // A right edge of 0 would mean there is no data; ajustaTiempoDistanciaTotal falls
+                // back to one minute or one metre, so this return, which would also skip the
+                // bookkeeping after the try block, is not taken.
                 if (tiempoDistanciaDerPantalla == 0)
                 {
                     sr.Close();
@@ -219,8 +219,7 @@ namespace CSampler_Pro
                 return;
             }
 
-            // This is reached only after a successful read, including an early return inside the
-            // try block.
+            // This is reached only after a successful read.
             PRY_modificadoProyectoActual = false;
             PRY_pathCompletoArchivoProyectoActual = pathArchivo;
             PRY_nombreArchivoProyectoActual = System.IO.Path.GetFileName(pathArchivo);
