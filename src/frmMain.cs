@@ -281,15 +281,10 @@ namespace CSampler_Pro
             // segment of 0.5 and cursors at 1.3 and 2.1, it becomes 1.0 to 2.5. The right edge
             // always gains a segment, so a cursor at 2.0 also gives 2.5. The int cast truncates
             // toward zero.
-            float num1 = (float)((int)((double)this.TP.getTiempoDistanciaCursor1() / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
-            float num2 = (float)(((int)((double)this.TP.getTiempoDistanciaCursor2() / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
-            // Cursor 2 may lie left of cursor 1. The edges are then taken from the other cursor,
-            // so the left edge still snaps down and the right edge up.
-            if ((double)this.TP.getTiempoDistanciaCursor1() > (double)this.TP.getTiempoDistanciaCursor2())
-            {
-                num1 = (float)((int)((double)this.TP.getTiempoDistanciaCursor2() / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
-                num2 = (float)(((int)((double)this.TP.getTiempoDistanciaCursor1() / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
-            }
+            // Cursor 2 may lie left of cursor 1, so the left edge comes from the left cursor and
+            // the right edge from the right one.
+            float num1 = (float)((int)((double)Math.Min(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
+            float num2 = (float)(((int)((double)Math.Max(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
             this.TP.setTiempoDistanciaIzqPantalla(num1);
             this.TP.setTiempoDistanciaDerPantalla(num2);
             this.TP.setModificadoProyecto(true);

@@ -163,15 +163,10 @@ namespace CSampler_Pro
 				// The start snaps down and the end snaps up to the next multiple of
 				// tiempoSegmentoChico. For example, with a step of 0.5 and cursors at 1.7 and 3.2,
 				// the view becomes 1.5..3.5.
-				float ini = (int)(this.tiempoDistanciaCursor1 / this.tiempoSegmentoChico) * this.tiempoSegmentoChico;
-				float fin = ((int)(this.tiempoDistanciaCursor2 / this.tiempoSegmentoChico) + 1) * this.tiempoSegmentoChico;
-				// Cursor 1 may sit to the right of cursor 2. The bounds are then taken from the
-				// other cursor, so the start still snaps down and the end up.
-				if (this.tiempoDistanciaCursor1 > this.tiempoDistanciaCursor2)
-				{
-					ini = (int)(this.tiempoDistanciaCursor2 / this.tiempoSegmentoChico) * this.tiempoSegmentoChico;
-					fin = ((int)(this.tiempoDistanciaCursor1 / this.tiempoSegmentoChico) + 1) * this.tiempoSegmentoChico;
-				}
+				// Cursor 1 may sit to the right of cursor 2, so the start comes from the left cursor
+				// and the end from the right one.
+				float ini = (int)(Math.Min(this.tiempoDistanciaCursor1, this.tiempoDistanciaCursor2) / this.tiempoSegmentoChico) * this.tiempoSegmentoChico;
+				float fin = ((int)(Math.Max(this.tiempoDistanciaCursor1, this.tiempoDistanciaCursor2) / this.tiempoSegmentoChico) + 1) * this.tiempoSegmentoChico;
 				tiempoDistanciaIzqPantalla = ini;
 				tiempoDistanciaDerPantalla = fin;
 				this.PRY_modificadoProyectoActual = true;
