@@ -266,7 +266,7 @@ namespace CSampler_Pro
             fechaHoraInicioParaRTC = dt;
         }
         
-        public void setEsCanalFisco(bool cf)
+        public void setEsCanalFisico(bool cf)
         {
             esCanalFisico = cf;
         }

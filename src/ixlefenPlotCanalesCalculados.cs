@@ -225,7 +225,7 @@ namespace CSampler_Pro
             Canal fuente = m.getCanal(indiceFuente);
 
             Canal canal = new Canal();
-            canal.setEsCanalFisco(false);
+            canal.setEsCanalFisico(false);
             canal.opSetting = calc.op;
             canal.setID(calc.name);
             canal.setNombre(calc.name);
