@@ -13,7 +13,7 @@ namespace CSampler_Pro
         private string nombre;
         private int cantGrupos;
         private int x1NombrePanel, y1NombrePanel, x2NombrePanel, y2NombrePanel;
-        public const int CONTENIDO_GRAFIXO_XY = 1;
+        public const int CONTENIDO_GRAFICO_XY = 1;
         public const int CONTENIDO_REPORTES = 2;
         private int tipoContenido;
         public const int REPORTE_RESUMEN_GENERAL_POR_MOTOR = 1;
@@ -32,7 +32,7 @@ namespace CSampler_Pro
             this.nombre = "";
             this.cantGrupos = 0;
             this.Grupos = new List<Grupo>();
-            this.tipoContenido = CONTENIDO_GRAFIXO_XY;
+            this.tipoContenido = CONTENIDO_GRAFICO_XY;
             this.tipoReporte = REPORTE_RESUMEN_GENERAL_POR_MOTOR;
         }
 
@@ -118,8 +118,8 @@ namespace CSampler_Pro
 
             // The new group's number is one above the highest in use, so it stays unique after
             // deletions and IntercambiaGrupos can still swap it.
-            Grupo agregaGrupo = new Grupo(this.cantGrupos == 0 ? 0 : this.Grupos.Max(g => g.getNroGrupo()) + 1);
-            this.Grupos.Add(agregaGrupo);
+            Grupo nuevoGrupo = new Grupo(this.cantGrupos == 0 ? 0 : this.Grupos.Max(g => g.getNroGrupo()) + 1);
+            this.Grupos.Add(nuevoGrupo);
             this.cantGrupos = this.Grupos.Count();
 
             this.recalculaGrupos(yInicioZonaGraficable, altoZonaGraficable);
