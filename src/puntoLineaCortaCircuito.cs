@@ -8,24 +8,24 @@ namespace CSampler_Pro
         private int x;
         private int y;
         private float latitud;
-        private float logintud;
+        private float longitud;
 
-        public puntoLineaCortaCircuito(int valorX, int valorY, float valorLatitud, float valorLogintud)
+        public puntoLineaCortaCircuito(int valorX, int valorY, float valorLatitud, float valorLongitud)
         {
             this.x = valorX;
             this.y = valorY;
             this.latitud = valorLatitud;
-            this.logintud = valorLogintud;
+            this.longitud = valorLongitud;
         }
 
         public int getX() { return (this.x); }
         public int getY() { return (this.y); }
         public float getLatitud() { return (this.latitud); }
-        public float getLongitud() { return (this.logintud); }
+        public float getLongitud() { return (this.longitud); }
         public void setX(int valorX) { this.x = valorX; }
         public void setY(int valorY) { this.y = valorY; }
         public void setLatitud(float valorLatitud) { this.latitud = valorLatitud; }
-        public void setLongitud(float valorLongitud) { this.logintud = valorLongitud; }
+        public void setLongitud(float valorLongitud) { this.longitud = valorLongitud; }
     }
 
 }
