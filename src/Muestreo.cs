@@ -196,7 +196,7 @@ namespace CSampler_Pro
                     // The sentinels hold the running min and max for every channel, not only
                     // latitude. They are written back as the channel's real max and min, which
                     // replaces the header values read above.
-                    float minLatitude = (float)(9999999.00), maxLatitude = (float)(-9999999.00);
+                    float minimoMuestras = (float)(9999999.00), maximoMuestras = (float)(-9999999.00);
 
                     float media = 0; 
                     float suma_valores = 0;
@@ -239,18 +239,18 @@ namespace CSampler_Pro
                             // GPS min and max ignore 0 and anything at or above -20. Only
                             // coordinates below -20 count.
                             if ((valor != 0) && (valor < - 20)) { //las 2 comparaciones son por los errores en el enlace
-                                if (valor > maxLatitude)
-                                    maxLatitude = valor;
-                                if (valor < minLatitude)
-                                    minLatitude = valor;
+                                if (valor > maximoMuestras)
+                                    maximoMuestras = valor;
+                                if (valor < minimoMuestras)
+                                    minimoMuestras = valor;
                             }
                         }
                         else
                         {
-                            if (valor > maxLatitude)
-                                maxLatitude = valor;
-                            if (valor < minLatitude)
-                                minLatitude = valor;
+                            if (valor > maximoMuestras)
+                                maximoMuestras = valor;
+                            if (valor < minimoMuestras)
+                                minimoMuestras = valor;
                         }
 
 
@@ -268,14 +268,14 @@ namespace CSampler_Pro
                         {
                             // If no GPS sample passed the filter, the sentinels are reset to 0 so
                             // they are not shown as real limits.
-                            if (minLatitude == (float)(9999999.00))
-                                minLatitude = 0;
-                            if (maxLatitude == (float)(-9999999.00))
-                                maxLatitude = 0;
+                            if (minimoMuestras == (float)(9999999.00))
+                                minimoMuestras = 0;
+                            if (maximoMuestras == (float)(-9999999.00))
+                                maximoMuestras = 0;
                         }
                     }
-                    this.Canales[nroCanal].setMaximo(maxLatitude);
-                    this.Canales[nroCanal].setMinimo(minLatitude);
+                    this.Canales[nroCanal].setMaximo(maximoMuestras);
+                    this.Canales[nroCanal].setMinimo(minimoMuestras);
                     this.Canales[nroCanal].setMedia(media);
 
 
