@@ -101,7 +101,7 @@ namespace CSampler_Pro
                                 // Maps the row time in milliseconds to a sample index at the
                                 // channel's own rate. Example: t = 250 ms at 200 samples/s gives
                                 // index 50.
-                                uint idx = ((uint)t * (uint)canal.getMuestrasPorSeg()) / (uint)(1000);
+                                uint idx = (t * (uint)canal.getMuestrasPorSeg()) / (uint)(1000);
                                 // Channels with fewer samples than the session duration repeat
                                 // their last value instead of reading past the end.
                                 if (idx >= canal.getCantMuestras()) {

@@ -567,7 +567,7 @@ namespace CSampler_Pro
                     return (this.distanciasInicioVueltas[2]);
             }
             else if (nroVuelta == this.cantTotalVueltas)
-                return ((float)this.distanciaTotal - this.distanciasInicioVueltas[nroVuelta]);
+                return (this.distanciaTotal - this.distanciasInicioVueltas[nroVuelta]);
             else
                 return (this.distanciasInicioVueltas[nroVuelta + 1] - this.distanciasInicioVueltas[nroVuelta]);
         }

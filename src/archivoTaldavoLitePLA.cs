@@ -735,7 +735,7 @@ namespace CSampler_Pro
                         offset += 7;
                         UInt32 freq_canal = this.leeUnsignedInt(offset, "M");
                         offset += 2;
-                        Byte tipo_canal = (Byte)this.leeUnsignedByte(offset, "M");
+                        Byte tipo_canal = this.leeUnsignedByte(offset, "M");
                         offset += 1;
                         if (j == nroCanal)
                         {
@@ -1062,13 +1062,13 @@ namespace CSampler_Pro
                     Byte cant_vueltas = leeUnsignedByte(offset, "M");
                     offset += 1;
                     Byte nCanales = leeUnsignedByte(offset, "M");
-                    l.setNroCanalesPorVuelta((Int32)nCanales);
+                    l.setNroCanalesPorVuelta(nCanales);
                     offset += 1;
                     Byte nReportesPorCanal = leeUnsignedByte(offset, "M");
-                    l.setNroReportesPorCanal((Int32)nReportesPorCanal);
+                    l.setNroReportesPorCanal(nReportesPorCanal);
                     offset += 1;
                     Boolean tieneNdatosPorVuelta = false;
-                    Int32 seg = (3 + (Int32)cant_vueltas * (12 + (Int32)nCanales * ((Int32)(4 * (Int32)nReportesPorCanal + 4))));
+                    Int32 seg = (3 + cant_vueltas * (12 + nCanales * (4 * nReportesPorCanal + 4)));
                     if (tamLaps > seg)
                     {
                         tieneNdatosPorVuelta = true;
@@ -1079,7 +1079,7 @@ namespace CSampler_Pro
                         nDatosPorVuelta = leeUnsignedByte(offset, "M");
                         offset += 1;
                     }
-                    l.setNroDatosPorVuelta((Int32)nDatosPorVuelta);
+                    l.setNroDatosPorVuelta(nDatosPorVuelta);
                     //----------------------
                     Int32 vueltasValidas = 0;
                     Int32 posCanal = -1;
@@ -1087,7 +1087,7 @@ namespace CSampler_Pro
                     {
                         Int32 posList = offset;
                         posList = offset + (nDatosPorVuelta * 4);
-                        for (Int32 j = 0; j < (Int32)nCanales; j++)
+                        for (Int32 j = 0; j < nCanales; j++)
                         {
                             String id = leeCadena(posList, 4);
                             posList += 24;
@@ -1104,7 +1104,7 @@ namespace CSampler_Pro
                     }
                     //---------------------------------------------
                     Lap v = null;
-                    for (Int32 j = 1; j <= (Int32)cant_vueltas; j++)
+                    for (Int32 j = 1; j <= cant_vueltas; j++)
                     {
                         Lap laux;
                         laux = cargar_vuelta_resultado(ref offset, nCanales, nReportesPorCanal, nDatosPorVuelta);
@@ -1160,9 +1160,9 @@ namespace CSampler_Pro
                     offset += 4;
                     CAMPO_SCORING s = this.br.getCampoScoring();
                     Byte nReportes = leeUnsignedByte(offset, "M");
-                    s.setNroReportes((Int32)nReportes);
+                    s.setNroReportes(nReportes);
                     offset += 1;
-                    for (Int32 j = 1; j <= (Int32)nReportes; j++)
+                    for (Int32 j = 1; j <= nReportes; j++)
                     {
                         REPORT r = new REPORT();
                         String id_canal = leeCadena(offset, 4);
@@ -1193,12 +1193,12 @@ namespace CSampler_Pro
                     offset += 4;
                     CAMPO_DATE d = this.br.getCampoDate();
                     Byte nDates = leeUnsignedByte(offset, "M");
-                    d.setNroFechas((Int32)nDates);
+                    d.setNroFechas(nDates);
                     offset += 1;
                     String idCanalDate = leeCadena(offset, 4);
                     offset += 4;
                     d.setIDCANAL(idCanalDate);
-                    for (Int32 j = 1; j <= (Int32)nDates; j++)
+                    for (Int32 j = 1; j <= nDates; j++)
                     {
                         FECHA fch = new FECHA();
                         ushort year = leeUnsignedInt(offset, "M");
@@ -1227,7 +1227,7 @@ namespace CSampler_Pro
                     offset += 4;
                     CAMPO_COUNTER c = this.br.getCampoCounter();
                     Byte nCounters = leeUnsignedByte(offset, "M");
-                    c.setNroContadores((Int32)nCounters);
+                    c.setNroContadores(nCounters);
                     offset += 1;
                     for (Int32 j = 0; j < nCounters; j++)
                     {
@@ -1252,7 +1252,7 @@ namespace CSampler_Pro
                     offset += 4;
                     CAMPO_ALARMAS a = this.br.getCampoAlarmas();
                     Byte nAlarmas = leeUnsignedByte(offset, "M");
-                    a.setNroAlarmas((Int32)nAlarmas);
+                    a.setNroAlarmas(nAlarmas);
                     offset += 1;
                     for (Int32 j = 0; j < nAlarmas; j++)
                     {
