@@ -166,11 +166,7 @@ namespace CSampler_Pro
         // lee una cadena asumiendo que es ascii y que termina en 0
         public unsafe String leeCadena(int offset)
         {
-            string aux;
-
-            aux = this.leeCadenaHastaCero(offset);
-
-            return (aux);
+            return this.leeCadenaHastaCero(offset);
         }
 
         private String leeCadenaHastaCero(int offset)
