@@ -992,11 +992,11 @@ namespace CSampler_Pro
             Int32 offset;
 
             // para ver la version del taldavoLITE
-            String aux11 = this.getCAMPO_DE_BLOQUE_Nombre("INFO GRAL", 8);
+            String textoVersion = this.getCAMPO_DE_BLOQUE_Nombre("INFO GRAL", 8);
             float TaldavoLITEVer;
             try
             {
-                TaldavoLITEVer = float.Parse(aux11.Replace(",", "."), CultureInfo.InvariantCulture);
+                TaldavoLITEVer = float.Parse(textoVersion.Replace(",", "."), CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
@@ -1064,8 +1064,8 @@ namespace CSampler_Pro
                     l.setNroReportesPorCanal(nReportesPorCanal);
                     offset += 1;
                     Boolean tieneNdatosPorVuelta = false;
-                    Int32 seg = (3 + cant_vueltas * (12 + nCanales * (4 * nReportesPorCanal + 4)));
-                    if (tamLaps > seg)
+                    Int32 tamLapsSinNdatosPorVuelta = (3 + cant_vueltas * (12 + nCanales * (4 * nReportesPorCanal + 4)));
+                    if (tamLaps > tamLapsSinNdatosPorVuelta)
                     {
                         tieneNdatosPorVuelta = true;
                     }
