@@ -88,10 +88,10 @@ namespace CSampler_Pro
             double lonRad1 = (double)long1 * System.Math.PI / 180.0;
             double latRad2 = (double)lat2 * System.Math.PI / 180.0;
             double lonDiff = (double)long2 * System.Math.PI / 180.0 - lonRad1;
-            double num = System.Math.Pow(System.Math.Sin((latRad2 - latRad1) / 2.0), 2.0) + System.Math.Cos(latRad1) * System.Math.Cos(latRad2) * System.Math.Pow(System.Math.Sin(lonDiff / 2.0), 2.0);
+            double a = System.Math.Pow(System.Math.Sin((latRad2 - latRad1) / 2.0), 2.0) + System.Math.Cos(latRad1) * System.Math.Cos(latRad2) * System.Math.Pow(System.Math.Sin(lonDiff / 2.0), 2.0);
             // The atan2 of sqrt(a) and sqrt(1 - a) gives the central angle in radians.
-            double num2 = 2.0 * System.Math.Atan2(System.Math.Sqrt(num), System.Math.Sqrt(1.0 - num));
-            return (float)(6367.45 * num2 * 1000.0);
+            double anguloCentral = 2.0 * System.Math.Atan2(System.Math.Sqrt(a), System.Math.Sqrt(1.0 - a));
+            return (float)(6367.45 * anguloCentral * 1000.0);
         }
 
         /// <summary>
