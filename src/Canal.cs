@@ -94,7 +94,7 @@ namespace CSampler_Pro
             tieneTiempos = false;
             tieneDistancias = false;
             tieneTiemposRTC = false;
-            interpolacion = 1;
+            interpolacion = GraficoInterpolacion.Lineas;
             mostrarMuestrasOriginales = false;
             unaMuestraXpunto = false;
             esCanalFisico = true;        // Por defecto

@@ -47,7 +47,7 @@ namespace CSampler_Pro
 
             // In distance mode the scroll is in metres and is added to the start distance.
             // Otherwise it is a time shift that is mapped to distance.
-            if (xMode == 2) // Distance Mode
+            if (xMode == ixlefenPlot.MODO_EN_DISTANCIAS)
             {
                 dStartP = d0P + scrollP;
                 dStartRef = d0Ref + scrollRef;
