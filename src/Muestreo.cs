@@ -607,10 +607,10 @@ namespace CSampler_Pro
         /// </summary>
         public void removeChannel(int index)
         {
-            Canal[] newCannels = new Canal[this.Canales.Length-1];
-            Array.Copy(this.Canales, 0, newCannels, 0, index);
-            Array.Copy(this.Canales, index + 1, newCannels, index, this.Canales.Length - index - 1);
-            this.Canales = newCannels;
+            Canal[] newChannels = new Canal[this.Canales.Length-1];
+            Array.Copy(this.Canales, 0, newChannels, 0, index);
+            Array.Copy(this.Canales, index + 1, newChannels, index, this.Canales.Length - index - 1);
+            this.Canales = newChannels;
             this.cantCanales = this.Canales.Length;
         }
 
