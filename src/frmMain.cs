@@ -283,10 +283,10 @@ namespace CSampler_Pro
             // toward zero.
             // Cursor 2 may lie left of cursor 1, so the left edge comes from the left cursor and
             // the right edge from the right one.
-            float num1 = (float)((int)((double)Math.Min(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
-            float num2 = (float)(((int)((double)Math.Max(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
-            this.TP.setTiempoDistanciaIzqPantalla(num1);
-            this.TP.setTiempoDistanciaDerPantalla(num2);
+            float tiempoDistanciaIzq = (float)((int)((double)Math.Min(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
+            float tiempoDistanciaDer = (float)(((int)((double)Math.Max(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
+            this.TP.setTiempoDistanciaIzqPantalla(tiempoDistanciaIzq);
+            this.TP.setTiempoDistanciaDerPantalla(tiempoDistanciaDer);
             this.TP.setModificadoProyecto(true);
             this.TP.graficaPlot(true);
         }
