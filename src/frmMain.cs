@@ -62,7 +62,7 @@ namespace CSampler_Pro
             InitializeComponent();
 
             barraBotones.RenderMode = ToolStripRenderMode.Professional;
-            barraBotones.Renderer = (ToolStripRenderer)new RenderDeBarraBotones();
+            barraBotones.Renderer = new RenderDeBarraBotones();
 
             int alto = this.Size.Height;
             int barraAlto = barraBotones.Size.Height;
@@ -77,7 +77,7 @@ namespace CSampler_Pro
             // WinForms requires the parent to be an MDI container before a form's MdiParent is
             // set.
             this.IsMdiContainer = true;
-            destino.MdiParent = (Form)this;
+            destino.MdiParent = this;
             // Mono places a child shown before its parent exists at the default location, over
             // the position reacomodaFormularios gives it in Load, unless it is placed by hand.
             destino.StartPosition = FormStartPosition.Manual;
@@ -263,7 +263,7 @@ namespace CSampler_Pro
             TP.setTiempoDistanciaDerPantalla(TP.getTiempoDistanciaTotal());
             // When the total is zero, the window is already set to 0 to 0. Only clearing the zoom
             // stack, marking the project modified and replotting are skipped.
-            if ((double)this.TP.getTiempoDistanciaDerPantalla() == 0.0)
+            if (this.TP.getTiempoDistanciaDerPantalla() == 0.0)
                 return;
             this.TP.clearZooms();
             this.TP.setModificadoProyecto(true);
@@ -274,7 +274,7 @@ namespace CSampler_Pro
         {
             // Equal cursors would give a zero-width zoom, so nothing is pushed. The current window
             // is pushed before it changes, so zoom out can restore it.
-            if ((double)this.TP.getXcursor1() == (double)this.TP.getXcursor2())
+            if (this.TP.getXcursor1() == this.TP.getXcursor2())
                 return;
             this.TP.pushZoom(this.TP.getTiempoDistanciaIzqPantalla(), this.TP.getTiempoDistanciaDerPantalla());
             // The window snaps outward to whole multiples of getTiempoSegmentoChico. With a
@@ -482,7 +482,7 @@ namespace CSampler_Pro
                 this.botonDesplazarArchivo2.Checked = false;
                 if (this.TP.getArchivoDesplazar(0) == -1)
                     new frmSelectArchivoDesplazar(this.TP, 0).ShowDialog();
-                if ((double)this.TP.getArchivoDesplazar(0) == -1.0)
+                if (this.TP.getArchivoDesplazar(0) == -1)
                 {
                     this.botonDesplazarArchivo1.Checked = false;
                 }
@@ -507,7 +507,7 @@ namespace CSampler_Pro
                 this.botonDesplazarArchivo1.Checked = false;
                 if (this.TP.getArchivoDesplazar(1) == -1)
                     new frmSelectArchivoDesplazar(this.TP, 1).ShowDialog();
-                if ((double)this.TP.getArchivoDesplazar(1) == -1.0)
+                if (this.TP.getArchivoDesplazar(1) == -1)
                 {
                     this.botonDesplazarArchivo2.Checked = false;
                 }
@@ -1116,7 +1116,7 @@ namespace CSampler_Pro
                     // Sized one pixel short in each direction, so a 23x22 button is filled at
                     // 22x21 from its top-left corner.
                     Rectangle bounds = new Rectangle(0, 0, e.Item.Size.Width - 1, e.Item.Size.Height - 1);
-                    e.Graphics.FillRectangle((Brush)Brushes.DarkGray, bounds);
+                    e.Graphics.FillRectangle(Brushes.DarkGray, bounds);
                 }
                 else if (e.Item.Selected)
                 {
