@@ -107,7 +107,7 @@ namespace CSampler_Pro
 
             // The button for the current axis mode is disabled, so only the other mode can be
             // chosen. Mode 1 is the one set by apretarModoEjeXtiempo.
-            if (this.TP.getModoEjeX() == 1)
+            if (this.TP.getModoEjeX() == ixlefenPlot.MODO_EN_TIEMPOS)
             {
                 botonEjeXtiempo.Enabled = false;
                 botonEjeXdistancia.Enabled = true;
@@ -155,7 +155,7 @@ namespace CSampler_Pro
             this.TP.setMostrarDesplazarTiemposDistancias(false);
             this.botonDesplazarArchivo1.Checked = false;
             this.botonDesplazarArchivo2.Checked = false;
-            this.TP.setModoEjeX(1);
+            this.TP.setModoEjeX(ixlefenPlot.MODO_EN_TIEMPOS);
             // Looked up by the Name string set in InitializeComponent. Renaming that item makes
             // the indexer return null.
             barraBotones.Items["botonEjeXtiempo"].Enabled = false;
@@ -317,7 +317,7 @@ namespace CSampler_Pro
 
         public void apretarModoEjeXtiempo()
         {
-            this.TP.setModoEjeX(1);
+            this.TP.setModoEjeX(ixlefenPlot.MODO_EN_TIEMPOS);
             this.botonEjeXtiempo.Enabled = false;
             this.botonEjeXdistancia.Enabled = true;
             this.TP.setModificadoProyecto(true);
@@ -326,7 +326,7 @@ namespace CSampler_Pro
 
         public void apretarModoEjeXdistancia()
         {
-            this.TP.setModoEjeX(2);
+            this.TP.setModoEjeX(ixlefenPlot.MODO_EN_DISTANCIAS);
             this.botonEjeXtiempo.Enabled = true;
             this.botonEjeXdistancia.Enabled = false;
             this.TP.setModificadoProyecto(true);
@@ -335,7 +335,7 @@ namespace CSampler_Pro
 
         public void actualizaBotones()
         {
-            if (TP.getModoEjeX() == 1)
+            if (TP.getModoEjeX() == ixlefenPlot.MODO_EN_TIEMPOS)
             {
                 botonEjeXtiempo.Enabled = false;
                 botonEjeXdistancia.Enabled = true;
@@ -373,12 +373,12 @@ namespace CSampler_Pro
             }
 
             // botones selección de panel
-            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == 1)
+            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == Panel.CONTENIDO_GRAFIXO_XY)
             {
                 botonGraficoXY.Checked = true;
                 botonReportes.Checked = false;
             }
-            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == 2)
+            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == Panel.CONTENIDO_REPORTES)
             {
                 botonGraficoXY.Checked = false;
                 botonReportes.Checked = true;
@@ -546,7 +546,7 @@ namespace CSampler_Pro
             TP.setMostrarDesplazarTiemposDistancias(false);
             botonDesplazarArchivo1.Checked = false;
             botonDesplazarArchivo2.Checked = false;
-            TP.setModoEjeX(1);
+            TP.setModoEjeX(ixlefenPlot.MODO_EN_TIEMPOS);
             barraBotones.Items["botonEjeXtiempo"].Enabled = false;
             barraBotones.Items["botonEjeXdistancia"].Enabled = true;
             TP.nuevoProyecto();
@@ -562,7 +562,7 @@ namespace CSampler_Pro
             if (botonReportes.Checked)
             {
                 botonGraficoXY.Checked = false;
-                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(2);
+                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(Panel.CONTENIDO_REPORTES);
                 TP.graficaPlot(true);
             }
             else
@@ -575,7 +575,7 @@ namespace CSampler_Pro
         {
             if (botonGraficoXY.Checked)
             {
-                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(1);
+                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(Panel.CONTENIDO_GRAFIXO_XY);
                 TP.graficaPlot(true);
                 botonReportes.Checked = false;
             }

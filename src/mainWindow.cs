@@ -270,7 +270,7 @@ namespace CSampler_Pro
                     // scroll offsets are first converted from the distance channel's scale to the
                     // speed-integrated distance scale, so that the calculator receives them in the
                     // same units it integrates. Time mode passes the scroll offsets unchanged.
-                    if (modoEjeX == 2 && canalVel != null && canalVelAux != null) {
+                    if (modoEjeX == MODO_EN_DISTANCIAS && canalVel != null && canalVelAux != null) {
                         // Convertir el desplazamiento en distancia a la distancia integrada desde la velocidad
                         if (paneProxRef > 0f && canalP_Distancia.getCantMuestras() > 1) {
                             double[] tP = canalP_Distancia.getTiempos().Select(t => (double)t).ToArray();
@@ -313,7 +313,7 @@ namespace CSampler_Pro
                             // integrated-speed scale, measured from the grid offset; this block
                             // maps each point back onto the main file's own distance channel so
                             // the curve lines up with the other plotted channels.
-                            if (modoEjeX == 2) {
+                            if (modoEjeX == MODO_EN_DISTANCIAS) {
                                 // Reexpresar las distancias de los puntos en la escala de distancia del archivo principal
                                 Canal canalDistP = ObtenerPrimerCanalConDistancia(muestreoP);
                                 if (canalDistP != null && canalDistP.getCantMuestras() > 1) {
