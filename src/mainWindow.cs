@@ -260,8 +260,8 @@ namespace CSampler_Pro
                     // a single sample.
                     if (endTimeP <= startTimeP || endTimeA <= startTimeA) continue;
 
-                    float paneProxRef = muestreoP.getScrollX();
-                    float paneProxAux = muestreoAux.getScrollX();
+                    float scrollP = muestreoP.getScrollX();
+                    float scrollAux = muestreoAux.getScrollX();
 
                     Canal canalVel = IdentificarCanalVelocidad(muestreoP);
                     Canal canalVelAux = IdentificarCanalVelocidad(muestreoAux);
@@ -272,7 +272,7 @@ namespace CSampler_Pro
                     // same units it integrates. Time mode passes the scroll offsets unchanged.
                     if (modoEjeX == MODO_EN_DISTANCIAS && canalVel != null && canalVelAux != null) {
                         // Convertir el desplazamiento en distancia a la distancia integrada desde la velocidad
-                        if (paneProxRef > 0f && canalP_Distancia.getCantMuestras() > 1) {
+                        if (scrollP > 0f && canalP_Distancia.getCantMuestras() > 1) {
                             double[] tP = canalP_Distancia.getTiempos().Select(t => (double)t).ToArray();
                             double[] dP = canalP_Distancia.getDistancias().Select(d => (double)d).ToArray();
                             double[] tVel = canalVel.getTiempos().Select(t => (double)t).ToArray();
@@ -280,14 +280,14 @@ namespace CSampler_Pro
                             // Two steps: scroll distance to time through the distance channel,
                             // then that time to integrated distance through the speed channel. A
                             // zero or negative scroll skips the conversion and is passed as is.
-                            paneProxRef = (float)DeltaTCalculator.Interpolate(DeltaTCalculator.Interpolate(paneProxRef, dP, tP), tVel, dIntegP);
+                            scrollP = (float)DeltaTCalculator.Interpolate(DeltaTCalculator.Interpolate(scrollP, dP, tP), tVel, dIntegP);
                         }
-                        if (paneProxAux > 0f && canalAux_Distancia.getCantMuestras() > 1) {
+                        if (scrollAux > 0f && canalAux_Distancia.getCantMuestras() > 1) {
                             double[] tA = canalAux_Distancia.getTiempos().Select(t => (double)t).ToArray();
                             double[] dA = canalAux_Distancia.getDistancias().Select(d => (double)d).ToArray();
                             double[] tVelA = canalVelAux.getTiempos().Select(t => (double)t).ToArray();
                             double[] dIntegA = DeltaTCalculator.IntegrateSpeed(canalVelAux, baseTimestampAux);
-                            paneProxAux = (float)DeltaTCalculator.Interpolate(DeltaTCalculator.Interpolate(paneProxAux, dA, tA), tVelA, dIntegA);
+                            scrollAux = (float)DeltaTCalculator.Interpolate(DeltaTCalculator.Interpolate(scrollAux, dA, tA), tVelA, dIntegA);
                         }
                     }
 
@@ -303,8 +303,8 @@ namespace CSampler_Pro
                             endTimeA,
                             baseTimestampP,
                             baseTimestampAux,
-                            paneProxRef,
-                            paneProxAux,
+                            scrollP,
+                            scrollAux,
                             modoEjeX);
 
                         List<DeltaTPoint> puntos = result.Points;
