@@ -315,9 +315,9 @@ namespace CSampler_Pro
             // too, and the empty first segment of "/tmp/x" gives the root node "/".
             string[] nodos = dirx.Split(new char[] { '\\', Path.DirectorySeparatorChar });
             string n;
-            TreeNode NodoTreeView = null;
+            TreeNode nodoRaiz = null;
             TreeNode nodoAnt = null;
-            TreeNode rootNode = null;
+            TreeNode nodoCarpeta = null;
             int cantNodos = nodos.Count();
             for (int t = 0; t < cantNodos; t++)
             {
@@ -330,25 +330,25 @@ namespace CSampler_Pro
                         // would refer to the drive's current directory. A network path
                         // ("\\server\share") keeps both of its leading backslashes.
                         string raiz = dirx.StartsWith(@"\\") ? @"\\" : n + Path.DirectorySeparatorChar;
-                        NodoTreeView = new TreeNode(raiz);
-                        NodoTreeView.Tag = raiz;
-                        nodoAnt = NodoTreeView;
-                        rootNode = NodoTreeView;
+                        nodoRaiz = new TreeNode(raiz);
+                        nodoRaiz.Tag = raiz;
+                        nodoAnt = nodoRaiz;
+                        nodoCarpeta = nodoRaiz;
                     }
                     else
                     {
-                        rootNode = new TreeNode(n);
-                        rootNode.Tag = nodoAnt.Tag.ToString()+n+@"\";
-                        nodoAnt.Nodes.Add(rootNode);
-                        nodoAnt = rootNode;
+                        nodoCarpeta = new TreeNode(n);
+                        nodoCarpeta.Tag = nodoAnt.Tag.ToString()+n+@"\";
+                        nodoAnt.Nodes.Add(nodoCarpeta);
+                        nodoAnt = nodoCarpeta;
                     }
                 }
             }
             #endregion
 
-            // After the chain loop, rootNode is the deepest node, the folder being shown, not the
+            // After the chain loop, nodoCarpeta is the deepest node, the folder being shown, not the
             // top of the tree. Only its direct subfolders are added.
-            string[] pathsCarpetas = Directory.GetDirectories(rootNode.Tag.ToString());
+            string[] pathsCarpetas = Directory.GetDirectories(nodoCarpeta.Tag.ToString());
             TreeNode nodoTemp = null;
             for (int i = 0; i < pathsCarpetas.Count(); i++)
             {
@@ -359,7 +359,7 @@ namespace CSampler_Pro
                 // backslash, unlike the chain nodes built above.
                 nodoTemp.Tag = pathsCarpetas[i];
 
-                rootNode.Nodes.Add(nodoTemp);
+                nodoCarpeta.Nodes.Add(nodoTemp);
                 #endregion
             }
 
@@ -369,17 +369,17 @@ namespace CSampler_Pro
             this.exploraCarpetas.SelectedImageIndex = 0;
             this.exploraCarpetas.ImageList = this.imagenesTreeView;
             // Image 3 marks the top node. AfterExpand applies it again.
-            NodoTreeView.ImageIndex = 3;
-            this.exploraCarpetas.Nodes.Add(NodoTreeView);
+            nodoRaiz.ImageIndex = 3;
+            this.exploraCarpetas.Nodes.Add(nodoRaiz);
             // ExpandAll raises AfterExpand for every node, and that handler moves SelectedNode
             // each time. The next line therefore sets the selection back to the top node
             // afterwards.
             this.exploraCarpetas.ExpandAll();
             this.exploraCarpetas.EndUpdate();
-            this.exploraCarpetas.SelectedNode = NodoTreeView;
+            this.exploraCarpetas.SelectedNode = nodoRaiz;
             #endregion
 
-            string pathArchivos = rootNode.Tag.ToString();
+            string pathArchivos = nodoCarpeta.Tag.ToString();
             muestraArchivos(pathArchivos);
         }
 
