@@ -83,29 +83,29 @@ namespace CSampler_Pro
             listadoCanales.FullRowSelect = true;
             listadoCanales.MultiSelect = false;
 
-            int numCanales = tp.getCantMuestreos();
+            int numMuestreos = tp.getCantMuestreos();
             listadoCanales.Columns[0].Width = 200;
 
             // Listas locales
             var nombresFiltrados = new List<string>();
             var canalesFuente = new List<Canal>();
 
-            for (int k = 0; k < numCanales; k++)
+            for (int k = 0; k < numMuestreos; k++)
             {
                 Muestreo mstreo = tp.getMuestreo(k);
                 int numCanalesEnMstreo = mstreo.getCantCanales();
                 for (int l = 0; l < numCanalesEnMstreo; l++)
                 {
                     Canal fuente = mstreo.getCanal(l);
-                    string nombreDVG = fuente.getNombre();
+                    string nombreCanal = fuente.getNombre();
 
                     // Case-insensitive substring filter. An empty filter accepts every channel.
-                    if (filtro == "" || nombreDVG.ToLower().IndexOf(filtro) != -1)
+                    if (filtro == "" || nombreCanal.ToLower().IndexOf(filtro) != -1)
                     {
                         bool yaEsta = false;
                         for (int j = 0; j < nombresFiltrados.Count; j++)
                         {
-                            if (nombresFiltrados[j] == nombreDVG)
+                            if (nombresFiltrados[j] == nombreCanal)
                             {
                                 yaEsta = true;
                                 break;
@@ -115,11 +115,11 @@ namespace CSampler_Pro
                         // Names are de-duplicated by exact, case-sensitive text across all
                         // samplings. The first channel with a name wins, so its ID is the one
                         // stored. Blank names and channels already loaded are left out.
-                        if (nombreDVG.Trim().Length > 0 &&
+                        if (nombreCanal.Trim().Length > 0 &&
                             !yaEsta &&
-                            !tp.estaCanalCargado(nombreDVG))
+                            !tp.estaCanalCargado(nombreCanal))
                         {
-                            nombresFiltrados.Add(nombreDVG);
+                            nombresFiltrados.Add(nombreCanal);
                             canalesFuente.Add(fuente);
                         }
                     }
