@@ -60,7 +60,7 @@ namespace CSampler_Pro
             if (grupos.Items.Count > 0)
                 grupos.SelectedIndex = 0;
 
-            cargaMarcasDeGrupoActual();
+            dibujaFlechasFilaSeleccionada();
         }
 
         private void tablaMarcas_KeyDown(object sender, KeyEventArgs e)
@@ -295,7 +295,7 @@ namespace CSampler_Pro
                 tablaMarcas.SelectedRows[0].DefaultCellStyle.BackColor = colorDialog.Color;
         }
 
-        private void cargaMarcasDeGrupoActual()
+        private void dibujaFlechasFilaSeleccionada()
         {
             // With nothing selected there is no row to mark.
             if (tablaMarcas.SelectedRows.Count == 0)
@@ -317,7 +317,7 @@ namespace CSampler_Pro
 
         private void tablaMarcas_SelectionChanged(object sender, EventArgs e)
         {
-            cargaMarcasDeGrupoActual();
+            dibujaFlechasFilaSeleccionada();
         }
 
         private void tablaMarcas_CellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
