@@ -85,10 +85,9 @@ namespace CSampler_Pro
             _colorSeleccionado = _tp.getColorParaCanal(_canal.getID());
             btnColor.BackColor = _colorSeleccionado;
 
-            string canal = _canal.getID();
             // NumericUpDown throws ArgumentOutOfRangeException if the stored value falls outside
             // 0–10.
-            spinDecimales.Value = _tp.getDecimalesParaCanal(canal);
+            spinDecimales.Value = _tp.getDecimalesParaCanal(_canal.getID());
         }
 
         private void btnColor_Click(object sender, EventArgs e)
@@ -106,18 +105,18 @@ namespace CSampler_Pro
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            string canal = _canal.getID();
+            string canalID = _canal.getID();
 
             // Written on every OK, even when the colour was not changed.
-            _tp.setColorParaCanal(canal, _colorSeleccionado);
+            _tp.setColorParaCanal(canalID, _colorSeleccionado);
 
             int decimales = (int)spinDecimales.Value;
             // When the count equals the plot-wide value, null is passed instead of a per-channel
             // value.
             if (decimales == _tp.getDigitosDecimales())
-                _tp.setDecimalesParaCanal(canal, null);
+                _tp.setDecimalesParaCanal(canalID, null);
             else
-                _tp.setDecimalesParaCanal(canal, decimales);
+                _tp.setDecimalesParaCanal(canalID, decimales);
 
             // Runs after both settings are stored so the redraw uses them.
             _tp.graficaPlot(true);
