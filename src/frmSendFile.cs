@@ -63,10 +63,10 @@ namespace CSampler_Pro
                 string archivoNombre = Path.GetFileName(archivoPath);
                 string fecha = listaMuestreos[i].getFechaHora();
                 string piloto = listaMuestreos[i].getPiloto();
-                string auto = listaMuestreos[i].getMotor();
+                string motor = listaMuestreos[i].getMotor();
                 string lugar = listaMuestreos[i].getLugar();
                 string circuito = listaMuestreos[i].getCircuito();
-                string comentarios = listaMuestreos[i].getVehiculoDESC();
+                string vehiculo = listaMuestreos[i].getVehiculoDESC();
                 string vueltas = listaMuestreos[i].getCantTotalVueltas().ToString();
                 string nroVuelta = listaMuestreos[i].getNroVuelta().ToString();
                 string duracion = listaMuestreos[i].getDuracionString();
