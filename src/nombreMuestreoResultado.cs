@@ -121,8 +121,8 @@ namespace CSampler_Pro
             // the base is added first.
             if (operation == MathUtils.OPERATION.ADDITION && operationSetting.value.Count > 1 && operationSetting.value[1] > 0)
             {
-                const string prefixPlus = "-Plus";
-                const string prefixMinus = "-Minus";
+                const string sufijoPlus = "-Plus";
+                const string sufijoMinus = "-Minus";
                 // Captured before the first add, because each successful add reloads the form and
                 // clears txtName and txtUnit.
                 string name = txtName.Text;
@@ -147,7 +147,7 @@ namespace CSampler_Pro
                     chList = new List<string>() { name },
                     value = new List<double>() { 1 + percentage },
                 };
-                if (tp.agregarCanal(name + prefixPlus, unit, operationSettingPlus, true) != null)
+                if (tp.agregarCanal(name + sufijoPlus, unit, operationSettingPlus, true) != null)
                 {
                     frmOperacionesMatematicas_Load(sender, null);
                 }
@@ -159,7 +159,7 @@ namespace CSampler_Pro
                     chList = new List<string>() { name },
                     value = new List<double>() { 1 - percentage },
                 };
-                if (tp.agregarCanal(name + prefixMinus, unit, operationSettingMinus, true) != null)
+                if (tp.agregarCanal(name + sufijoMinus, unit, operationSettingMinus, true) != null)
                 {
                     frmOperacionesMatematicas_Load(sender, null);
                 }
