@@ -62,7 +62,7 @@ namespace CSampler_Pro
             InitializeComponent();
 
             barraBotones.RenderMode = ToolStripRenderMode.Professional;
-            barraBotones.Renderer = (ToolStripRenderer)new RenderDeBarraBotones();
+            barraBotones.Renderer = new RenderDeBarraBotones();
 
             int alto = this.Size.Height;
             int barraAlto = barraBotones.Size.Height;
@@ -77,7 +77,7 @@ namespace CSampler_Pro
             // WinForms requires the parent to be an MDI container before a form's MdiParent is
             // set.
             this.IsMdiContainer = true;
-            destino.MdiParent = (Form)this;
+            destino.MdiParent = this;
             // Mono places a child shown before its parent exists at the default location, over
             // the position reacomodaFormularios gives it in Load, unless it is placed by hand.
             destino.StartPosition = FormStartPosition.Manual;
@@ -107,7 +107,7 @@ namespace CSampler_Pro
 
             // The button for the current axis mode is disabled, so only the other mode can be
             // chosen. Mode 1 is the one set by apretarModoEjeXtiempo.
-            if (this.TP.getModoEjeX() == 1)
+            if (this.TP.getModoEjeX() == ixlefenPlot.MODO_EN_TIEMPOS)
             {
                 botonEjeXtiempo.Enabled = false;
                 botonEjeXdistancia.Enabled = true;
@@ -155,7 +155,7 @@ namespace CSampler_Pro
             this.TP.setMostrarDesplazarTiemposDistancias(false);
             this.botonDesplazarArchivo1.Checked = false;
             this.botonDesplazarArchivo2.Checked = false;
-            this.TP.setModoEjeX(1);
+            this.TP.setModoEjeX(ixlefenPlot.MODO_EN_TIEMPOS);
             // Looked up by the Name string set in InitializeComponent. Renaming that item makes
             // the indexer return null.
             barraBotones.Items["botonEjeXtiempo"].Enabled = false;
@@ -263,7 +263,7 @@ namespace CSampler_Pro
             TP.setTiempoDistanciaDerPantalla(TP.getTiempoDistanciaTotal());
             // When the total is zero, the window is already set to 0 to 0. Only clearing the zoom
             // stack, marking the project modified and replotting are skipped.
-            if ((double)this.TP.getTiempoDistanciaDerPantalla() == 0.0)
+            if (this.TP.getTiempoDistanciaDerPantalla() == 0.0)
                 return;
             this.TP.clearZooms();
             this.TP.setModificadoProyecto(true);
@@ -274,7 +274,7 @@ namespace CSampler_Pro
         {
             // Equal cursors would give a zero-width zoom, so nothing is pushed. The current window
             // is pushed before it changes, so zoom out can restore it.
-            if ((double)this.TP.getXcursor1() == (double)this.TP.getXcursor2())
+            if (this.TP.getXcursor1() == this.TP.getXcursor2())
                 return;
             this.TP.pushZoom(this.TP.getTiempoDistanciaIzqPantalla(), this.TP.getTiempoDistanciaDerPantalla());
             // The window snaps outward to whole multiples of getTiempoSegmentoChico. With a
@@ -283,10 +283,10 @@ namespace CSampler_Pro
             // toward zero.
             // Cursor 2 may lie left of cursor 1, so the left edge comes from the left cursor and
             // the right edge from the right one.
-            float num1 = (float)((int)((double)Math.Min(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
-            float num2 = (float)(((int)((double)Math.Max(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
-            this.TP.setTiempoDistanciaIzqPantalla(num1);
-            this.TP.setTiempoDistanciaDerPantalla(num2);
+            float tiempoDistanciaIzq = (float)((int)((double)Math.Min(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) * (double)this.TP.getTiempoSegmentoChico());
+            float tiempoDistanciaDer = (float)(((int)((double)Math.Max(this.TP.getTiempoDistanciaCursor1(), this.TP.getTiempoDistanciaCursor2()) / (double)this.TP.getTiempoSegmentoChico()) + 1) * (double)this.TP.getTiempoSegmentoChico());
+            this.TP.setTiempoDistanciaIzqPantalla(tiempoDistanciaIzq);
+            this.TP.setTiempoDistanciaDerPantalla(tiempoDistanciaDer);
             this.TP.setModificadoProyecto(true);
             this.TP.graficaPlot(true);
         }
@@ -317,7 +317,7 @@ namespace CSampler_Pro
 
         public void apretarModoEjeXtiempo()
         {
-            this.TP.setModoEjeX(1);
+            this.TP.setModoEjeX(ixlefenPlot.MODO_EN_TIEMPOS);
             this.botonEjeXtiempo.Enabled = false;
             this.botonEjeXdistancia.Enabled = true;
             this.TP.setModificadoProyecto(true);
@@ -326,7 +326,7 @@ namespace CSampler_Pro
 
         public void apretarModoEjeXdistancia()
         {
-            this.TP.setModoEjeX(2);
+            this.TP.setModoEjeX(ixlefenPlot.MODO_EN_DISTANCIAS);
             this.botonEjeXtiempo.Enabled = true;
             this.botonEjeXdistancia.Enabled = false;
             this.TP.setModificadoProyecto(true);
@@ -335,7 +335,7 @@ namespace CSampler_Pro
 
         public void actualizaBotones()
         {
-            if (TP.getModoEjeX() == 1)
+            if (TP.getModoEjeX() == ixlefenPlot.MODO_EN_TIEMPOS)
             {
                 botonEjeXtiempo.Enabled = false;
                 botonEjeXdistancia.Enabled = true;
@@ -373,12 +373,12 @@ namespace CSampler_Pro
             }
 
             // botones selección de panel
-            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == 1)
+            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == Panel.CONTENIDO_GRAFIXO_XY)
             {
                 botonGraficoXY.Checked = true;
                 botonReportes.Checked = false;
             }
-            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == 2)
+            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == Panel.CONTENIDO_REPORTES)
             {
                 botonGraficoXY.Checked = false;
                 botonReportes.Checked = true;
@@ -482,7 +482,7 @@ namespace CSampler_Pro
                 this.botonDesplazarArchivo2.Checked = false;
                 if (this.TP.getArchivoDesplazar(0) == -1)
                     new frmSelectArchivoDesplazar(this.TP, 0).ShowDialog();
-                if ((double)this.TP.getArchivoDesplazar(0) == -1.0)
+                if (this.TP.getArchivoDesplazar(0) == -1)
                 {
                     this.botonDesplazarArchivo1.Checked = false;
                 }
@@ -507,7 +507,7 @@ namespace CSampler_Pro
                 this.botonDesplazarArchivo1.Checked = false;
                 if (this.TP.getArchivoDesplazar(1) == -1)
                     new frmSelectArchivoDesplazar(this.TP, 1).ShowDialog();
-                if ((double)this.TP.getArchivoDesplazar(1) == -1.0)
+                if (this.TP.getArchivoDesplazar(1) == -1)
                 {
                     this.botonDesplazarArchivo2.Checked = false;
                 }
@@ -546,7 +546,7 @@ namespace CSampler_Pro
             TP.setMostrarDesplazarTiemposDistancias(false);
             botonDesplazarArchivo1.Checked = false;
             botonDesplazarArchivo2.Checked = false;
-            TP.setModoEjeX(1);
+            TP.setModoEjeX(ixlefenPlot.MODO_EN_TIEMPOS);
             barraBotones.Items["botonEjeXtiempo"].Enabled = false;
             barraBotones.Items["botonEjeXdistancia"].Enabled = true;
             TP.nuevoProyecto();
@@ -562,7 +562,7 @@ namespace CSampler_Pro
             if (botonReportes.Checked)
             {
                 botonGraficoXY.Checked = false;
-                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(2);
+                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(Panel.CONTENIDO_REPORTES);
                 TP.graficaPlot(true);
             }
             else
@@ -575,7 +575,7 @@ namespace CSampler_Pro
         {
             if (botonGraficoXY.Checked)
             {
-                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(1);
+                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(Panel.CONTENIDO_GRAFIXO_XY);
                 TP.graficaPlot(true);
                 botonReportes.Checked = false;
             }
@@ -1116,7 +1116,7 @@ namespace CSampler_Pro
                     // Sized one pixel short in each direction, so a 23x22 button is filled at
                     // 22x21 from its top-left corner.
                     Rectangle bounds = new Rectangle(0, 0, e.Item.Size.Width - 1, e.Item.Size.Height - 1);
-                    e.Graphics.FillRectangle((Brush)Brushes.DarkGray, bounds);
+                    e.Graphics.FillRectangle(Brushes.DarkGray, bounds);
                 }
                 else if (e.Item.Selected)
                 {
