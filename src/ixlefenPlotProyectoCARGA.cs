@@ -85,9 +85,9 @@ namespace CSampler_Pro
 
                 int modoPlot = sr.ReadInt32();
                 if (modoPlot == 0)
-                    modoEjeX = 1;
+                    modoEjeX = EJE_X_MODOTIEMPO;
                 else
-                    modoEjeX = 2;
+                    modoEjeX = EJE_X_MODODISTANCIA;
 
                 int markMaxMinMed = sr.ReadInt32();
                 if (markMaxMinMed == 1)
@@ -301,9 +301,9 @@ namespace CSampler_Pro
 
                 int modoPlot = sr.ReadInt32();
                 if (modoPlot == 0)
-                    modoEjeX = 1;
+                    modoEjeX = EJE_X_MODOTIEMPO;
                 else
-                    modoEjeX = 2;
+                    modoEjeX = EJE_X_MODODISTANCIA;
 
                 int markMaxMinMed = sr.ReadInt32();
                 if (markMaxMinMed == 1)
@@ -529,9 +529,9 @@ namespace CSampler_Pro
 
                 int modoPlot = sr.ReadInt32();
                 if (modoPlot == 0)
-                    modoEjeX = 1;
+                    modoEjeX = EJE_X_MODOTIEMPO;
                 else
-                    modoEjeX = 2;
+                    modoEjeX = EJE_X_MODODISTANCIA;
 
                 int markMaxMinMed = sr.ReadInt32();
                 if (markMaxMinMed == 1)
@@ -792,9 +792,9 @@ namespace CSampler_Pro
 
                 int modoPlot = sr.ReadInt32();
                 if (modoPlot == 0)
-                    modoEjeX = 1;
+                    modoEjeX = EJE_X_MODOTIEMPO;
                 else
-                    modoEjeX = 2;
+                    modoEjeX = EJE_X_MODODISTANCIA;
 
                 int markMaxMinMed = sr.ReadInt32();
                 if (markMaxMinMed == 1)

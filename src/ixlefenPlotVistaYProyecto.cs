@@ -878,7 +878,7 @@ namespace CSampler_Pro
                 {
                     for (int j = 0; j < Paneles[p].getGrupoRenderable(i).getCantCanalesVisualizados(); j++)
                     {
-                        if (modoEjeX == 1)
+                        if (modoEjeX == EJE_X_MODOTIEMPO)
                         {
                             if (Paneles[p].getGrupoRenderable(i).getCanalVisualizado(j).getDuracionTotal() > tiempoDistanciaTotal)
                             {
@@ -904,7 +904,7 @@ namespace CSampler_Pro
 
                 if (getCantMuestreos() == 0)
                 {
-                    if (modoEjeX == 1)
+                    if (modoEjeX == EJE_X_MODOTIEMPO)
                     {
                         tiempoDistanciaTotal = 60000; //1 minuto
                     }
@@ -920,7 +920,7 @@ namespace CSampler_Pro
                     {
                         if (Muestreos[i].getVisible())
                         {
-                            if (modoEjeX == 1)
+                            if (modoEjeX == EJE_X_MODOTIEMPO)
                             {
                                 if (Muestreos[i].getDuracionLong() > tiempoDistanciaTotal)
                                 {
@@ -940,7 +940,7 @@ namespace CSampler_Pro
 
                 if (tiempoDistanciaTotal == 0)
                 {
-                    if (modoEjeX == 1)
+                    if (modoEjeX == EJE_X_MODOTIEMPO)
                     {
                         tiempoDistanciaTotal = 60000; //1 minuto
                     }
@@ -976,7 +976,7 @@ namespace CSampler_Pro
             Paneles.Clear();
 
             //vamos a operar en modo tiempo (1) 
-            modoEjeX = 1;
+            modoEjeX = EJE_X_MODOTIEMPO;
 
             //precisión del ms por defecto
             baseDeTiempo = 1000;
