@@ -721,7 +721,7 @@ namespace CSampler_Pro
             {
                 // The separator can only be dragged between the stored limits. These keep each of
                 // the two groups at least 50 pixels tall.
-                if (e.Y > limiteRezizeYarribaGrupo && e.Y < limiteResizeYabajoGrupo)
+                if (e.Y > limiteResizeYarribaGrupo && e.Y < limiteResizeYabajoGrupo)
                 {
                     // The plot is redrawn first, and then the guide line is drawn straight onto
                     // the control, so the line shows until the next redraw.
@@ -772,7 +772,7 @@ namespace CSampler_Pro
                         {
                             mouseSobreLineaSeparadoraGrupos = true;
                             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.SizeNS;
-                            limiteRezizeYarribaGrupo = yArriba + 50; // Un poco arriba no se permite bajar
+                            limiteResizeYarribaGrupo = yArriba + 50; // Un poco arriba no se permite bajar
                             limiteResizeYabajoGrupo = Paneles[panelActual].getGrupoRenderable(i + 1).getyAbajo() - 50; // Un poco abajo no se permite bajar;
                             grupoArribaResize = i;
                             grupoAbajoResize = i + 1;

@@ -47,7 +47,7 @@ namespace CSampler_Pro
         frmGPStracking GPStracking;
         frmDatosGraficar formDatosGraficar;
         frmListaCanales formListaCanales;
-        nombreMuestreoResultado formOperacionesMateimaticas;
+        nombreMuestreoResultado formOperacionesMatematicas;
 
 
 
@@ -124,7 +124,7 @@ namespace CSampler_Pro
         bool mostrarDesplazarTiemposDistancias;
         float xDesdeZoom;
         float xHastaZoom;
-        float limiteRezizeYarribaGrupo;
+        float limiteResizeYarribaGrupo;
         float limiteResizeYabajoGrupo;
         int grupoArribaResize;
         int grupoAbajoResize;
@@ -450,10 +450,10 @@ namespace CSampler_Pro
             // Header and panel-name heights are percentages of the control height. Example: 500 px
             // * 5 / 100 = 25 px.
             int _alturaEncabezado = ((control_yInf - control_ySup) * (int)zonaGraf_porcAltoEncabezado) / 100;
-            int _porcAltoPanelNombre = ((control_yInf - control_ySup) * (int)zonaGraf_porcAltoNombrePanel) / 100;
+            int _alturaNombrePanel = ((control_yInf - control_ySup) * (int)zonaGraf_porcAltoNombrePanel) / 100;
 
             zonaGraf_ySeparaEncabezDeNombrePaneles = _alturaEncabezado;
-            zonaGraf_ySup = zonaGraf_ySeparaEncabezDeNombrePaneles + _porcAltoPanelNombre;
+            zonaGraf_ySup = zonaGraf_ySeparaEncabezDeNombrePaneles + _alturaNombrePanel;
             // The zonaGraf_* coordinates are relative to the PictureBox, not the form, since they
             // start from 0 rather than from control_xIzq or control_ySup. They are compared with
             // PointToClient(pantallaPlot) points.
@@ -680,18 +680,18 @@ namespace CSampler_Pro
             this.formulario.WindowState = FormWindowState.Normal;
             this.formulario.Top = 0;
             this.formulario.Left = this.formDatosGraficar.Width;
-            int porcAnchoPFormPrincipal = (this.formularioMain.ClientSize.Width * 65) / 100;
+            int anchoFormPrincipal = (this.formularioMain.ClientSize.Width * 65) / 100;
             // If less than 200 px would be left for the right column, the plot gives up width down
             // to a floor of 350 px. At that floor the right column can become narrow or negative.
-            if (((this.formularioMain.ClientSize.Width - this.formDatosGraficar.Width) - porcAnchoPFormPrincipal - 5) < 200)
+            if (((this.formularioMain.ClientSize.Width - this.formDatosGraficar.Width) - anchoFormPrincipal - 5) < 200)
             {
-                porcAnchoPFormPrincipal = (this.formularioMain.ClientSize.Width - this.formDatosGraficar.Width) - 205;
-                if (porcAnchoPFormPrincipal < 350)
+                anchoFormPrincipal = (this.formularioMain.ClientSize.Width - this.formDatosGraficar.Width) - 205;
+                if (anchoFormPrincipal < 350)
                 {
-                    porcAnchoPFormPrincipal = 350;
+                    anchoFormPrincipal = 350;
                 }
             }
-            this.formulario.Width = porcAnchoPFormPrincipal;
+            this.formulario.Width = anchoFormPrincipal;
             this.formulario.Height = this.formularioMain.ClientSize.Height - this.formularioMain.getAltoBarraBotones() - 5;
 
             this.abreFormularios("formgpstracking");
@@ -728,7 +728,7 @@ namespace CSampler_Pro
                 case "formdatosgraficar": abierto = formDatosGraficar = new frmDatosGraficar(this); break;
                 case "formlistacanales": abierto = formListaCanales = new frmListaCanales(this); break;
                 case "formgpstracking": abierto = GPStracking = new frmGPStracking(this); break;
-                case "formoperacionesmatematicas": abierto = formOperacionesMateimaticas = new nombreMuestreoResultado(this); break;
+                case "formoperacionesmatematicas": abierto = formOperacionesMatematicas = new nombreMuestreoResultado(this); break;
                 default: return;
             }
 
@@ -743,7 +743,7 @@ namespace CSampler_Pro
                 case "formdatosgraficar": return formDatosGraficar;
                 case "formlistacanales": return formListaCanales;
                 case "formgpstracking": return GPStracking;
-                case "formoperacionesmatematicas": return formOperacionesMateimaticas;
+                case "formoperacionesmatematicas": return formOperacionesMatematicas;
                 default: return null;
             }
         }
@@ -758,7 +758,7 @@ namespace CSampler_Pro
                 case "formdatosgraficar": formDatosGraficar = null; break;
                 case "formlistacanales": formListaCanales = null; break;
                 case "formgpstracking": GPStracking = null; break;
-                case "formoperacionesmatematicas": formOperacionesMateimaticas = null; break;
+                case "formoperacionesmatematicas": formOperacionesMatematicas = null; break;
             }
         }
 
@@ -911,8 +911,8 @@ namespace CSampler_Pro
                 // Drops up to two strips of 3% of the drawable height below the plot area create a
                 // new group. The branch above already returns for any point inside the area
                 // itself, so only points in this extra band get here.
-                float alturaGroup2 = ((float)altoZonaGraficable) * 1f / 100f * 3f;
-                if (p2.X >= zonaGraf_xIzq && p2.X <= zonaGraf_xDer && p2.Y >= zonaGraf_ySup && p2.Y <= zonaGraf_yInf + alturaGroup2 * 2f)
+                float alturaFranja = altoZonaGraficable * 1f / 100f * 3f;
+                if (p2.X >= zonaGraf_xIzq && p2.X <= zonaGraf_xDer && p2.Y >= zonaGraf_ySup && p2.Y <= zonaGraf_yInf + alturaFranja * 2f)
                 {
                     if (!estaCanalCargado(filtro))
                     {
