@@ -172,9 +172,9 @@ namespace CSampler_Pro
                 // procesar cada canal
                 // de cada canal del muestreo original, buscar y crear los canales del muestreo por vuelta
                 int cantCanales = auxMuestreo.getCantCanales();
-                for (int indice2 = 0; indice2 < cantCanales; indice2++)
+                for (int indiceCanal = 0; indiceCanal < cantCanales; indiceCanal++)
                 {
-                    Canal canAux = auxMuestreo.getCanal(indice2);
+                    Canal canAux = auxMuestreo.getCanal(indiceCanal);
                     float minimo = 9999999f;
                     float maximo = -9999999f;
                     float media = 0;
@@ -195,9 +195,9 @@ namespace CSampler_Pro
 
                     // corrección del algorito de búsqueda de indiceInicio e indiceFin
                     //  en caso que no haya periodos estables en el canal analizado
-                    for (int indice4 = 0; indice4 < cantMuestras; indice4++)
+                    for (int indiceMuestra = 0; indiceMuestra < cantMuestras; indiceMuestra++)
                     {
-                        tiempoActual = canAux.getTiempo(indice4);
+                        tiempoActual = canAux.getTiempo(indiceMuestra);
                         // indiceInicio becomes the last sample at or before the lap start.
                         // indiceFin becomes the sample just before the first one past the
                         // next lap's start. A channel with no sample before the start
@@ -205,11 +205,11 @@ namespace CSampler_Pro
                         // to its last sample.
                         if (tiempoActual <= offTime)
                         {
-                            indiceInicio = indice4;
+                            indiceInicio = indiceMuestra;
                         }
                         if (tiempoActual > offTimeFin)
                         {
-                            indiceFin = indice4 - 1;
+                            indiceFin = indiceMuestra - 1;
                             break;
                         }
                     }
@@ -224,25 +224,25 @@ namespace CSampler_Pro
 
                    // redefinición del tamaño total de la vuelta para ese canal
                     int nuevaCantidadMuestras = indiceFin - indiceInicio + 1;
-                    muestreo1Vuelta.reservaMemoriaCanal(indice2);
-                    Canal aux1 = muestreo1Vuelta.getCanal(indice2); // canal del muestreo destino
-                    aux1.setNroVuelta(indice);
-                    aux1.setCantMuestras((uint)nuevaCantidadMuestras);
-                    aux1.reservaMemoriaBuffers(nuevaCantidadMuestras);
+                    muestreo1Vuelta.reservaMemoriaCanal(indiceCanal);
+                    Canal canalVuelta = muestreo1Vuelta.getCanal(indiceCanal); // canal del muestreo destino
+                    canalVuelta.setNroVuelta(indice);
+                    canalVuelta.setCantMuestras((uint)nuevaCantidadMuestras);
+                    canalVuelta.reservaMemoriaBuffers(nuevaCantidadMuestras);
 
-                    aux1.setArchivoPla(canAux.getArchivoPla());
-                    aux1.setFechaHoraInicioRTC(canAux.getFechaHoraInicioRTC());
-                    aux1.setID(canAux.getID());
-                    aux1.setNombre(canAux.getNombre());
-                    aux1.setUnidad(canAux.getUnidad());
-                    aux1.setSUBID(canAux.getSUBID());
-                    aux1.setTipoMuestra(canAux.getTipoMuestra());
-                    aux1.setMuestrasPorSeg(canAux.getMuestrasPorSeg());
-                    aux1.setScrollX(0);
-                    aux1.setScrollY(0);
+                    canalVuelta.setArchivoPla(canAux.getArchivoPla());
+                    canalVuelta.setFechaHoraInicioRTC(canAux.getFechaHoraInicioRTC());
+                    canalVuelta.setID(canAux.getID());
+                    canalVuelta.setNombre(canAux.getNombre());
+                    canalVuelta.setUnidad(canAux.getUnidad());
+                    canalVuelta.setSUBID(canAux.getSUBID());
+                    canalVuelta.setTipoMuestra(canAux.getTipoMuestra());
+                    canalVuelta.setMuestrasPorSeg(canAux.getMuestrasPorSeg());
+                    canalVuelta.setScrollX(0);
+                    canalVuelta.setScrollY(0);
 
                     // primero guardar los tiempos del canal
-                    aux1.setTieneTiempos(false);
+                    canalVuelta.setTieneTiempos(false);
                     // Times are rebased so the first sample of the lap is 0. The flag is
                     // set only when a nonzero raw time exists.
                     float tiempo0 = canAux.getTiempo(indiceInicio);
@@ -253,9 +253,9 @@ namespace CSampler_Pro
                         float auxActual = canAux.getTiempo(indiceActual);
                         if (auxActual != 0)
                         {
-                            muestreo1Vuelta.getCanal(indice2).setTieneTiempos(true);
+                            muestreo1Vuelta.getCanal(indiceCanal).setTieneTiempos(true);
                         }
-                        muestreo1Vuelta.getCanal(indice2).setTiempo(auxActual - tiempo0, indiceActualN);
+                        muestreo1Vuelta.getCanal(indiceCanal).setTiempo(auxActual - tiempo0, indiceActualN);
                         indiceActual++;
                         indiceActualN++;
                     }
@@ -275,7 +275,7 @@ namespace CSampler_Pro
                         // channel maximum when that is positive, otherwise by the minimum
                         // when that is negative. The replaced value also counts toward the
                         // lap's mean, maximum and minimum.
-                        if ((indice2 == indiceLapdist) || (indice2 == indiceLaptime))
+                        if ((indiceCanal == indiceLapdist) || (indiceCanal == indiceLaptime))
                         {
                             if (muestraActual == 0)
                             {
@@ -298,7 +298,7 @@ namespace CSampler_Pro
                         {
                             minimo = muestraActual;
                         }
-                        muestreo1Vuelta.getCanal(indice2).setMuestra(muestraActual, indiceActualN);
+                        muestreo1Vuelta.getCanal(indiceCanal).setMuestra(muestraActual, indiceActualN);
                         indiceActual++;
                         indiceActualN++;
                     }
@@ -313,22 +313,22 @@ namespace CSampler_Pro
                     {
                         media = auxsuma / nuevaCantidadMuestras;
                     }
-                    muestreo1Vuelta.getCanal(indice2).setMaximo(maximo);
-                    muestreo1Vuelta.getCanal(indice2).setMinimo(minimo);
-                    muestreo1Vuelta.getCanal(indice2).setMedia(media);
+                    muestreo1Vuelta.getCanal(indiceCanal).setMaximo(maximo);
+                    muestreo1Vuelta.getCanal(indiceCanal).setMinimo(minimo);
+                    muestreo1Vuelta.getCanal(indiceCanal).setMedia(media);
 
                     // tercero guardar los tiempos RTC del canal
                     indiceActual = indiceInicio;
                     indiceActualN = 0;
-                    muestreo1Vuelta.getCanal(indice2).setTieneTiemposRTC(false);
+                    muestreo1Vuelta.getCanal(indiceCanal).setTieneTiemposRTC(false);
                     while (indiceActual <= indiceFin)
                     {
                         float auxActual = canAux.getTiempoRTC(indiceActual);
                         if (auxActual != 0)
                         {
-                            muestreo1Vuelta.getCanal(indice2).setTieneTiemposRTC(true);
+                            muestreo1Vuelta.getCanal(indiceCanal).setTieneTiemposRTC(true);
                         }
-                        muestreo1Vuelta.getCanal(indice2).setTiempoRTC(auxActual, indiceActualN);
+                        muestreo1Vuelta.getCanal(indiceCanal).setTiempoRTC(auxActual, indiceActualN);
                         indiceActual++;
                         indiceActualN++;
                     }
@@ -340,19 +340,19 @@ namespace CSampler_Pro
                     // starts at the lap record's distance but is raised to any larger rebased
                     // distance seen, so it can slightly exceed the lap length.
                     float distancia0 = canAux.getDistancia(indiceInicio);
-                    muestreo1Vuelta.getCanal(indice2).setTieneDistancias(false);
+                    muestreo1Vuelta.getCanal(indiceCanal).setTieneDistancias(false);
                     while (indiceActual <= indiceFin)
                     {
                         float auxActual = canAux.getDistancia(indiceActual);
                         if(auxActual!=0)
                         {
-                            muestreo1Vuelta.getCanal(indice2).setTieneDistancias(true);
+                            muestreo1Vuelta.getCanal(indiceCanal).setTieneDistancias(true);
                         }
                         if ((auxActual - distancia0) > muestreo1Vuelta.getDistanciaTotal())
                         {
                             muestreo1Vuelta.setDistanciaTotal(auxActual - distancia0);
                         }
-                        muestreo1Vuelta.getCanal(indice2).setDistancia((auxActual - distancia0), indiceActualN);
+                        muestreo1Vuelta.getCanal(indiceCanal).setDistancia((auxActual - distancia0), indiceActualN);
                         indiceActual++;
                         indiceActualN++;
                     }
@@ -513,7 +513,7 @@ namespace CSampler_Pro
                     auxMuestreo.setDistanciaInicioVuelta(indice, distanciaInicio);
 
                     // busco la duración de la vuelta
-                    float tiempoTotalStr = 0; // en string de ms
+                    float tiempoVuelta = 0; // en ms
                     // Lap 1 takes the first nonzero S06 sample. The last lap takes the final S01
                     // sample. Any other lap takes the first S06 sample after the lap's end time.
                     // Samples are multiplied by 1000, and the results are summed into tiempoTotal,
@@ -524,8 +524,8 @@ namespace CSampler_Pro
                         {
                             if( auxMuestreo.getCanal(indicePTCrunLapTime).getMuestra(indice2)!=0)
                             {
-                                tiempoTotalStr = auxMuestreo.getCanal(indicePTCrunLapTime).getMuestra(indice2) * 1000;
-                                tiempoTotal = tiempoTotal + tiempoTotalStr;
+                                tiempoVuelta = auxMuestreo.getCanal(indicePTCrunLapTime).getMuestra(indice2) * 1000;
+                                tiempoTotal = tiempoTotal + tiempoVuelta;
                                 break;
                             }
                         }
@@ -533,8 +533,8 @@ namespace CSampler_Pro
                     else if (indice == auxMuestreo.getCantTotalVueltas())
                     {
                         int indice2 = (int)auxMuestreo.getCanal(indicePTCLapTime).getCantMuestras();
-                        tiempoTotalStr = auxMuestreo.getCanal(indicePTCLapTime).getMuestra(indice2 - 1) * 1000;
-                        tiempoTotal = tiempoTotal + tiempoTotalStr;
+                        tiempoVuelta = auxMuestreo.getCanal(indicePTCLapTime).getMuestra(indice2 - 1) * 1000;
+                        tiempoTotal = tiempoTotal + tiempoVuelta;
                     }
                     else
                     {
@@ -542,14 +542,14 @@ namespace CSampler_Pro
                         {
                             if (auxMuestreo.getCanal(indicePTCrunLapTime).getTiempo(indice2) > tiempoFin)
                             {
-                                tiempoTotalStr = auxMuestreo.getCanal(indicePTCrunLapTime).getMuestra(indice2) * 1000;
-                                tiempoTotal = tiempoTotal + tiempoTotalStr;
+                                tiempoVuelta = auxMuestreo.getCanal(indicePTCrunLapTime).getMuestra(indice2) * 1000;
+                                tiempoTotal = tiempoTotal + tiempoVuelta;
                                 break;
                             }
                         }
                     }
 
-                    duracion = (int)tiempoTotalStr;
+                    duracion = (int)tiempoVuelta;
                     muestreoVuelta.setDuracion(duracion);
                     Herramientas herram = new Herramientas();
                     if(muestreoVuelta.getBaseTiempo()==1000)
@@ -602,7 +602,6 @@ namespace CSampler_Pro
                         muestreoVuelta.getCanal(indice2).setNroVuelta(indice);
                         muestreoVuelta.getCanal(indice2).setCantMuestras((uint)nuevaCantidadMuestras);
                         muestreoVuelta.getCanal(indice2).reservaMemoriaBuffers(nuevaCantidadMuestras);
-                        String aux1 = auxMuestreo.getCanal(indice2).getNombre();
                         muestreoVuelta.getCanal(indice2).setArchivoPla(auxMuestreo.getCanal(indice2).getArchivoPla());
                         muestreoVuelta.getCanal(indice2).setFechaHoraInicioRTC(auxMuestreo.getCanal(indice2).getFechaHoraInicioRTC());
                         muestreoVuelta.getCanal(indice2).setID(auxMuestreo.getCanal(indice2).getID());
