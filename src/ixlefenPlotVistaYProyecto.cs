@@ -29,8 +29,7 @@ namespace CSampler_Pro
             // area maps to tiempoDistanciaIzqPantalla. Example: left edge 50, 10 units per pixel
             // and a left time of 2000 put time 2500 at pixel 100. A tiemposDistanciasPorPixel of
             // zero gives an infinite or NaN pixel.
-            float tid = tiempoDistanciaIzqPantalla;
-            return zonaGraf_xIzq + (tiempoDistancia - tid) / tiemposDistanciasPorPixel;
+            return zonaGraf_xIzq + (tiempoDistancia - tiempoDistanciaIzqPantalla) / tiemposDistanciasPorPixel;
         }
 
         public void setTiempoDistanciaIzqPantalla(float ti)
@@ -662,19 +661,19 @@ namespace CSampler_Pro
                     // visible samples. Its palette entry gives the colour. Example: visible orders
                     // 0 and 1 give this sample order 2 and ColoresMuestreos[2]. The palette must
                     // have more entries than there can be visible samples.
-                    int nroMaximoMuestreoCargarCargado = -1;
+                    int ordenCargaMaximo = -1;
                     int o;
                     for (o = 0; o < getCantMuestreos(); o++)
                     {
-                        if (Muestreos[o].getVisible() && Muestreos[o].getOrdenCarga() > nroMaximoMuestreoCargarCargado)
+                        if (Muestreos[o].getVisible() && Muestreos[o].getOrdenCarga() > ordenCargaMaximo)
                         {
-                            nroMaximoMuestreoCargarCargado = Muestreos[o].getOrdenCarga();
+                            ordenCargaMaximo = Muestreos[o].getOrdenCarga();
                         }
                     }
 
-                    Muestreos[indiceMuestreo].setOrdenCarga(nroMaximoMuestreoCargarCargado + 1);
-                    Muestreos[indiceMuestreo].setColorMuestreo(ColoresMuestreos[(nroMaximoMuestreoCargarCargado + 1)].getColorMuestreo(), true);
-                    ColoresMuestreos[(nroMaximoMuestreoCargarCargado + 1)].setColorUsado(true);
+                    Muestreos[indiceMuestreo].setOrdenCarga(ordenCargaMaximo + 1);
+                    Muestreos[indiceMuestreo].setColorMuestreo(ColoresMuestreos[(ordenCargaMaximo + 1)].getColorMuestreo(), true);
+                    ColoresMuestreos[(ordenCargaMaximo + 1)].setColorUsado(true);
                 }
 
                 Muestreos[indiceMuestreo].setVisible(true);
