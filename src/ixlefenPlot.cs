@@ -955,7 +955,6 @@ namespace CSampler_Pro
                             for (int l = 0; l < cantCanales; l++)
                             {
                                 Canal c = m.getCanal(l);
-                                string n = c.getNombre();
                                 Paneles[i].getGrupoRenderable(j).agregaCanalSiEstaEnFiltro(c);
                             }
                             Paneles[i].getGrupoRenderable(j).recalculaMaxMinGrupo();
