@@ -551,21 +551,21 @@ namespace CSampler_Pro
 
                 // This format adds the displacement settings between the range fields and the
                 // panel count.
-                int aux = sr.ReadInt32();
-                mostrarDesplazarTiemposDistancias = (aux == 1);
+                int mostrarDesplazar = sr.ReadInt32();
+                mostrarDesplazarTiemposDistancias = (mostrarDesplazar == 1);
 
                 indiceArchivo1Desplazar = sr.ReadInt32();
                 indiceArchivo2Desplazar = sr.ReadInt32();
 
                 // A value of 0 selects neither file, 1 selects file 1, and any other value selects
                 // file 2.
-                int aux2 = sr.ReadInt32();
-                if (aux2 == 0)
+                int archivoDesplazando = sr.ReadInt32();
+                if (archivoDesplazando == 0)
                 {
                     desplazandoArchivo1 = false;
                     desplazandoArchivo2 = false;
                 }
-                else if (aux2 == 1)
+                else if (archivoDesplazando == 1)
                 {
                     desplazandoArchivo1 = true;
                     desplazandoArchivo2 = false;
@@ -812,19 +812,19 @@ namespace CSampler_Pro
                 tiempoDistanciaDerPantalla = sr.ReadSingle();
                 tiempoDistanciaTotal = sr.ReadSingle();
 
-                int aux = sr.ReadInt32();
-                mostrarDesplazarTiemposDistancias = (aux == 1);
+                int mostrarDesplazar = sr.ReadInt32();
+                mostrarDesplazarTiemposDistancias = (mostrarDesplazar == 1);
 
                 indiceArchivo1Desplazar = sr.ReadInt32();
                 indiceArchivo2Desplazar = sr.ReadInt32();
 
-                int aux2 = sr.ReadInt32();
-                if (aux2 == 0)
+                int archivoDesplazando = sr.ReadInt32();
+                if (archivoDesplazando == 0)
                 {
                     desplazandoArchivo1 = false;
                     desplazandoArchivo2 = false;
                 }
-                else if (aux2 == 1)
+                else if (archivoDesplazando == 1)
                 {
                     desplazandoArchivo1 = true;
                     desplazandoArchivo2 = false;
