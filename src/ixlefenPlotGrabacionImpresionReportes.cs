@@ -1195,7 +1195,6 @@ namespace CSampler_Pro
                 reportePanel.AutoResizeColumn(col, ColumnHeaderAutoResizeStyle.ColumnContent);
         }
 
-        // ----- Reportes: Reportes -----
         public void setFechaDesdeReportes(DateTime f)
         {
             fechaDesdeReportes = f;
