@@ -499,73 +499,33 @@ namespace CSampler_Pro
             deltaTVisibilidadHash = 0;
 
             #region CARGA_COLORES_MUESTREOS
-            ColorMuestreo cm1 = new ColorMuestreo(false, Color.Red);
-            ColoresMuestreos.Add(cm1);
-
-            ColorMuestreo cm2 = new ColorMuestreo(false, Color.DarkGreen);
-            ColoresMuestreos.Add(cm2);
-
-            ColorMuestreo cm3 = new ColorMuestreo(false, Color.Blue);
-            ColoresMuestreos.Add(cm3);
-
-            ColorMuestreo cm4 = new ColorMuestreo(false, Color.Orange);
-            ColoresMuestreos.Add(cm4);
-
-            ColorMuestreo cm5 = new ColorMuestreo(false, Color.Black);
-            ColoresMuestreos.Add(cm5);
-
-            ColorMuestreo cm6 = new ColorMuestreo(false, Color.Violet);
-            ColoresMuestreos.Add(cm6);
-
-            ColorMuestreo cm7 = new ColorMuestreo(false, Color.Brown);
-            ColoresMuestreos.Add(cm7);
-
-            ColorMuestreo cm8 = new ColorMuestreo(false, Color.YellowGreen);
-            ColoresMuestreos.Add(cm8);
-
-            ColorMuestreo cm9 = new ColorMuestreo(false, Color.Magenta);
-            ColoresMuestreos.Add(cm9);
-
-            ColorMuestreo cm10 = new ColorMuestreo(false, Color.DarkCyan);
-            ColoresMuestreos.Add(cm10);
-
-            ColorMuestreo cm11 = new ColorMuestreo(false, Color.Gray);
-            ColoresMuestreos.Add(cm11);
-
-            ColorMuestreo cm12 = new ColorMuestreo(false, Color.Pink);
-            ColoresMuestreos.Add(cm12);
-
-            ColorMuestreo cm13 = new ColorMuestreo(false, Color.SkyBlue);
-            ColoresMuestreos.Add(cm13);
-
-            ColorMuestreo cm14 = new ColorMuestreo(false, Color.Coral);
-            ColoresMuestreos.Add(cm14);
-
-            ColorMuestreo cm15 = new ColorMuestreo(false, Color.MediumAquamarine);
-            ColoresMuestreos.Add(cm15);
-
-            ColorMuestreo cm16 = new ColorMuestreo(false, Color.Olive);
-            ColoresMuestreos.Add(cm16);
-
-            ColorMuestreo cm17 = new ColorMuestreo(false, Color.BurlyWood);
-            ColoresMuestreos.Add(cm17);
-
-            ColorMuestreo cm18 = new ColorMuestreo(false, Color.CadetBlue);
-            ColoresMuestreos.Add(cm18);
-
-            ColorMuestreo cm19 = new ColorMuestreo(false, Color.Tomato);
-            ColoresMuestreos.Add(cm19);
-
-            ColorMuestreo cm20 = new ColorMuestreo(false, Color.LightSlateGray);
-            ColoresMuestreos.Add(cm20);
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Red));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.DarkGreen));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Blue));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Orange));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Black));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Violet));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Brown));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.YellowGreen));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Magenta));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.DarkCyan));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Gray));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Pink));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.SkyBlue));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Coral));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.MediumAquamarine));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Olive));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.BurlyWood));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.CadetBlue));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Tomato));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.LightSlateGray));
 
             // Colors past the first 20 are random, with a new sequence each run, so recording 21
             // onward gets a different color in each session. The list holds 2000 entries in all.
             Random r = new Random();
             for (int i = 20; i < 2000; i++)
             {
-                ColorMuestreo cm = new ColorMuestreo(false, Color.FromArgb(r.Next(256), r.Next(256), r.Next(256)));
-                ColoresMuestreos.Add(cm);
+                ColoresMuestreos.Add(new ColorMuestreo(false, Color.FromArgb(r.Next(256), r.Next(256), r.Next(256))));
             }
             #endregion
 
