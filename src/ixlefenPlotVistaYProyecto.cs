@@ -65,9 +65,8 @@ namespace CSampler_Pro
         //hacemos zoom tamaño: td->th
         public void pushZoom(float td, float th)
         {
-            Zoom a = new Zoom(td, th);
             // Zoom levels are kept as a stack: the latest zoom pushed is the first one popped.
-            Zooms.Push(a);
+            Zooms.Push(new Zoom(td, th));
         }
 
         public Zoom popZoom()
