@@ -47,7 +47,7 @@ namespace CSampler_Pro
         frmGPStracking GPStracking;
         frmDatosGraficar formDatosGraficar;
         frmListaCanales formListaCanales;
-        nombreMuestreoResultado formOperacionesMateimaticas;
+        nombreMuestreoResultado formOperacionesMatematicas;
 
 
 
@@ -124,7 +124,7 @@ namespace CSampler_Pro
         bool mostrarDesplazarTiemposDistancias;
         float xDesdeZoom;
         float xHastaZoom;
-        float limiteRezizeYarribaGrupo;
+        float limiteResizeYarribaGrupo;
         float limiteResizeYabajoGrupo;
         int grupoArribaResize;
         int grupoAbajoResize;
@@ -450,10 +450,10 @@ namespace CSampler_Pro
             // Header and panel-name heights are percentages of the control height. Example: 500 px
             // * 5 / 100 = 25 px.
             int _alturaEncabezado = ((control_yInf - control_ySup) * (int)zonaGraf_porcAltoEncabezado) / 100;
-            int _porcAltoPanelNombre = ((control_yInf - control_ySup) * (int)zonaGraf_porcAltoNombrePanel) / 100;
+            int _alturaNombrePanel = ((control_yInf - control_ySup) * (int)zonaGraf_porcAltoNombrePanel) / 100;
 
             zonaGraf_ySeparaEncabezDeNombrePaneles = _alturaEncabezado;
-            zonaGraf_ySup = zonaGraf_ySeparaEncabezDeNombrePaneles + _porcAltoPanelNombre;
+            zonaGraf_ySup = zonaGraf_ySeparaEncabezDeNombrePaneles + _alturaNombrePanel;
             // The zonaGraf_* coordinates are relative to the PictureBox, not the form, since they
             // start from 0 rather than from control_xIzq or control_ySup. They are compared with
             // PointToClient(pantallaPlot) points.
@@ -499,73 +499,33 @@ namespace CSampler_Pro
             deltaTVisibilidadHash = 0;
 
             #region CARGA_COLORES_MUESTREOS
-            ColorMuestreo cm1 = new ColorMuestreo(false, Color.Red);
-            ColoresMuestreos.Add(cm1);
-
-            ColorMuestreo cm2 = new ColorMuestreo(false, Color.DarkGreen);
-            ColoresMuestreos.Add(cm2);
-
-            ColorMuestreo cm3 = new ColorMuestreo(false, Color.Blue);
-            ColoresMuestreos.Add(cm3);
-
-            ColorMuestreo cm4 = new ColorMuestreo(false, Color.Orange);
-            ColoresMuestreos.Add(cm4);
-
-            ColorMuestreo cm5 = new ColorMuestreo(false, Color.Black);
-            ColoresMuestreos.Add(cm5);
-
-            ColorMuestreo cm6 = new ColorMuestreo(false, Color.Violet);
-            ColoresMuestreos.Add(cm6);
-
-            ColorMuestreo cm7 = new ColorMuestreo(false, Color.Brown);
-            ColoresMuestreos.Add(cm7);
-
-            ColorMuestreo cm8 = new ColorMuestreo(false, Color.YellowGreen);
-            ColoresMuestreos.Add(cm8);
-
-            ColorMuestreo cm9 = new ColorMuestreo(false, Color.Magenta);
-            ColoresMuestreos.Add(cm9);
-
-            ColorMuestreo cm10 = new ColorMuestreo(false, Color.DarkCyan);
-            ColoresMuestreos.Add(cm10);
-
-            ColorMuestreo cm11 = new ColorMuestreo(false, Color.Gray);
-            ColoresMuestreos.Add(cm11);
-
-            ColorMuestreo cm12 = new ColorMuestreo(false, Color.Pink);
-            ColoresMuestreos.Add(cm12);
-
-            ColorMuestreo cm13 = new ColorMuestreo(false, Color.SkyBlue);
-            ColoresMuestreos.Add(cm13);
-
-            ColorMuestreo cm14 = new ColorMuestreo(false, Color.Coral);
-            ColoresMuestreos.Add(cm14);
-
-            ColorMuestreo cm15 = new ColorMuestreo(false, Color.MediumAquamarine);
-            ColoresMuestreos.Add(cm15);
-
-            ColorMuestreo cm16 = new ColorMuestreo(false, Color.Olive);
-            ColoresMuestreos.Add(cm16);
-
-            ColorMuestreo cm17 = new ColorMuestreo(false, Color.BurlyWood);
-            ColoresMuestreos.Add(cm17);
-
-            ColorMuestreo cm18 = new ColorMuestreo(false, Color.CadetBlue);
-            ColoresMuestreos.Add(cm18);
-
-            ColorMuestreo cm19 = new ColorMuestreo(false, Color.Tomato);
-            ColoresMuestreos.Add(cm19);
-
-            ColorMuestreo cm20 = new ColorMuestreo(false, Color.LightSlateGray);
-            ColoresMuestreos.Add(cm20);
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Red));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.DarkGreen));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Blue));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Orange));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Black));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Violet));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Brown));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.YellowGreen));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Magenta));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.DarkCyan));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Gray));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Pink));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.SkyBlue));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Coral));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.MediumAquamarine));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Olive));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.BurlyWood));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.CadetBlue));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.Tomato));
+            ColoresMuestreos.Add(new ColorMuestreo(false, Color.LightSlateGray));
 
             // Colors past the first 20 are random, with a new sequence each run, so recording 21
             // onward gets a different color in each session. The list holds 2000 entries in all.
             Random r = new Random();
             for (int i = 20; i < 2000; i++)
             {
-                ColorMuestreo cm = new ColorMuestreo(false, Color.FromArgb(r.Next(256), r.Next(256), r.Next(256)));
-                ColoresMuestreos.Add(cm);
+                ColoresMuestreos.Add(new ColorMuestreo(false, Color.FromArgb(r.Next(256), r.Next(256), r.Next(256))));
             }
             #endregion
 
@@ -680,18 +640,18 @@ namespace CSampler_Pro
             this.formulario.WindowState = FormWindowState.Normal;
             this.formulario.Top = 0;
             this.formulario.Left = this.formDatosGraficar.Width;
-            int porcAnchoPFormPrincipal = (this.formularioMain.ClientSize.Width * 65) / 100;
+            int anchoFormPrincipal = (this.formularioMain.ClientSize.Width * 65) / 100;
             // If less than 200 px would be left for the right column, the plot gives up width down
             // to a floor of 350 px. At that floor the right column can become narrow or negative.
-            if (((this.formularioMain.ClientSize.Width - this.formDatosGraficar.Width) - porcAnchoPFormPrincipal - 5) < 200)
+            if (((this.formularioMain.ClientSize.Width - this.formDatosGraficar.Width) - anchoFormPrincipal - 5) < 200)
             {
-                porcAnchoPFormPrincipal = (this.formularioMain.ClientSize.Width - this.formDatosGraficar.Width) - 205;
-                if (porcAnchoPFormPrincipal < 350)
+                anchoFormPrincipal = (this.formularioMain.ClientSize.Width - this.formDatosGraficar.Width) - 205;
+                if (anchoFormPrincipal < 350)
                 {
-                    porcAnchoPFormPrincipal = 350;
+                    anchoFormPrincipal = 350;
                 }
             }
-            this.formulario.Width = porcAnchoPFormPrincipal;
+            this.formulario.Width = anchoFormPrincipal;
             this.formulario.Height = this.formularioMain.ClientSize.Height - this.formularioMain.getAltoBarraBotones() - 5;
 
             this.abreFormularios("formgpstracking");
@@ -728,7 +688,7 @@ namespace CSampler_Pro
                 case "formdatosgraficar": abierto = formDatosGraficar = new frmDatosGraficar(this); break;
                 case "formlistacanales": abierto = formListaCanales = new frmListaCanales(this); break;
                 case "formgpstracking": abierto = GPStracking = new frmGPStracking(this); break;
-                case "formoperacionesmatematicas": abierto = formOperacionesMateimaticas = new nombreMuestreoResultado(this); break;
+                case "formoperacionesmatematicas": abierto = formOperacionesMatematicas = new nombreMuestreoResultado(this); break;
                 default: return;
             }
 
@@ -743,7 +703,7 @@ namespace CSampler_Pro
                 case "formdatosgraficar": return formDatosGraficar;
                 case "formlistacanales": return formListaCanales;
                 case "formgpstracking": return GPStracking;
-                case "formoperacionesmatematicas": return formOperacionesMateimaticas;
+                case "formoperacionesmatematicas": return formOperacionesMatematicas;
                 default: return null;
             }
         }
@@ -758,7 +718,7 @@ namespace CSampler_Pro
                 case "formdatosgraficar": formDatosGraficar = null; break;
                 case "formlistacanales": formListaCanales = null; break;
                 case "formgpstracking": GPStracking = null; break;
-                case "formoperacionesmatematicas": formOperacionesMateimaticas = null; break;
+                case "formoperacionesmatematicas": formOperacionesMatematicas = null; break;
             }
         }
 
@@ -911,8 +871,8 @@ namespace CSampler_Pro
                 // Drops up to two strips of 3% of the drawable height below the plot area create a
                 // new group. The branch above already returns for any point inside the area
                 // itself, so only points in this extra band get here.
-                float alturaGroup2 = ((float)altoZonaGraficable) * 1f / 100f * 3f;
-                if (p2.X >= zonaGraf_xIzq && p2.X <= zonaGraf_xDer && p2.Y >= zonaGraf_ySup && p2.Y <= zonaGraf_yInf + alturaGroup2 * 2f)
+                float alturaFranja = altoZonaGraficable * 1f / 100f * 3f;
+                if (p2.X >= zonaGraf_xIzq && p2.X <= zonaGraf_xDer && p2.Y >= zonaGraf_ySup && p2.Y <= zonaGraf_yInf + alturaFranja * 2f)
                 {
                     if (!estaCanalCargado(filtro))
                     {
@@ -955,7 +915,6 @@ namespace CSampler_Pro
                             for (int l = 0; l < cantCanales; l++)
                             {
                                 Canal c = m.getCanal(l);
-                                string n = c.getNombre();
                                 Paneles[i].getGrupoRenderable(j).agregaCanalSiEstaEnFiltro(c);
                             }
                             Paneles[i].getGrupoRenderable(j).recalculaMaxMinGrupo();

@@ -29,8 +29,7 @@ namespace CSampler_Pro
             // area maps to tiempoDistanciaIzqPantalla. Example: left edge 50, 10 units per pixel
             // and a left time of 2000 put time 2500 at pixel 100. A tiemposDistanciasPorPixel of
             // zero gives an infinite or NaN pixel.
-            float tid = tiempoDistanciaIzqPantalla;
-            return zonaGraf_xIzq + (tiempoDistancia - tid) / tiemposDistanciasPorPixel;
+            return zonaGraf_xIzq + (tiempoDistancia - tiempoDistanciaIzqPantalla) / tiemposDistanciasPorPixel;
         }
 
         public void setTiempoDistanciaIzqPantalla(float ti)
@@ -66,9 +65,8 @@ namespace CSampler_Pro
         //hacemos zoom tamaño: td->th
         public void pushZoom(float td, float th)
         {
-            Zoom a = new Zoom(td, th);
             // Zoom levels are kept as a stack: the latest zoom pushed is the first one popped.
-            Zooms.Push(a);
+            Zooms.Push(new Zoom(td, th));
         }
 
         public Zoom popZoom()
@@ -662,19 +660,19 @@ namespace CSampler_Pro
                     // visible samples. Its palette entry gives the colour. Example: visible orders
                     // 0 and 1 give this sample order 2 and ColoresMuestreos[2]. The palette must
                     // have more entries than there can be visible samples.
-                    int nroMaximoMuestreoCargarCargado = -1;
+                    int ordenCargaMaximo = -1;
                     int o;
                     for (o = 0; o < getCantMuestreos(); o++)
                     {
-                        if (Muestreos[o].getVisible() && Muestreos[o].getOrdenCarga() > nroMaximoMuestreoCargarCargado)
+                        if (Muestreos[o].getVisible() && Muestreos[o].getOrdenCarga() > ordenCargaMaximo)
                         {
-                            nroMaximoMuestreoCargarCargado = Muestreos[o].getOrdenCarga();
+                            ordenCargaMaximo = Muestreos[o].getOrdenCarga();
                         }
                     }
 
-                    Muestreos[indiceMuestreo].setOrdenCarga(nroMaximoMuestreoCargarCargado + 1);
-                    Muestreos[indiceMuestreo].setColorMuestreo(ColoresMuestreos[(nroMaximoMuestreoCargarCargado + 1)].getColorMuestreo(), true);
-                    ColoresMuestreos[(nroMaximoMuestreoCargarCargado + 1)].setColorUsado(true);
+                    Muestreos[indiceMuestreo].setOrdenCarga(ordenCargaMaximo + 1);
+                    Muestreos[indiceMuestreo].setColorMuestreo(ColoresMuestreos[(ordenCargaMaximo + 1)].getColorMuestreo(), true);
+                    ColoresMuestreos[(ordenCargaMaximo + 1)].setColorUsado(true);
                 }
 
                 Muestreos[indiceMuestreo].setVisible(true);
@@ -878,7 +876,7 @@ namespace CSampler_Pro
                 {
                     for (int j = 0; j < Paneles[p].getGrupoRenderable(i).getCantCanalesVisualizados(); j++)
                     {
-                        if (modoEjeX == 1)
+                        if (modoEjeX == EJE_X_MODOTIEMPO)
                         {
                             if (Paneles[p].getGrupoRenderable(i).getCanalVisualizado(j).getDuracionTotal() > tiempoDistanciaTotal)
                             {
@@ -904,7 +902,7 @@ namespace CSampler_Pro
 
                 if (getCantMuestreos() == 0)
                 {
-                    if (modoEjeX == 1)
+                    if (modoEjeX == EJE_X_MODOTIEMPO)
                     {
                         tiempoDistanciaTotal = 60000; //1 minuto
                     }
@@ -920,7 +918,7 @@ namespace CSampler_Pro
                     {
                         if (Muestreos[i].getVisible())
                         {
-                            if (modoEjeX == 1)
+                            if (modoEjeX == EJE_X_MODOTIEMPO)
                             {
                                 if (Muestreos[i].getDuracionLong() > tiempoDistanciaTotal)
                                 {
@@ -940,7 +938,7 @@ namespace CSampler_Pro
 
                 if (tiempoDistanciaTotal == 0)
                 {
-                    if (modoEjeX == 1)
+                    if (modoEjeX == EJE_X_MODOTIEMPO)
                     {
                         tiempoDistanciaTotal = 60000; //1 minuto
                     }
@@ -976,7 +974,7 @@ namespace CSampler_Pro
             Paneles.Clear();
 
             //vamos a operar en modo tiempo (1) 
-            modoEjeX = 1;
+            modoEjeX = EJE_X_MODOTIEMPO;
 
             //precisión del ms por defecto
             baseDeTiempo = 1000;
