@@ -197,7 +197,7 @@ namespace CSampler_Pro
             if (e.Button == MouseButtons.Right)
             {
                 bool tipoContenidoCanal = false;
-                if (this.Paneles[this.panelActual].getTipoContenido() == 1)
+                if (this.Paneles[this.panelActual].getTipoContenido() == Panel.CONTENIDO_GRAFIXO_XY)
                     tipoContenidoCanal = true;
 
                 // These stay at -1 when no group has filters, so no legend area can match the hit
@@ -362,11 +362,11 @@ namespace CSampler_Pro
                                                 // Lineal, 2 is Splines Cúbicos and 0 is No
                                                 // Interpolar. Any other code leaves all three
                                                 // unchecked.
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 1)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Lineas)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[0] as ToolStripMenuItem).Checked = true;
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 2)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Bezier)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[1] as ToolStripMenuItem).Checked = true;
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 0)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Ninguna)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[2] as ToolStripMenuItem).Checked = true;
 
                                                 int itemMuestrasOriginales = popUp.Items.Count;
@@ -431,11 +431,11 @@ namespace CSampler_Pro
                                                 (popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems.Add("Splines Cúbicos").Click += this.SubMenuPopUp_ClickItem;
                                                 (popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems.Add("No Interpolar").Click += this.SubMenuPopUp_ClickItem;
 
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 1)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Lineas)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[0] as ToolStripMenuItem).Checked = true;
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 2)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Bezier)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[1] as ToolStripMenuItem).Checked = true;
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 0)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Ninguna)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[2] as ToolStripMenuItem).Checked = true;
 
                                                 int itemMuestrasOriginales = popUp.Items.Count;
@@ -504,7 +504,7 @@ namespace CSampler_Pro
                 if (!tipoContenidoCanal)
                     (popUp2.Items[2] as ToolStripDropDownItem).DropDownItems[0].Enabled = false;
 
-                if (this.modoEjeX == 1)
+                if (this.modoEjeX == MODO_EN_TIEMPOS)
                     (popUp2.Items[2] as ToolStripDropDownItem).DropDownItems.Add("EJE X expresado en DISTANCIA").Click += this.SubMenuPopUp_ClickItem;
                 else
                     (popUp2.Items[2] as ToolStripDropDownItem).DropDownItems.Add("EJE X expresado en TIEMPO").Click += this.SubMenuPopUp_ClickItem;
@@ -574,7 +574,7 @@ namespace CSampler_Pro
                     ((popUp2.Items[8] as ToolStripDropDownItem).DropDownItems[1] as ToolStripMenuItem).Checked = true;
 
                 // Tipo Reporte
-                if (this.getPanel(this.panelActual).getTipoContenido() == 2)
+                if (this.getPanel(this.panelActual).getTipoContenido() == Panel.CONTENIDO_REPORTES)
                 {
                     // "Tipo Reporte" exists only for content type 2 and relies on being item 9.
                     popUp2.Items.Add("Tipo Reporte");
@@ -582,9 +582,9 @@ namespace CSampler_Pro
                     (popUp2.Items[9] as ToolStripDropDownItem).DropDownItems.Add("Eventos por Motor").Click += this.SubMenuPopUp_ClickItem;
                     // Report types 1 and 2 check the first and second entry. Any other value
                     // leaves both unchecked.
-                    if (this.getPanel(this.panelActual).getTipoReporte() == 1)
+                    if (this.getPanel(this.panelActual).getTipoReporte() == Panel.REPORTE_RESUMEN_GENERAL_POR_MOTOR)
                         ((popUp2.Items[9] as ToolStripDropDownItem).DropDownItems[0] as ToolStripMenuItem).Checked = true;
-                    if (this.getPanel(this.panelActual).getTipoReporte() == 2)
+                    if (this.getPanel(this.panelActual).getTipoReporte() == Panel.REPORTE_EVENTOS_POR_MOTOR)
                         ((popUp2.Items[9] as ToolStripDropDownItem).DropDownItems[1] as ToolStripMenuItem).Checked = true;
                 }
 

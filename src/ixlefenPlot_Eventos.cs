@@ -404,21 +404,21 @@ namespace CSampler_Pro
 			{
 				// Interpolation codes used here: 0 means none, 1 means linear, 2 means cubic
 				// splines.
-				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(1);
+				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(GraficoInterpolacion.Lineas);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 				return;
 			}
 			if (nombreItem == "Splines Cúbicos")
 			{
-				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(2);
+				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(GraficoInterpolacion.Bezier);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 				return;
 			}
 			if (nombreItem == "No Interpolar")
 			{
-				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(0);
+				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(GraficoInterpolacion.Ninguna);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 				return;
@@ -437,14 +437,14 @@ namespace CSampler_Pro
 				ventana.ShowDialog();
 
 				// The report type is set after the dialog closes, whatever the dialog's result.
-				Paneles[panelActual].setTipoReporte(1);
+				Paneles[panelActual].setTipoReporte(Panel.REPORTE_RESUMEN_GENERAL_POR_MOTOR);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 			}
 
 			if (nombreItem == "Eventos por Motor")
 			{
-				Paneles[panelActual].setTipoReporte(2);
+				Paneles[panelActual].setTipoReporte(Panel.REPORTE_EVENTOS_POR_MOTOR);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 			}
@@ -749,7 +749,7 @@ namespace CSampler_Pro
 							// modoEjeX 1 uses lap times, and any other value uses lap distances.
 							// Both bounds snap to the tiempoSegmentoChico grid: the start snaps
 							// down, and the end snaps to the next step past start plus length.
-							if (modoEjeX == 1)
+							if (modoEjeX == MODO_EN_TIEMPOS)
 							{
 								auxiliar = (int)(Muestreos[indiceMuestreo].getTiempoInicioVuelta(ivuelta) / tiempoSegmentoChico);
 								this.tiempoDistanciaIzqPantalla = auxiliar * tiempoSegmentoChico;
