@@ -464,7 +464,7 @@ namespace CSampler_Pro
                 // A cell is 3% of the drawable height. For example, a height of 200 gives a cell
                 // of 6. The first offset row then starts at yInf+12, and the second starts at
                 // yInf+6*3.75 = yInf+22.5.
-                float altoCelda = (float)this.altoZonaGraficable * 1f / 100f * 3f;
+                float altoCelda = this.altoZonaGraficable * 1f / 100f * 3f;
                 float aPartirDeAbajo = (float)this.zonaGraf_yInf + altoCelda * 2f;
 
                 // tiempos in, out entrs

@@ -135,8 +135,8 @@ namespace CSampler_Pro
             tiempoSegmentoGrande = getSegmentoNormalizado(tiempoTotalMostrado / 10);
             tiempoSegmentoChico = tiempoSegmentoGrande / 4;
             tam1 = tiempoTotalMostrado / tiempoSegmentoGrande;
-            pixelesSegmentoGrande = (int)(((float)anchoZonaGraficable) / (float)tam1);
-            pixelesSegmentoChico = (int)(((float)pixelesSegmentoGrande) / (float)4);
+            pixelesSegmentoGrande = (int)(anchoZonaGraficable / tam1);
+            pixelesSegmentoChico = (int)(pixelesSegmentoGrande / 4);
             // The units-per-pixel scale comes from the truncated small-tick width, so every later
             // time-to-pixel conversion lines up exactly with the small ticks.
             tiemposDistanciasPorPixel = tiempoSegmentoChico / pixelesSegmentoChico;
@@ -785,7 +785,7 @@ namespace CSampler_Pro
                     // Drawing is clipped to the group band plus 3 px above and below. Curves that
                     // leave the range are cut off instead of spilling into the neighbouring
                     // groups.
-                    pantallaOcultaGr.SetClip(new Rectangle(zonaGraf_xIzq, (int)yArribaActual - (int)(3), (zonaGraf_xDer - zonaGraf_xIzq), (int)(yAbajoActual - yArribaActual + (6))));
+                    pantallaOcultaGr.SetClip(new Rectangle(zonaGraf_xIzq, (int)yArribaActual - 3, (zonaGraf_xDer - zonaGraf_xIzq), (int)(yAbajoActual - yArribaActual + 6)));
 
                     //indices de los canales a plotear ordenados por mostrar primero el canal seleccionado 
                     int[] indicesCanales;
@@ -966,7 +966,7 @@ namespace CSampler_Pro
                                         tiempo = Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(indiceCanalActual).getDistancia(indiceMuestraHasta);
                                     }
                                 }
-                                int indicePixelPantallaDesde = (int)((float)tiempoTemporal / (float)tiemposDistanciasPorPixel) - pixelInicioPantalla;
+                                int indicePixelPantallaDesde = (int)(tiempoTemporal / tiemposDistanciasPorPixel) - pixelInicioPantalla;
                                 int indicePixelPantallaHasta = (int)(tiempo / tiemposDistanciasPorPixel) - pixelInicioPantalla;
 
                                 //array donde se van a volcar los puntos finales para ploteo de lineas
@@ -1328,7 +1328,7 @@ namespace CSampler_Pro
                     yAbajoActual = (yAbajoActual - margenInferior);
                     altoGrupoActual = Math.Abs(yAbajoActual - yArribaActual);
 
-                    pantallaOcultaGr.SetClip(new Rectangle(zonaGraf_xIzq, (int)yArribaActual - (int)(3), (zonaGraf_xDer - zonaGraf_xIzq), (int)(yAbajoActual - yArribaActual + (6))));
+                    pantallaOcultaGr.SetClip(new Rectangle(zonaGraf_xIzq, (int)yArribaActual - 3, (zonaGraf_xDer - zonaGraf_xIzq), (int)(yAbajoActual - yArribaActual + 6)));
 
                     //grafica los delta t de los paneles que asi lo requieran
                     for(int i1 = 0, cantidadCanalesGrupo = Paneles[ panelActual ].getGrupoRenderable(ind).getCantCanalesVisualizados(); i1 < cantidadCanalesGrupo; i1++)

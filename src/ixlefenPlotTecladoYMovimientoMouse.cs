@@ -105,7 +105,7 @@ namespace CSampler_Pro
         {
             // One step is 1/40 of the visible span. For example, a window of 0–80 gives a step of
             // 2, and 8 with Shift or Ctrl.
-            float porcMov = (float)(tiempoDistanciaDerPantalla - tiempoDistanciaIzqPantalla) / 40;
+            float porcMov = (tiempoDistanciaDerPantalla - tiempoDistanciaIzqPantalla) / 40;
             float porcMovShift = porcMov * 4;
 
             float porcMovZoom = porcMov;
@@ -274,7 +274,7 @@ namespace CSampler_Pro
                 visibleCursor1 = !visibleCursor1;
                 if (pointClient.X < zonaGraf_xIzq || pointClient.X > zonaGraf_xDer)
                 {
-                    tiempoDistanciaCursor1 = getTiempoDistanciaDePixel(((float)anchoZonaGraficable / 2));
+                    tiempoDistanciaCursor1 = getTiempoDistanciaDePixel(anchoZonaGraficable / 2);
                 }
                 else
                 {
@@ -292,7 +292,7 @@ namespace CSampler_Pro
                 visibleCursor2 = !visibleCursor2;
                 if (pointClient.X < zonaGraf_xIzq || pointClient.X > zonaGraf_xDer)
                 {
-                    tiempoDistanciaCursor2 = getTiempoDistanciaDePixel(((float)anchoZonaGraficable / 2));
+                    tiempoDistanciaCursor2 = getTiempoDistanciaDePixel(anchoZonaGraficable / 2);
                 }
                 else
                 {

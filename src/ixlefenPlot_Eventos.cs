@@ -734,7 +734,7 @@ namespace CSampler_Pro
 				SizeF sizeColVueltasValor = auxGraphics.MeasureString(Muestreos[indiceMuestreo].getCantTotalVueltas().ToString(), new Font("Tahoma", 8));
 				// Each lap gets an equal integer slot, so leftover pixels fall to the right. For
 				// example, 500 px for 7 laps gives 71 px each.
-				int espacioPorVuelta = (int)((zonaGraf_xDer - xVueltasIzq) / Muestreos[indiceMuestreo].getCantTotalVueltas());
+				int espacioPorVuelta = (zonaGraf_xDer - xVueltasIzq) / Muestreos[indiceMuestreo].getCantTotalVueltas();
 				auxGraphics.Dispose();
 
 				//EN QUÉ VUELTA HIZO CLICK
@@ -890,8 +890,7 @@ namespace CSampler_Pro
 			if (indiceMuestreo == -1) return;
 			if ((e.Button == MouseButtons.Left) && (e.Clicks == 2))
 			{
-				int auxi = indiceMuestreo;
-				convertirMuestreoEnMaster(auxi);
+				convertirMuestreoEnMaster(indiceMuestreo);
 				graficaPlot(true);
 			}	
 		}
