@@ -149,15 +149,15 @@ namespace CSampler_Pro
                 // Both edges are snapped down to a whole multiple of the old step. The left edge
                 // is clamped at 0 and the right edge at the total, so the window never leaves the
                 // data.
-                int pixel = (int)(tiempoDesde / porcMovZoom);
-                tiempoDistanciaIzqPantalla = pixel * porcMovZoom;
+                int cantPasos = (int)(tiempoDesde / porcMovZoom);
+                tiempoDistanciaIzqPantalla = cantPasos * porcMovZoom;
                 if (tiempoDistanciaIzqPantalla <= 0)
                 {
                     tiempoDistanciaIzqPantalla = 0;
                 }
 
-                pixel = (int)(tiempoHasta / porcMovZoom);
-                tiempoDistanciaDerPantalla = pixel * porcMovZoom;
+                cantPasos = (int)(tiempoHasta / porcMovZoom);
+                tiempoDistanciaDerPantalla = cantPasos * porcMovZoom;
                 if (tiempoDistanciaDerPantalla > tiempoDistanciaTotal)
                 {
                     tiempoDistanciaDerPantalla = tiempoDistanciaTotal;
@@ -176,15 +176,15 @@ namespace CSampler_Pro
                 // 50 give -15–115, which is then clamped to 0 and the total.
                 float tiempoDesde = tiempoDistanciaCursor1 - tiempoTotalMostrado * 65 / 100;
                 float tiempoHasta = tiempoDistanciaCursor1 + tiempoTotalMostrado * 65 / 100;
-                int pixel = (int)(tiempoDesde / porcMovZoom);
-                tiempoDistanciaIzqPantalla = pixel * porcMovZoom;
+                int cantPasos = (int)(tiempoDesde / porcMovZoom);
+                tiempoDistanciaIzqPantalla = cantPasos * porcMovZoom;
                 if (tiempoDistanciaIzqPantalla <= 0)
                 {
                     tiempoDistanciaIzqPantalla = 0;
                 }
 
-                pixel = (int)(tiempoHasta / porcMovZoom);
-                tiempoDistanciaDerPantalla = pixel * porcMovZoom;
+                cantPasos = (int)(tiempoHasta / porcMovZoom);
+                tiempoDistanciaDerPantalla = cantPasos * porcMovZoom;
                 if (tiempoDistanciaDerPantalla > tiempoDistanciaTotal)
                 {
                     tiempoDistanciaDerPantalla = tiempoDistanciaTotal;
@@ -223,18 +223,18 @@ namespace CSampler_Pro
             if (e.KeyCode == Keys.Subtract)
             {
 
-                Zoom geo = popZoom();
-                if (geo != null)
+                Zoom zoomAnterior = popZoom();
+                if (zoomAnterior != null)
                 {
-                    tiempoDistanciaIzqPantalla = geo.getTiempoDistanciaDesde();
-                    tiempoDistanciaDerPantalla = geo.getTiempoDistanciaHasta();
+                    tiempoDistanciaIzqPantalla = zoomAnterior.getTiempoDistanciaDesde();
+                    tiempoDistanciaDerPantalla = zoomAnterior.getTiempoDistanciaHasta();
 
-                    float tiempoTotal = Math.Abs(geo.getTiempoDistanciaHasta() - geo.getTiempoDistanciaDesde());
+                    float tiempoTotal = Math.Abs(zoomAnterior.getTiempoDistanciaHasta() - zoomAnterior.getTiempoDistanciaDesde());
 
                     // After a zoom level is restored, the cursors go to 3% and 97% of its span.
                     // With 0–200 they land at 6 and 194.
-                    tiempoDistanciaCursor1 = geo.getTiempoDistanciaDesde() + tiempoTotal * 3 / 100;
-                    tiempoDistanciaCursor2 = geo.getTiempoDistanciaDesde() + tiempoTotal * 97 / 100;
+                    tiempoDistanciaCursor1 = zoomAnterior.getTiempoDistanciaDesde() + tiempoTotal * 3 / 100;
+                    tiempoDistanciaCursor2 = zoomAnterior.getTiempoDistanciaDesde() + tiempoTotal * 97 / 100;
 
                     PRY_modificadoProyectoActual = true;
                     graficaPlot(true);
