@@ -216,8 +216,8 @@ namespace CSampler_Pro
                 // after the widest label.
                 for (int iGrupo = 0; iGrupo < this.Paneles[this.panelActual].getCantGruposRenderizables(); iGrupo++)
                 {
-                    float minimoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMinimoGrupo();
-                    float maximoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMaximoGrupo();
+                    float minimoGrupo = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMinimoGrupo();
+                    float maximoGrupo = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMaximoGrupo();
                     float yArribaPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyArriba();
                     float yAbajoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyAbajo();
                     float altoPix = Math.Abs(yAbajoPixel - yArribaPixel);
@@ -225,7 +225,7 @@ namespace CSampler_Pro
                     float margenSuperior = (float)(this.zonaGraf_yInf - this.zonaGraf_ySup) * ((float)this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getPorcMargenSup() / 100f);
                     float xp = this.anchoZonaGraficable * 0.5f / 100f;
                     float yp = altoPix * 0.35f / 100f;
-                    float y_cero = Math.Abs(yAbajoPixel - margenInferior - (yArribaPixel + margenSuperior));
+                    float altoEntreMargenes = Math.Abs(yAbajoPixel - margenInferior - (yArribaPixel + margenSuperior));
                     for (int iFil = 0; iFil < this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCantFiltros(); iFil++)
                     {
                         string categoria = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getFiltro(iFil);
@@ -251,8 +251,8 @@ namespace CSampler_Pro
                 {
                     for (int iGrupo = 0; iGrupo < this.Paneles[this.panelActual].getCantGruposRenderizables(); iGrupo++)
                     {
-                        float minimoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMinimoGrupo();
-                        float maximoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMaximoGrupo();
+                        float minimoGrupo = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMinimoGrupo();
+                        float maximoGrupo = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMaximoGrupo();
                         float yArribaPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyArriba();
                         float yAbajoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyAbajo();
                         float altoPix = Math.Abs(yAbajoPixel - yArribaPixel);
@@ -260,7 +260,7 @@ namespace CSampler_Pro
                         float margenSuperior = (float)(this.zonaGraf_yInf - this.zonaGraf_ySup) * ((float)this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getPorcMargenSup() / 100f);
                         float xp = this.anchoZonaGraficable * 0.5f / 100f;
                         float yp = altoPix * 0.35f / 100f;
-                        float y_cero = Math.Abs(yAbajoPixel - margenInferior - (yArribaPixel + margenSuperior));
+                        float altoEntreMargenes = Math.Abs(yAbajoPixel - margenInferior - (yArribaPixel + margenSuperior));
                         // The group whose vertical band contains the pointer is the one that
                         // receives the legend hit tests.
                         if (e.Y >= this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyArriba() && e.Y <= this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyAbajo())
