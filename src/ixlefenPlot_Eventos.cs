@@ -539,11 +539,11 @@ namespace CSampler_Pro
 						float marginbottom = ((zonaGraf_yInf - zonaGraf_ySup) * Paneles[panelActual].getGrupoRenderable(igrupo).getPorcMargenInf() / 100);
 						float margintop = ((zonaGraf_yInf - zonaGraf_ySup) * Paneles[panelActual].getGrupoRenderable(igrupo).getPorcMargenSup() / 100);
 						float marginleft = (this.anchoZonaGraficable * 0.5F / 100);
-						float marginright = (area_height * 0.35F / 100);
-						float anchozonagraficable = Math.Abs(area_ybottom - (marginbottom) - (area_ytop + margintop));
+						float margenSupFiltros = (area_height * 0.35F / 100);
+						float altoEntreMargenes = Math.Abs(area_ybottom - (marginbottom) - (area_ytop + margintop));
 						if ((e.Y >= Paneles[panelActual].getGrupoRenderable(igrupo).getyArriba()) && (e.Y <= Paneles[panelActual].getGrupoRenderable(igrupo).getyAbajo()))
 						{
-							int y = (int)area_ytop + (int)marginright;
+							int y = (int)area_ytop + (int)margenSupFiltros;
 							for (int ifiltro = 0; ifiltro < Paneles[panelActual].getGrupoRenderable(igrupo).getCantFiltros(); ifiltro++)
 							{
 								int x = anchoFiltro - anchoMaxCanal * 3;
@@ -745,23 +745,23 @@ namespace CSampler_Pro
 					for (int ivuelta = 1; ivuelta <= Muestreos[indiceMuestreo].getCantTotalVueltas(); ivuelta++)
 						if ((e.X > xVueltasIzq) && (e.X < xVueltasIzq + espacioPorVuelta))
 						{
-							int auxiliar = 0;
+							int cantSegmentos = 0;
 							// modoEjeX 1 uses lap times, and any other value uses lap distances.
 							// Both bounds snap to the tiempoSegmentoChico grid: the start snaps
 							// down, and the end snaps to the next step past start plus length.
 							if (modoEjeX == MODO_EN_TIEMPOS)
 							{
-								auxiliar = (int)(Muestreos[indiceMuestreo].getTiempoInicioVuelta(ivuelta) / tiempoSegmentoChico);
-								this.tiempoDistanciaIzqPantalla = auxiliar * tiempoSegmentoChico;
-								auxiliar = (int)((tiempoDistanciaIzqPantalla + Muestreos[indiceMuestreo].getDuracionVuelta(ivuelta)) / tiempoSegmentoChico);
-								this.tiempoDistanciaDerPantalla = ((auxiliar + 1) * tiempoSegmentoChico);
+								cantSegmentos = (int)(Muestreos[indiceMuestreo].getTiempoInicioVuelta(ivuelta) / tiempoSegmentoChico);
+								this.tiempoDistanciaIzqPantalla = cantSegmentos * tiempoSegmentoChico;
+								cantSegmentos = (int)((tiempoDistanciaIzqPantalla + Muestreos[indiceMuestreo].getDuracionVuelta(ivuelta)) / tiempoSegmentoChico);
+								this.tiempoDistanciaDerPantalla = ((cantSegmentos + 1) * tiempoSegmentoChico);
 							}
 							else
 							{
-								auxiliar = (int)(Muestreos[indiceMuestreo].getDistanciaInicioVuelta(ivuelta) / tiempoSegmentoChico);
-								this.tiempoDistanciaIzqPantalla = auxiliar * tiempoSegmentoChico;
-								auxiliar = (int)((tiempoDistanciaIzqPantalla + Muestreos[indiceMuestreo].getDistanciaVuelta(ivuelta)) / tiempoSegmentoChico);
-								this.tiempoDistanciaDerPantalla = ((auxiliar + 1) * tiempoSegmentoChico);
+								cantSegmentos = (int)(Muestreos[indiceMuestreo].getDistanciaInicioVuelta(ivuelta) / tiempoSegmentoChico);
+								this.tiempoDistanciaIzqPantalla = cantSegmentos * tiempoSegmentoChico;
+								cantSegmentos = (int)((tiempoDistanciaIzqPantalla + Muestreos[indiceMuestreo].getDistanciaVuelta(ivuelta)) / tiempoSegmentoChico);
+								this.tiempoDistanciaDerPantalla = ((cantSegmentos + 1) * tiempoSegmentoChico);
 							}
 							graficaPlot(true);
 							return;
