@@ -2026,29 +2026,29 @@ namespace CSampler_Pro
                             xGraficoCircuito = zonaGraf_xIzq + (anchoZonaGraficable / 2) - (anchoGraficoCircuito / 2);
                             yGraficoCircuito = zonaGraf_ySup + (altoZonaGraficable / 2) - altoGraficoCircuito / 2;
                         }
-                        float dimOriX = difLati / altoGraficoCircuito;
-                        float dimOriY = difLongi / anchoGraficoCircuito;
+                        float latitudPorPixel = difLati / altoGraficoCircuito;
+                        float longitudPorPixel = difLongi / anchoGraficoCircuito;
                         int ptos = 0;
                         float yActual = 0;
                         float xActual = 0;
-                        float tiempoducktamp;
-                        float cursor1, cursor2;
+                        float duracionMuestreo;
+                        float latitudCursor, longitudCursor;
 
-                        tiempoducktamp = Muestreos[ indiceMuestreoMostrarCircuito ].getDuracionLong();
+                        duracionMuestreo = Muestreos[ indiceMuestreoMostrarCircuito ].getDuracionLong();
 
-                        float origenX = Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo();
-                        float origenY = Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo();
+                        float origenLatitud = Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo();
+                        float origenLongitud = Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo();
 
                         for(int i1 = 0; i1 < cantPuntos; i1++)
                         {
                             // Points after the session duration are left out. The unused tail of
                             // circuito stays at (0,0).
-                            if(lati[ i1 ] <= tiempoducktamp)
+                            if(lati[ i1 ] <= duracionMuestreo)
                             {
                                 float latitudActual = latm[ i1 ];
                                 float longitudActual = lonm[ i1 ];
-                                float xpx = xGraficoCircuito + ((longitudActual - origenY) / dimOriY);
-                                float ypx = yGraficoCircuito + altoGraficoCircuito - ((latitudActual - origenX) / dimOriX);
+                                float xpx = xGraficoCircuito + ((longitudActual - origenLongitud) / longitudPorPixel);
+                                float ypx = yGraficoCircuito + altoGraficoCircuito - ((latitudActual - origenLatitud) / latitudPorPixel);
 
                                 circuito[ ptos ].X = (int)xpx;
                                 circuito[ ptos ].Y = (int)ypx;
@@ -2058,28 +2058,28 @@ namespace CSampler_Pro
                                 {
                                     if(lati[ i1 ] <= tiempoDistanciaCursor1)
                                     {
-                                        cursor2 = lonm[ i1 ];
-                                        xActual = xGraficoCircuito + ((cursor2 - origenY) / dimOriY);
+                                        longitudCursor = lonm[ i1 ];
+                                        xActual = xGraficoCircuito + ((longitudCursor - origenLongitud) / longitudPorPixel);
                                     }
 
                                     if(loni[ i1 ] <= tiempoDistanciaCursor1)
                                     {
-                                        cursor1 = latm[ i1 ];
-                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((cursor1 - origenX) / dimOriX);
+                                        latitudCursor = latm[ i1 ];
+                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((latitudCursor - origenLatitud) / latitudPorPixel);
                                     }
                                 }
                                 else
                                 {
                                     if(latd[ i1 ] <= tiempoDistanciaCursor1)
                                     {
-                                        cursor1 = latm[ i1 ];
-                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((cursor1 - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo()) / dimOriX);
+                                        latitudCursor = latm[ i1 ];
+                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((latitudCursor - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo()) / latitudPorPixel);
                                     }
 
                                     if(lond[ i1 ] <= tiempoDistanciaCursor1)
                                     {
-                                        cursor2 = lonm[ i1 ];
-                                        xActual = xGraficoCircuito + ((cursor2 - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo()) / dimOriY);
+                                        longitudCursor = lonm[ i1 ];
+                                        xActual = xGraficoCircuito + ((longitudCursor - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo()) / longitudPorPixel);
                                     }
                                 }
                             }
