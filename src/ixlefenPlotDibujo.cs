@@ -18,7 +18,7 @@ namespace CSampler_Pro
         public unsafe void graficaPlot(bool recalcularGrafico)
         {
             float tam1, tam2, strX1 = 0f, strX2 = 0f;
-            int i = 0;
+            int xInicioLecturas = 0;
             int fNombres, ind;
             int strXmaximo;
             Herramientas herr = new Herramientas();
@@ -721,9 +721,9 @@ namespace CSampler_Pro
                     yFiltro = yFiltro + (int)tamFiltro.Height;
                 }
             }
-            // i is the x where the per-channel cursor readouts start, just to the right of the
-            // widest filter label.
-            i = zonaGraf_xIzq + (int)strX1 + strXmaximo;
+            // xInicioLecturas is the x where the per-channel cursor readouts start, just to the right
+            // of the widest filter label.
+            xInicioLecturas = zonaGraf_xIzq + (int)strX1 + strXmaximo;
 
             if(recalcularGrafico)
             {
@@ -1616,8 +1616,8 @@ namespace CSampler_Pro
                             // ParseExact throws a FormatException. The clock time shown is that
                             // start plus the cursor's milliseconds.
                             DateTime tim = DateTime.ParseExact(Muestreos[ indMaster ].getFechaHora(), "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
-                            DateTime tim3 = tim.AddMilliseconds(tiempoDistanciaCursor1);
-                            extra = "  /  RTC: " + tim3.ToString();
+                            DateTime rtcCursor = tim.AddMilliseconds(tiempoDistanciaCursor1);
+                            extra = "  /  RTC: " + rtcCursor.ToString();
                         }
                         pantallaGr.DrawString("Tiempo: " + herr.milisegs_a_tiempo((long)tiempoDistanciaCursor1) + extra, new Font("Tahoma", 8), new SolidBrush(Color.Red), new Point(zonaGraf_xIzq, control_yInf - 50));
                     }
@@ -1674,12 +1674,12 @@ namespace CSampler_Pro
                     if(baseDeTiempo == 1000L)
                     {
                         string extra = "";
-                        int indttttt = getIndiceMuestreoMaster();
-                        if(indttttt != -1)
+                        int indMaster = getIndiceMuestreoMaster();
+                        if(indMaster != -1)
                         {
-                            DateTime tim = DateTime.ParseExact(Muestreos[ indttttt ].getFechaHora(), "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
-                            DateTime tim3 = tim.AddMilliseconds(tiempoDistanciaCursor2);
-                            extra = "  /  RTC: " + tim3.ToString();
+                            DateTime tim = DateTime.ParseExact(Muestreos[ indMaster ].getFechaHora(), "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                            DateTime rtcCursor = tim.AddMilliseconds(tiempoDistanciaCursor2);
+                            extra = "  /  RTC: " + rtcCursor.ToString();
                         }
                         if(extra == "")
                         {
@@ -1796,12 +1796,12 @@ namespace CSampler_Pro
 
                         // Readouts start at the column end found earlier. Each filter line takes
                         // one text row, in the same order as its label.
-                        int roscal = i;
+                        int xLectura = xInicioLecturas;
                         for(int fcanal = 0; fcanal < Paneles[ panelActual ].getGrupoRenderable(ind).getCantCanalesVisualizados(); fcanal++)
                         {
-                            string plan = Muestreos[ getIndiceMuestreoMaster() ].getArchivoPla();
+                            string archivoPlaMaster = Muestreos[ getIndiceMuestreoMaster() ].getArchivoPla();
                             int vuelta = Muestreos[ getIndiceMuestreoMaster() ].getNroVuelta();
-                            string plac = Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(fcanal).getArchivoPla();
+                            string archivoPlaCanal = Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(fcanal).getArchivoPla();
                             int vueltac = Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(fcanal).getNroVuelta();
                             bool sonDelMismoArchivoYvuelta = false;
 
@@ -1813,7 +1813,7 @@ namespace CSampler_Pro
                             // Both cursor values and the difference are shown only for channels
                             // from the master's file and lap. Other channels show the cursor 1
                             // value alone, in their own colour.
-                            if(plan.CompareTo(plac) == 0 && vuelta == vueltac)
+                            if(archivoPlaMaster.CompareTo(archivoPlaCanal) == 0 && vuelta == vueltac)
                             {
                                 sonDelMismoArchivoYvuelta = true;
                             }
@@ -1922,36 +1922,36 @@ namespace CSampler_Pro
                                 if(sonDelMismoArchivoYvuelta && visibleCursor2)
                                 {
                                     // A column is drawn only if it ends before the min/max/mean
-                                    // block, but roscal still advances, so the later columns keep
+                                    // block, but xLectura still advances, so the later columns keep
                                     // their positions.
-                                    if(roscal + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
+                                    if(xLectura + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
                                     {
-                                        pantallaGr.DrawString("Ӏ", new Font("Segoe UI", 7), new SolidBrush(Color.Red), new PointF(roscal, yPostemporal));
-                                        pantallaGr.DrawString(referencia1, new Font("Tahoma", 7), new SolidBrush(Color.Red), new PointF(roscal + (int)tam4.Width, yPostemporal));
+                                        pantallaGr.DrawString("Ӏ", new Font("Segoe UI", 7), new SolidBrush(Color.Red), new PointF(xLectura, yPostemporal));
+                                        pantallaGr.DrawString(referencia1, new Font("Tahoma", 7), new SolidBrush(Color.Red), new PointF(xLectura + (int)tam4.Width, yPostemporal));
                                     }
-                                    roscal = roscal + (int)anchoNumero.Width + (int)tam4.Width;
+                                    xLectura = xLectura + (int)anchoNumero.Width + (int)tam4.Width;
 
-                                    if(roscal + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
+                                    if(xLectura + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
                                     {
-                                        pantallaGr.DrawString("Ӏ", new Font("Segoe UI", 7), new SolidBrush(Color.Blue), new PointF(roscal, yPostemporal));
-                                        pantallaGr.DrawString(referencia2, new Font("Tahoma", 7), new SolidBrush(Color.Blue), new PointF(roscal + (int)tam4.Width, yPostemporal));
+                                        pantallaGr.DrawString("Ӏ", new Font("Segoe UI", 7), new SolidBrush(Color.Blue), new PointF(xLectura, yPostemporal));
+                                        pantallaGr.DrawString(referencia2, new Font("Tahoma", 7), new SolidBrush(Color.Blue), new PointF(xLectura + (int)tam4.Width, yPostemporal));
                                     }
-                                    roscal = roscal + (int)anchoNumero.Width + (int)tam4.Width;
+                                    xLectura = xLectura + (int)anchoNumero.Width + (int)tam4.Width;
 
-                                    if(roscal + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
+                                    if(xLectura + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
                                     {
-                                        pantallaGr.DrawString("∆", new Font("Segoe UI", 7), new SolidBrush(Color.Blue), new PointF(roscal, yPostemporal));
-                                        pantallaGr.DrawString(diferencia, new Font("Tahoma", 7), new SolidBrush(Color.Blue), new PointF(roscal + (int)tam4.Width, yPostemporal));
+                                        pantallaGr.DrawString("∆", new Font("Segoe UI", 7), new SolidBrush(Color.Blue), new PointF(xLectura, yPostemporal));
+                                        pantallaGr.DrawString(diferencia, new Font("Tahoma", 7), new SolidBrush(Color.Blue), new PointF(xLectura + (int)tam4.Width, yPostemporal));
                                     }
-                                    roscal = roscal + (int)anchoNumero.Width;
+                                    xLectura = xLectura + (int)anchoNumero.Width;
                                 }
                                 else
                                 {
-                                    if(roscal + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
+                                    if(xLectura + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
                                     {
-                                        pantallaGr.DrawString(referencia1, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(roscal, yPostemporal));
+                                        pantallaGr.DrawString(referencia1, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(xLectura, yPostemporal));
                                     }
-                                    roscal = roscal + (int)anchoNumero.Width;
+                                    xLectura = xLectura + (int)anchoNumero.Width;
                                 }
 
                                 if(sonDelMismoArchivoYvuelta && mostrarMaximoMinimoMedia)
@@ -1973,17 +1973,17 @@ namespace CSampler_Pro
                                         media = Math.Round(Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(fcanal).getMediaVisibleCanal(), decismaxmin).ToString("F" + decismaxmin.ToString(), CultureInfo.InvariantCulture);
                                     }
 
-                                    int roscal2 = zonaGraf_xDer - (anchoFinalRef * 3);
-                                    pantallaGr.DrawString("X", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Blue), new PointF(roscal2, yPostemporal));
-                                    pantallaGr.DrawString(minimo, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(roscal2 + (int)tam4.Width, yPostemporal));
+                                    int xMaxMinMed = zonaGraf_xDer - (anchoFinalRef * 3);
+                                    pantallaGr.DrawString("X", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Blue), new PointF(xMaxMinMed, yPostemporal));
+                                    pantallaGr.DrawString(minimo, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(xMaxMinMed + (int)tam4.Width, yPostemporal));
 
-                                    roscal2 = roscal2 + anchoFinalRef;
-                                    pantallaGr.DrawString("W", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Red), new PointF(roscal2, yPostemporal));
-                                    pantallaGr.DrawString(maximo, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(roscal2 + (int)tam4.Width, yPostemporal));
+                                    xMaxMinMed = xMaxMinMed + anchoFinalRef;
+                                    pantallaGr.DrawString("W", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Red), new PointF(xMaxMinMed, yPostemporal));
+                                    pantallaGr.DrawString(maximo, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(xMaxMinMed + (int)tam4.Width, yPostemporal));
 
-                                    roscal2 = roscal2 + anchoFinalRef;
-                                    pantallaGr.DrawString("¡", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Orange), new PointF(roscal2, yPostemporal));
-                                    pantallaGr.DrawString(media, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(roscal2 + (int)tam4.Width, yPostemporal));
+                                    xMaxMinMed = xMaxMinMed + anchoFinalRef;
+                                    pantallaGr.DrawString("¡", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Orange), new PointF(xMaxMinMed, yPostemporal));
+                                    pantallaGr.DrawString(media, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(xMaxMinMed + (int)tam4.Width, yPostemporal));
                                 }
                             }
                         }
