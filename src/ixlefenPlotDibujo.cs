@@ -17,7 +17,7 @@ namespace CSampler_Pro
         /// </summary>
         public unsafe void graficaPlot(bool recalcularGrafico)
         {
-            float tam1, tam2, strX1 = 0f, strX2 = 0f;
+            float tam1, tam2, margenIzqFiltros = 0f, margenSupFiltros = 0f;
             int xInicioLecturas = 0;
             int fNombres, ind;
             int strXmaximo;
@@ -356,8 +356,8 @@ namespace CSampler_Pro
 
             //plotea tiempos o puntos debajo
             float xp;
-            float tam8;
-            int tam9;
+            float xpDesplazado;
+            int xp2Desplazado;
 
             if(recalcularGrafico)
             {
@@ -480,16 +480,16 @@ namespace CSampler_Pro
                         pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), zonaGraf_xIzq, posicionYdesplazador, zonaGraf_xDer, posicionYdesplazador);
                         // This is the same tick alignment as the main ruler, with the session
                         // offset added to the left edge so ticks match the shifted time.
-                        tam8 = (tiempoInicioPantalla + desplaz) / tiemposDistanciasPorPixel;
-                        tam9 = (int)(tam8 / pixelesSegmentoChico);
-                        recorrerDesde = (int)tam8 - (tam9 * (int)pixelesSegmentoChico);
-                        int n3 = tam9;
+                        xpDesplazado = (tiempoInicioPantalla + desplaz) / tiemposDistanciasPorPixel;
+                        xp2Desplazado = (int)(xpDesplazado / pixelesSegmentoChico);
+                        recorrerDesde = (int)xpDesplazado - (xp2Desplazado * (int)pixelesSegmentoChico);
+                        int n3 = xp2Desplazado;
 
                         for(xPixel2 = recorrerDesde + zonaGraf_xIzq; xPixel2 < zonaGraf_xDer; xPixel2 = xPixel2 + pixelesSegmentoChico) //xp=tiempos en milisegundos que caracteriza una divisiones del eje: tiempo o distancia
                         {
 
                             //dibuja ticks chicos
-                            tiempo = (tam8 + (xPixel2 - zonaGraf_xIzq)) * tiemposDistanciasPorPixel;
+                            tiempo = (xpDesplazado + (xPixel2 - zonaGraf_xIzq)) * tiemposDistanciasPorPixel;
 
                             pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), (int)xPixel2, posicionYdesplazador, (int)xPixel2, posicionYdesplazador + tam1);
 
@@ -547,16 +547,16 @@ namespace CSampler_Pro
                         }
 
                         pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), zonaGraf_xIzq, posicionYdesplazador, zonaGraf_xDer, posicionYdesplazador);
-                        tam8 = (tiempoInicioPantalla + desplaz2) / tiemposDistanciasPorPixel;
-                        tam9 = (int)(tam8 / pixelesSegmentoChico);
-                        recorrerDesde = (int)tam8 - (tam9 * (int)pixelesSegmentoChico);
-                        int n4 = tam9;
+                        xpDesplazado = (tiempoInicioPantalla + desplaz2) / tiemposDistanciasPorPixel;
+                        xp2Desplazado = (int)(xpDesplazado / pixelesSegmentoChico);
+                        recorrerDesde = (int)xpDesplazado - (xp2Desplazado * (int)pixelesSegmentoChico);
+                        int n4 = xp2Desplazado;
 
                         for(xPixel = recorrerDesde + zonaGraf_xIzq; xPixel < zonaGraf_xDer; xPixel = xPixel + pixelesSegmentoChico) //xp=tiempos en milisegundos que caracteriza una divisiones del eje: tiempo o distancia
                         {
 
                             //dibuja ticks chicos
-                            tiempo = (tam8 + (xPixel - zonaGraf_xIzq)) * tiemposDistanciasPorPixel;
+                            tiempo = (xpDesplazado + (xPixel - zonaGraf_xIzq)) * tiemposDistanciasPorPixel;
 
                             pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), (int)xPixel, posicionYdesplazador, (int)xPixel, posicionYdesplazador + tam1);
 
@@ -694,10 +694,10 @@ namespace CSampler_Pro
 
                 // Filter labels are inset by 0.5 % of the plot width and 0.35 % of the group
                 // height, and stacked downwards one text line each.
-                strX1 = anchoZonaGraficable * 0.5f / 100;
-                strX2 = altoGrupoActual * 0.35f / 100;
+                margenIzqFiltros = anchoZonaGraficable * 0.5f / 100;
+                margenSupFiltros = altoGrupoActual * 0.35f / 100;
 
-                int yFiltro = (int)yArribaActual + (int)strX2;
+                int yFiltro = (int)yArribaActual + (int)margenSupFiltros;
                 for(int fpla = 0; fpla < Paneles[ panelActual ].getGrupoRenderable(ind).getCantFiltros(); fpla++)
                 {
                     string texto = Paneles[ panelActual ].getGrupoRenderable(ind).getFiltro(fpla);
@@ -712,18 +712,18 @@ namespace CSampler_Pro
                     if(recalcularGrafico)
                     {
                         pantallaOcultaGr.FillRectangle(new SolidBrush(Color.FromArgb(240, 240, 240)), new Rectangle(zonaGraf_xIzq + 1, yFiltro, (int)anchoZonaGraficable - 2, (int)tamFiltro.Height));
-                        pantallaOcultaGr.DrawString(texto, new Font("Tahoma", 7, FontStyle.Regular), new SolidBrush(Color.Red), zonaGraf_xIzq + strX1, yFiltro);
+                        pantallaOcultaGr.DrawString(texto, new Font("Tahoma", 7, FontStyle.Regular), new SolidBrush(Color.Red), zonaGraf_xIzq + margenIzqFiltros, yFiltro);
                     }
-                    if(strX1 + tamFiltro.Width > strXmaximo)
+                    if(margenIzqFiltros + tamFiltro.Width > strXmaximo)
                     {
-                        strXmaximo = (int)strX1 + (int)tamFiltro.Width;
+                        strXmaximo = (int)margenIzqFiltros + (int)tamFiltro.Width;
                     }
                     yFiltro = yFiltro + (int)tamFiltro.Height;
                 }
             }
             // xInicioLecturas is the x where the per-channel cursor readouts start, just to the right
             // of the widest filter label.
-            xInicioLecturas = zonaGraf_xIzq + (int)strX1 + strXmaximo;
+            xInicioLecturas = zonaGraf_xIzq + (int)margenIzqFiltros + strXmaximo;
 
             if(recalcularGrafico)
             {
@@ -980,7 +980,7 @@ namespace CSampler_Pro
                                 float MedidoMin = +9999999;
                                 float MedidoMax = -9999999;
                                 float MedidoMed = 0;
-                                float medida2 = 0;
+                                float sumaMedidos = 0;
                                 float cantidadMuestras = (indiceMuestraHasta - indiceMuestraDesde + 1);
                                 float ValorActual = -1;
 
@@ -1063,11 +1063,11 @@ namespace CSampler_Pro
                                             Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(indiceCanalActual).setTiempoDistanciaMaximoVisible(ValorActual);
                                         }
 
-                                        medida2 = medida2 + pixelesPantalla[ pixelActual - indicePixelPantallaDesde ].getValorElegido();
+                                        sumaMedidos = sumaMedidos + pixelesPantalla[ pixelActual - indicePixelPantallaDesde ].getValorElegido();
 
                                         if(cantidadMuestras != 0)
                                         {
-                                            MedidoMed = medida2 / cantidadMuestras;
+                                            MedidoMed = sumaMedidos / cantidadMuestras;
                                         }
 
                                         Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(indiceCanalActual).setMinimoVisible(MedidoMin);
@@ -1086,30 +1086,30 @@ namespace CSampler_Pro
                                     // the second fills an exactly sized array, because
                                     // DrawRectangles takes the whole array. Each sample is marked
                                     // as a 3 px square centred on its pixel.
-                                    int encuentra = 0;
+                                    int cantPixelesConValor = 0;
                                     for(cortar = indicePixelPantallaDesde; cortar <= indicePixelPantallaHasta; cortar++)
                                     {
                                         if(pixelesPantalla[ cortar - indicePixelPantallaDesde ].getValorElegido() != +9999999)
                                         {
-                                            encuentra++;
+                                            cantPixelesConValor++;
                                         }
                                     }
 
-                                    Rectangle[] rectaPeltas = new Rectangle[encuentra];
+                                    Rectangle[] rectangulosMuestras = new Rectangle[cantPixelesConValor];
                                     int actRect = 0;
                                     for(cortar = indicePixelPantallaDesde; cortar <= indicePixelPantallaHasta; cortar++)
                                     {
                                         if(pixelesPantalla[ cortar - indicePixelPantallaDesde ].getValorElegido() != +9999999)
                                         {
-                                            rectaPeltas[ actRect ].X = cortar - 1 + zonaGraf_xIzq;
-                                            rectaPeltas[ actRect ].Y = (int)pixelesPantalla[ cortar - indicePixelPantallaDesde ].getYvalorElegido() - 1;
-                                            rectaPeltas[ actRect ].Width = 1;
-                                            rectaPeltas[ actRect ].Height = 1;
+                                            rectangulosMuestras[ actRect ].X = cortar - 1 + zonaGraf_xIzq;
+                                            rectangulosMuestras[ actRect ].Y = (int)pixelesPantalla[ cortar - indicePixelPantallaDesde ].getYvalorElegido() - 1;
+                                            rectangulosMuestras[ actRect ].Width = 1;
+                                            rectangulosMuestras[ actRect ].Height = 1;
                                             actRect++;
                                         }
                                     }
                                     Pen pp = new Pen(new SolidBrush(cActual), 3);
-                                    pantallaOcultaGr.DrawRectangles(pp, rectaPeltas);
+                                    pantallaOcultaGr.DrawRectangles(pp, rectangulosMuestras);
                                 }
 
                                 //muestra puntos interpolados con línea recta
