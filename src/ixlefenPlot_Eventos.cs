@@ -88,28 +88,28 @@ namespace CSampler_Pro
 			}
 			if (nombreItem == "Modificar Nombre Panel Actual")
 			{
-				string detalle = Paneles[panelActual].getNombre();
-				int distx = Paneles[panelActual].getX1NombrePanel();
-				int disty = Paneles[panelActual].getY1NombrePanel();
-				int dist_width = Paneles[panelActual].getX2NombrePanel() - distx;
-				int dist_height = Paneles[panelActual].getY2NombrePanel() - disty;
+				string nombreActual = Paneles[panelActual].getNombre();
+				int xNombrePanel = Paneles[panelActual].getX1NombrePanel();
+				int yNombrePanel = Paneles[panelActual].getY1NombrePanel();
+				int anchoNombrePanel = Paneles[panelActual].getX2NombrePanel() - xNombrePanel;
+				int altoNombrePanel = Paneles[panelActual].getY2NombrePanel() - yNombrePanel;
 
 				// The text box is placed exactly over the panel's name tab. The rename is
 				// committed on Enter, on lost focus, or on the next mouse down on the plot, and
 				// each of these disposes the box and sets the field to null.
 				TextBoxNombrePanel = new TextBox();
 				TextBoxNombrePanel.Visible = true;
-				TextBoxNombrePanel.Left = distx;
-				TextBoxNombrePanel.Top = disty;
-				TextBoxNombrePanel.Width = dist_width;
-				TextBoxNombrePanel.Height = dist_height;
+				TextBoxNombrePanel.Left = xNombrePanel;
+				TextBoxNombrePanel.Top = yNombrePanel;
+				TextBoxNombrePanel.Width = anchoNombrePanel;
+				TextBoxNombrePanel.Height = altoNombrePanel;
 				TextBoxNombrePanel.MaxLength = 30;
-				TextBoxNombrePanel.Text = detalle;
+				TextBoxNombrePanel.Text = nombreActual;
 				TextBoxNombrePanel.Font = new Font("Tahoma", 8, FontStyle.Regular);
 				TextBoxNombrePanel.BackColor = Color.White;
 				TextBoxNombrePanel.SelectionStart = 0;
 				// The whole current name is preselected, so typing replaces it.
-				TextBoxNombrePanel.SelectionLength = detalle.Length;
+				TextBoxNombrePanel.SelectionLength = nombreActual.Length;
 				TextBoxNombrePanel.KeyPress += new KeyPressEventHandler(keyPressNombrePanel);
 				TextBoxNombrePanel.LostFocus += new EventHandler(lostFocusNombrePanel);
 				pantallaPlot.Controls.Add(TextBoxNombrePanel);
@@ -526,7 +526,7 @@ namespace CSampler_Pro
 				// place, so the cells widen as precision increases.
 				SizeF sizeAux2 = aux.MeasureString("*9999999*" + new String('8', digitosDecimales), letras);
 				int anchoMaxCanal = (int)sizeAux1.Width + (int)sizeAux2.Width;
-				int anchoFiltro = zonaGraf_xDer;
+				int xDerecha = zonaGraf_xDer;
 				if ((e.X >= this.zonaGraf_xIzq) && (e.X <= this.zonaGraf_xDer) && (e.Y >= this.zonaGraf_ySup) && (e.Y <= this.zonaGraf_yInf))
 				{
 					for (int igrupo = 0; igrupo < Paneles[panelActual].getCantGruposRenderizables(); igrupo++)
@@ -546,7 +546,7 @@ namespace CSampler_Pro
 							int y = (int)area_ytop + (int)margenSupFiltros;
 							for (int ifiltro = 0; ifiltro < Paneles[panelActual].getGrupoRenderable(igrupo).getCantFiltros(); ifiltro++)
 							{
-								int x = anchoFiltro - anchoMaxCanal * 3;
+								int x = xDerecha - anchoMaxCanal * 3;
 								string textoFiltro = Paneles[panelActual].getGrupoRenderable(igrupo).getFiltro(ifiltro);
 								SizeF sizeAux = aux.MeasureString(textoFiltro, letras);
 								float maxVisibleCanal = -1;
