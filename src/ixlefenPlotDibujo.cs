@@ -1424,7 +1424,7 @@ namespace CSampler_Pro
                 // width. For example, 800 px and 4 laps give 200 px each. The guard of at least
                 // one lap keeps this division away from zero.
                 int zonaPosibleDeVueltas = zonaGraf_xIzq + (int)tamVueltas.Width;
-                int indiceMuestreo, upplot;
+                int indiceMuestreo, nroVuelta;
                 int indiceLineaDesde = -1;
                 int indiceLineaHasta = -1;
                 float porcDesdeXvuelta = 0;
@@ -1441,17 +1441,17 @@ namespace CSampler_Pro
                         SizeF tamVuelta = pantallaOcultaGr.MeasureString(Muestreos[ indiceMuestreo ].getCantTotalVueltas().ToString(), new Font("Tahoma", 8));
                         int anchoCadaXvueltaCalculado = (zonaGraf_xDer - zonaPosibleDeVueltas) / Muestreos[ indiceMuestreo ].getCantTotalVueltas();
 
-                        for(upplot = 1; upplot <= Muestreos[ indiceMuestreo ].getCantTotalVueltas(); upplot++)
+                        for(nroVuelta = 1; nroVuelta <= Muestreos[ indiceMuestreo ].getCantTotalVueltas(); nroVuelta++)
                         {
                             float xDesde2 = 0;
 
                             if(modoEjeX == MODO_EN_TIEMPOS)
                             {
-                                xDesde2 = Muestreos[ indiceMuestreo ].getTiempoInicioVuelta(upplot);
+                                xDesde2 = Muestreos[ indiceMuestreo ].getTiempoInicioVuelta(nroVuelta);
                             }
                             else
                             {
-                                xDesde2 = Muestreos[ indiceMuestreo ].getDistanciaInicioVuelta(upplot);
+                                xDesde2 = Muestreos[ indiceMuestreo ].getDistanciaInicioVuelta(nroVuelta);
                             }
 
                             ajustaTiempoDistanciaTotal();
@@ -1461,47 +1461,47 @@ namespace CSampler_Pro
                                 // The first lap that contains the window's left edge records how
                                 // far into that lap the edge lies. For example, a lap starting at
                                 // 60000 with duration 90000 and a left edge at 105000 gives 50 %.
-                                if(tiempoDistanciaIzqPantalla >= xDesde2 && tiempoDistanciaIzqPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot)) && indiceLineaDesde == -1)
+                                if(tiempoDistanciaIzqPantalla >= xDesde2 && tiempoDistanciaIzqPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta)) && indiceLineaDesde == -1)
                                 {
-                                    indiceLineaDesde = upplot;
-                                    if(Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot) == 0f)
+                                    indiceLineaDesde = nroVuelta;
+                                    if(Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta) == 0f)
                                     {
                                         porcDesdeXvuelta = 0;
                                     }
                                     else
                                     {
-                                        porcDesdeXvuelta = ((tiempoDistanciaIzqPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot));
+                                        porcDesdeXvuelta = ((tiempoDistanciaIzqPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta));
                                     }
                                 }
                             }
                             else
                             {
-                                if(tiempoDistanciaIzqPantalla >= xDesde2 && tiempoDistanciaIzqPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot)) && indiceLineaDesde == -1)
+                                if(tiempoDistanciaIzqPantalla >= xDesde2 && tiempoDistanciaIzqPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta)) && indiceLineaDesde == -1)
                                 {
-                                    indiceLineaDesde = upplot;
-                                    if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot) == 0f)
+                                    indiceLineaDesde = nroVuelta;
+                                    if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta) == 0f)
                                     {
                                         porcDesdeXvuelta = 0;
                                     }
                                     else
                                     {
-                                        porcDesdeXvuelta = ((tiempoDistanciaIzqPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot));
+                                        porcDesdeXvuelta = ((tiempoDistanciaIzqPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta));
                                     }
                                 }
                             }
 
                             //para ver si la tengo que cerrar en esta vuelta, la condición es que el tiempo o distancia de la derecha de la pantalla se encuentre dentro de la vuelta,
                             //cuando pasa eso, se cierra el cálculo de porcentajes contra la misma vuelta donde se detuvo el punto de la derecha de la pantalla
-                            if(upplot == Muestreos[ indiceMuestreo ].getCantTotalVueltas())
+                            if(nroVuelta == Muestreos[ indiceMuestreo ].getCantTotalVueltas())
                             {
                                 //tiene que ser la ultima vuelta
                                 if(tiempoDistanciaDerPantalla >= xDesde2 && indiceLineaHasta == -1)
                                 {
-                                    indiceLineaHasta = upplot;
+                                    indiceLineaHasta = nroVuelta;
                                     {
                                         if(modoEjeX == MODO_EN_TIEMPOS)
                                         {
-                                            if(Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot) == 0f)
+                                            if(Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta) == 0f)
                                             {
                                                 porcHastaXvuelta = 0;
                                             }
@@ -1512,7 +1512,7 @@ namespace CSampler_Pro
                                         }
                                         else
                                         {
-                                            if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot) == 0f)
+                                            if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta) == 0f)
                                             {
                                                 porcHastaXvuelta = 0;
                                             }
@@ -1530,31 +1530,31 @@ namespace CSampler_Pro
                                 {
                                     // Otherwise the range closes in the lap that contains the
                                     // right edge, at the fraction of that lap it has reached.
-                                    if(tiempoDistanciaDerPantalla >= xDesde2 && tiempoDistanciaDerPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot)) && indiceLineaHasta == -1)
+                                    if(tiempoDistanciaDerPantalla >= xDesde2 && tiempoDistanciaDerPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta)) && indiceLineaHasta == -1)
                                     {
-                                        indiceLineaHasta = upplot;
-                                        if(Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot) == 0f)
+                                        indiceLineaHasta = nroVuelta;
+                                        if(Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta) == 0f)
                                         {
                                             porcHastaXvuelta = 0;
                                         }
                                         else
                                         {
-                                            porcHastaXvuelta = ((tiempoDistanciaDerPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot));
+                                            porcHastaXvuelta = ((tiempoDistanciaDerPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta));
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    if(tiempoDistanciaDerPantalla >= xDesde2 && tiempoDistanciaDerPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot)) && indiceLineaHasta == -1)
+                                    if(tiempoDistanciaDerPantalla >= xDesde2 && tiempoDistanciaDerPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta)) && indiceLineaHasta == -1)
                                     {
-                                        indiceLineaHasta = upplot;
-                                        if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot) == 0f)
+                                        indiceLineaHasta = nroVuelta;
+                                        if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta) == 0f)
                                         {
                                             porcHastaXvuelta = 0;
                                         }
                                         else
                                         {
-                                            porcHastaXvuelta = ((tiempoDistanciaDerPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot));
+                                            porcHastaXvuelta = ((tiempoDistanciaDerPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta));
                                         }
                                     }
                                 }
@@ -1571,14 +1571,14 @@ namespace CSampler_Pro
                             }
 
                             pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), new Point(zonaPosibleDeVueltas, altoSeccionGrupos), new Point(zonaPosibleDeVueltas, zonaGraf_ySeparaEncabezDeNombrePaneles));
-                            pantallaOcultaGr.DrawString(upplot.ToString(), new Font("Tahoma", 8), new SolidBrush(Color.Black), new Point(zonaPosibleDeVueltas + (anchoCadaXvueltaCalculado - (int)tamVuelta.Width) / 2, altoSeccionGrupos));
+                            pantallaOcultaGr.DrawString(nroVuelta.ToString(), new Font("Tahoma", 8), new SolidBrush(Color.Black), new Point(zonaPosibleDeVueltas + (anchoCadaXvueltaCalculado - (int)tamVuelta.Width) / 2, altoSeccionGrupos));
 
-                            if(upplot == indiceLineaDesde)
+                            if(nroVuelta == indiceLineaDesde)
                             {
                                 xPosDesdePlotVuelta = zonaPosibleDeVueltas + ((anchoCadaXvueltaCalculado) * porcDesdeXvuelta / 100);
                             }
 
-                            if(upplot == indiceLineaHasta)
+                            if(nroVuelta == indiceLineaHasta)
                             {
                                 xPosHastaPlotVuelta = zonaPosibleDeVueltas + ((anchoCadaXvueltaCalculado) * porcHastaXvuelta / 100);
                             }
