@@ -88,28 +88,28 @@ namespace CSampler_Pro
 			}
 			if (nombreItem == "Modificar Nombre Panel Actual")
 			{
-				string detalle = Paneles[panelActual].getNombre();
-				int distx = Paneles[panelActual].getX1NombrePanel();
-				int disty = Paneles[panelActual].getY1NombrePanel();
-				int dist_width = Paneles[panelActual].getX2NombrePanel() - distx;
-				int dist_height = Paneles[panelActual].getY2NombrePanel() - disty;
+				string nombreActual = Paneles[panelActual].getNombre();
+				int xNombrePanel = Paneles[panelActual].getX1NombrePanel();
+				int yNombrePanel = Paneles[panelActual].getY1NombrePanel();
+				int anchoNombrePanel = Paneles[panelActual].getX2NombrePanel() - xNombrePanel;
+				int altoNombrePanel = Paneles[panelActual].getY2NombrePanel() - yNombrePanel;
 
 				// The text box is placed exactly over the panel's name tab. The rename is
 				// committed on Enter, on lost focus, or on the next mouse down on the plot, and
 				// each of these disposes the box and sets the field to null.
 				TextBoxNombrePanel = new TextBox();
 				TextBoxNombrePanel.Visible = true;
-				TextBoxNombrePanel.Left = distx;
-				TextBoxNombrePanel.Top = disty;
-				TextBoxNombrePanel.Width = dist_width;
-				TextBoxNombrePanel.Height = dist_height;
+				TextBoxNombrePanel.Left = xNombrePanel;
+				TextBoxNombrePanel.Top = yNombrePanel;
+				TextBoxNombrePanel.Width = anchoNombrePanel;
+				TextBoxNombrePanel.Height = altoNombrePanel;
 				TextBoxNombrePanel.MaxLength = 30;
-				TextBoxNombrePanel.Text = detalle;
+				TextBoxNombrePanel.Text = nombreActual;
 				TextBoxNombrePanel.Font = new Font("Tahoma", 8, FontStyle.Regular);
 				TextBoxNombrePanel.BackColor = Color.White;
 				TextBoxNombrePanel.SelectionStart = 0;
 				// The whole current name is preselected, so typing replaces it.
-				TextBoxNombrePanel.SelectionLength = detalle.Length;
+				TextBoxNombrePanel.SelectionLength = nombreActual.Length;
 				TextBoxNombrePanel.KeyPress += new KeyPressEventHandler(keyPressNombrePanel);
 				TextBoxNombrePanel.LostFocus += new EventHandler(lostFocusNombrePanel);
 				pantallaPlot.Controls.Add(TextBoxNombrePanel);
@@ -404,21 +404,21 @@ namespace CSampler_Pro
 			{
 				// Interpolation codes used here: 0 means none, 1 means linear, 2 means cubic
 				// splines.
-				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(1);
+				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(GraficoInterpolacion.Lineas);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 				return;
 			}
 			if (nombreItem == "Splines Cúbicos")
 			{
-				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(2);
+				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(GraficoInterpolacion.Bezier);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 				return;
 			}
 			if (nombreItem == "No Interpolar")
 			{
-				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(0);
+				Paneles[panelActual].getGrupoRenderable(menuCanalGrupoSeleccionado).getCanalVisualizado(menuCanalIndiceCanalSeleccionado).setInterpolacion(GraficoInterpolacion.Ninguna);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 				return;
@@ -437,14 +437,14 @@ namespace CSampler_Pro
 				ventana.ShowDialog();
 
 				// The report type is set after the dialog closes, whatever the dialog's result.
-				Paneles[panelActual].setTipoReporte(1);
+				Paneles[panelActual].setTipoReporte(Panel.REPORTE_RESUMEN_GENERAL_POR_MOTOR);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 			}
 
 			if (nombreItem == "Eventos por Motor")
 			{
-				Paneles[panelActual].setTipoReporte(2);
+				Paneles[panelActual].setTipoReporte(Panel.REPORTE_EVENTOS_POR_MOTOR);
 				this.PRY_modificadoProyectoActual = true;
 				graficaPlot(true);
 			}
@@ -526,7 +526,7 @@ namespace CSampler_Pro
 				// place, so the cells widen as precision increases.
 				SizeF sizeAux2 = aux.MeasureString("*9999999*" + new String('8', digitosDecimales), letras);
 				int anchoMaxCanal = (int)sizeAux1.Width + (int)sizeAux2.Width;
-				int anchoFiltro = zonaGraf_xDer;
+				int xDerecha = zonaGraf_xDer;
 				if ((e.X >= this.zonaGraf_xIzq) && (e.X <= this.zonaGraf_xDer) && (e.Y >= this.zonaGraf_ySup) && (e.Y <= this.zonaGraf_yInf))
 				{
 					for (int igrupo = 0; igrupo < Paneles[panelActual].getCantGruposRenderizables(); igrupo++)
@@ -539,14 +539,14 @@ namespace CSampler_Pro
 						float marginbottom = ((zonaGraf_yInf - zonaGraf_ySup) * Paneles[panelActual].getGrupoRenderable(igrupo).getPorcMargenInf() / 100);
 						float margintop = ((zonaGraf_yInf - zonaGraf_ySup) * Paneles[panelActual].getGrupoRenderable(igrupo).getPorcMargenSup() / 100);
 						float marginleft = (this.anchoZonaGraficable * 0.5F / 100);
-						float marginright = (area_height * 0.35F / 100);
-						float anchozonagraficable = Math.Abs(area_ybottom - (marginbottom) - (area_ytop + margintop));
+						float margenSupFiltros = (area_height * 0.35F / 100);
+						float altoEntreMargenes = Math.Abs(area_ybottom - (marginbottom) - (area_ytop + margintop));
 						if ((e.Y >= Paneles[panelActual].getGrupoRenderable(igrupo).getyArriba()) && (e.Y <= Paneles[panelActual].getGrupoRenderable(igrupo).getyAbajo()))
 						{
-							int y = (int)area_ytop + (int)marginright;
+							int y = (int)area_ytop + (int)margenSupFiltros;
 							for (int ifiltro = 0; ifiltro < Paneles[panelActual].getGrupoRenderable(igrupo).getCantFiltros(); ifiltro++)
 							{
-								int x = anchoFiltro - anchoMaxCanal * 3;
+								int x = xDerecha - anchoMaxCanal * 3;
 								string textoFiltro = Paneles[panelActual].getGrupoRenderable(igrupo).getFiltro(ifiltro);
 								SizeF sizeAux = aux.MeasureString(textoFiltro, letras);
 								float maxVisibleCanal = -1;
@@ -734,7 +734,7 @@ namespace CSampler_Pro
 				SizeF sizeColVueltasValor = auxGraphics.MeasureString(Muestreos[indiceMuestreo].getCantTotalVueltas().ToString(), new Font("Tahoma", 8));
 				// Each lap gets an equal integer slot, so leftover pixels fall to the right. For
 				// example, 500 px for 7 laps gives 71 px each.
-				int espacioPorVuelta = (int)((zonaGraf_xDer - xVueltasIzq) / Muestreos[indiceMuestreo].getCantTotalVueltas());
+				int espacioPorVuelta = (zonaGraf_xDer - xVueltasIzq) / Muestreos[indiceMuestreo].getCantTotalVueltas();
 				auxGraphics.Dispose();
 
 				//EN QUÉ VUELTA HIZO CLICK
@@ -745,23 +745,23 @@ namespace CSampler_Pro
 					for (int ivuelta = 1; ivuelta <= Muestreos[indiceMuestreo].getCantTotalVueltas(); ivuelta++)
 						if ((e.X > xVueltasIzq) && (e.X < xVueltasIzq + espacioPorVuelta))
 						{
-							int auxiliar = 0;
+							int cantSegmentos = 0;
 							// modoEjeX 1 uses lap times, and any other value uses lap distances.
 							// Both bounds snap to the tiempoSegmentoChico grid: the start snaps
 							// down, and the end snaps to the next step past start plus length.
-							if (modoEjeX == 1)
+							if (modoEjeX == MODO_EN_TIEMPOS)
 							{
-								auxiliar = (int)(Muestreos[indiceMuestreo].getTiempoInicioVuelta(ivuelta) / tiempoSegmentoChico);
-								this.tiempoDistanciaIzqPantalla = auxiliar * tiempoSegmentoChico;
-								auxiliar = (int)((tiempoDistanciaIzqPantalla + Muestreos[indiceMuestreo].getDuracionVuelta(ivuelta)) / tiempoSegmentoChico);
-								this.tiempoDistanciaDerPantalla = ((auxiliar + 1) * tiempoSegmentoChico);
+								cantSegmentos = (int)(Muestreos[indiceMuestreo].getTiempoInicioVuelta(ivuelta) / tiempoSegmentoChico);
+								this.tiempoDistanciaIzqPantalla = cantSegmentos * tiempoSegmentoChico;
+								cantSegmentos = (int)((tiempoDistanciaIzqPantalla + Muestreos[indiceMuestreo].getDuracionVuelta(ivuelta)) / tiempoSegmentoChico);
+								this.tiempoDistanciaDerPantalla = ((cantSegmentos + 1) * tiempoSegmentoChico);
 							}
 							else
 							{
-								auxiliar = (int)(Muestreos[indiceMuestreo].getDistanciaInicioVuelta(ivuelta) / tiempoSegmentoChico);
-								this.tiempoDistanciaIzqPantalla = auxiliar * tiempoSegmentoChico;
-								auxiliar = (int)((tiempoDistanciaIzqPantalla + Muestreos[indiceMuestreo].getDistanciaVuelta(ivuelta)) / tiempoSegmentoChico);
-								this.tiempoDistanciaDerPantalla = ((auxiliar + 1) * tiempoSegmentoChico);
+								cantSegmentos = (int)(Muestreos[indiceMuestreo].getDistanciaInicioVuelta(ivuelta) / tiempoSegmentoChico);
+								this.tiempoDistanciaIzqPantalla = cantSegmentos * tiempoSegmentoChico;
+								cantSegmentos = (int)((tiempoDistanciaIzqPantalla + Muestreos[indiceMuestreo].getDistanciaVuelta(ivuelta)) / tiempoSegmentoChico);
+								this.tiempoDistanciaDerPantalla = ((cantSegmentos + 1) * tiempoSegmentoChico);
 							}
 							graficaPlot(true);
 							return;
@@ -890,8 +890,7 @@ namespace CSampler_Pro
 			if (indiceMuestreo == -1) return;
 			if ((e.Button == MouseButtons.Left) && (e.Clicks == 2))
 			{
-				int auxi = indiceMuestreo;
-				convertirMuestreoEnMaster(auxi);
+				convertirMuestreoEnMaster(indiceMuestreo);
 				graficaPlot(true);
 			}	
 		}

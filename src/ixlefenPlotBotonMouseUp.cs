@@ -197,7 +197,7 @@ namespace CSampler_Pro
             if (e.Button == MouseButtons.Right)
             {
                 bool tipoContenidoCanal = false;
-                if (this.Paneles[this.panelActual].getTipoContenido() == 1)
+                if (this.Paneles[this.panelActual].getTipoContenido() == Panel.CONTENIDO_GRAFIXO_XY)
                     tipoContenidoCanal = true;
 
                 // These stay at -1 when no group has filters, so no legend area can match the hit
@@ -216,8 +216,8 @@ namespace CSampler_Pro
                 // after the widest label.
                 for (int iGrupo = 0; iGrupo < this.Paneles[this.panelActual].getCantGruposRenderizables(); iGrupo++)
                 {
-                    float minimoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMinimoGrupo();
-                    float maximoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMaximoGrupo();
+                    float minimoGrupo = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMinimoGrupo();
+                    float maximoGrupo = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMaximoGrupo();
                     float yArribaPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyArriba();
                     float yAbajoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyAbajo();
                     float altoPix = Math.Abs(yAbajoPixel - yArribaPixel);
@@ -225,7 +225,7 @@ namespace CSampler_Pro
                     float margenSuperior = (float)(this.zonaGraf_yInf - this.zonaGraf_ySup) * ((float)this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getPorcMargenSup() / 100f);
                     float xp = this.anchoZonaGraficable * 0.5f / 100f;
                     float yp = altoPix * 0.35f / 100f;
-                    float y_cero = Math.Abs(yAbajoPixel - margenInferior - (yArribaPixel + margenSuperior));
+                    float altoEntreMargenes = Math.Abs(yAbajoPixel - margenInferior - (yArribaPixel + margenSuperior));
                     for (int iFil = 0; iFil < this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCantFiltros(); iFil++)
                     {
                         string categoria = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getFiltro(iFil);
@@ -251,8 +251,8 @@ namespace CSampler_Pro
                 {
                     for (int iGrupo = 0; iGrupo < this.Paneles[this.panelActual].getCantGruposRenderizables(); iGrupo++)
                     {
-                        float minimoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMinimoGrupo();
-                        float maximoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMaximoGrupo();
+                        float minimoGrupo = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMinimoGrupo();
+                        float maximoGrupo = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getMaximoGrupo();
                         float yArribaPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyArriba();
                         float yAbajoPixel = this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyAbajo();
                         float altoPix = Math.Abs(yAbajoPixel - yArribaPixel);
@@ -260,7 +260,7 @@ namespace CSampler_Pro
                         float margenSuperior = (float)(this.zonaGraf_yInf - this.zonaGraf_ySup) * ((float)this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getPorcMargenSup() / 100f);
                         float xp = this.anchoZonaGraficable * 0.5f / 100f;
                         float yp = altoPix * 0.35f / 100f;
-                        float y_cero = Math.Abs(yAbajoPixel - margenInferior - (yArribaPixel + margenSuperior));
+                        float altoEntreMargenes = Math.Abs(yAbajoPixel - margenInferior - (yArribaPixel + margenSuperior));
                         // The group whose vertical band contains the pointer is the one that
                         // receives the legend hit tests.
                         if (e.Y >= this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyArriba() && e.Y <= this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getyAbajo())
@@ -362,11 +362,11 @@ namespace CSampler_Pro
                                                 // Lineal, 2 is Splines Cúbicos and 0 is No
                                                 // Interpolar. Any other code leaves all three
                                                 // unchecked.
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 1)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Lineas)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[0] as ToolStripMenuItem).Checked = true;
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 2)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Bezier)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[1] as ToolStripMenuItem).Checked = true;
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 0)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Ninguna)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[2] as ToolStripMenuItem).Checked = true;
 
                                                 int itemMuestrasOriginales = popUp.Items.Count;
@@ -431,11 +431,11 @@ namespace CSampler_Pro
                                                 (popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems.Add("Splines Cúbicos").Click += this.SubMenuPopUp_ClickItem;
                                                 (popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems.Add("No Interpolar").Click += this.SubMenuPopUp_ClickItem;
 
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 1)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Lineas)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[0] as ToolStripMenuItem).Checked = true;
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 2)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Bezier)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[1] as ToolStripMenuItem).Checked = true;
-                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == 0)
+                                                if (this.Paneles[this.panelActual].getGrupoRenderable(iGrupo).getCanalVisualizado(iFilaMuestra).getInterpolacion() == GraficoInterpolacion.Ninguna)
                                                     ((popUp.Items[itemInterpolacion] as ToolStripDropDownItem).DropDownItems[2] as ToolStripMenuItem).Checked = true;
 
                                                 int itemMuestrasOriginales = popUp.Items.Count;
@@ -464,7 +464,7 @@ namespace CSampler_Pro
                 // A cell is 3% of the drawable height. For example, a height of 200 gives a cell
                 // of 6. The first offset row then starts at yInf+12, and the second starts at
                 // yInf+6*3.75 = yInf+22.5.
-                float altoCelda = (float)this.altoZonaGraficable * 1f / 100f * 3f;
+                float altoCelda = this.altoZonaGraficable * 1f / 100f * 3f;
                 float aPartirDeAbajo = (float)this.zonaGraf_yInf + altoCelda * 2f;
 
                 // tiempos in, out entrs
@@ -504,7 +504,7 @@ namespace CSampler_Pro
                 if (!tipoContenidoCanal)
                     (popUp2.Items[2] as ToolStripDropDownItem).DropDownItems[0].Enabled = false;
 
-                if (this.modoEjeX == 1)
+                if (this.modoEjeX == MODO_EN_TIEMPOS)
                     (popUp2.Items[2] as ToolStripDropDownItem).DropDownItems.Add("EJE X expresado en DISTANCIA").Click += this.SubMenuPopUp_ClickItem;
                 else
                     (popUp2.Items[2] as ToolStripDropDownItem).DropDownItems.Add("EJE X expresado en TIEMPO").Click += this.SubMenuPopUp_ClickItem;
@@ -574,7 +574,7 @@ namespace CSampler_Pro
                     ((popUp2.Items[8] as ToolStripDropDownItem).DropDownItems[1] as ToolStripMenuItem).Checked = true;
 
                 // Tipo Reporte
-                if (this.getPanel(this.panelActual).getTipoContenido() == 2)
+                if (this.getPanel(this.panelActual).getTipoContenido() == Panel.CONTENIDO_REPORTES)
                 {
                     // "Tipo Reporte" exists only for content type 2 and relies on being item 9.
                     popUp2.Items.Add("Tipo Reporte");
@@ -582,9 +582,9 @@ namespace CSampler_Pro
                     (popUp2.Items[9] as ToolStripDropDownItem).DropDownItems.Add("Eventos por Motor").Click += this.SubMenuPopUp_ClickItem;
                     // Report types 1 and 2 check the first and second entry. Any other value
                     // leaves both unchecked.
-                    if (this.getPanel(this.panelActual).getTipoReporte() == 1)
+                    if (this.getPanel(this.panelActual).getTipoReporte() == Panel.REPORTE_RESUMEN_GENERAL_POR_MOTOR)
                         ((popUp2.Items[9] as ToolStripDropDownItem).DropDownItems[0] as ToolStripMenuItem).Checked = true;
-                    if (this.getPanel(this.panelActual).getTipoReporte() == 2)
+                    if (this.getPanel(this.panelActual).getTipoReporte() == Panel.REPORTE_EVENTOS_POR_MOTOR)
                         ((popUp2.Items[9] as ToolStripDropDownItem).DropDownItems[1] as ToolStripMenuItem).Checked = true;
                 }
 

@@ -17,8 +17,8 @@ namespace CSampler_Pro
         /// </summary>
         public unsafe void graficaPlot(bool recalcularGrafico)
         {
-            float tam1, tam2, strX1 = 0f, strX2 = 0f;
-            int i = 0;
+            float tam1, tam2, margenIzqFiltros = 0f, margenSupFiltros = 0f;
+            int xInicioLecturas = 0;
             int fNombres, ind;
             int strXmaximo;
             Herramientas herr = new Herramientas();
@@ -135,8 +135,8 @@ namespace CSampler_Pro
             tiempoSegmentoGrande = getSegmentoNormalizado(tiempoTotalMostrado / 10);
             tiempoSegmentoChico = tiempoSegmentoGrande / 4;
             tam1 = tiempoTotalMostrado / tiempoSegmentoGrande;
-            pixelesSegmentoGrande = (int)(((float)anchoZonaGraficable) / (float)tam1);
-            pixelesSegmentoChico = (int)(((float)pixelesSegmentoGrande) / (float)4);
+            pixelesSegmentoGrande = (int)(anchoZonaGraficable / tam1);
+            pixelesSegmentoChico = (int)(pixelesSegmentoGrande / 4);
             // The units-per-pixel scale comes from the truncated small-tick width, so every later
             // time-to-pixel conversion lines up exactly with the small ticks.
             tiemposDistanciasPorPixel = tiempoSegmentoChico / pixelesSegmentoChico;
@@ -356,8 +356,8 @@ namespace CSampler_Pro
 
             //plotea tiempos o puntos debajo
             float xp;
-            float tam8;
-            int tam9;
+            float xpDesplazado;
+            int xp2Desplazado;
 
             if(recalcularGrafico)
             {
@@ -480,16 +480,16 @@ namespace CSampler_Pro
                         pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), zonaGraf_xIzq, posicionYdesplazador, zonaGraf_xDer, posicionYdesplazador);
                         // This is the same tick alignment as the main ruler, with the session
                         // offset added to the left edge so ticks match the shifted time.
-                        tam8 = (tiempoInicioPantalla + desplaz) / tiemposDistanciasPorPixel;
-                        tam9 = (int)(tam8 / pixelesSegmentoChico);
-                        recorrerDesde = (int)tam8 - (tam9 * (int)pixelesSegmentoChico);
-                        int n3 = tam9;
+                        xpDesplazado = (tiempoInicioPantalla + desplaz) / tiemposDistanciasPorPixel;
+                        xp2Desplazado = (int)(xpDesplazado / pixelesSegmentoChico);
+                        recorrerDesde = (int)xpDesplazado - (xp2Desplazado * (int)pixelesSegmentoChico);
+                        int n3 = xp2Desplazado;
 
                         for(xPixel2 = recorrerDesde + zonaGraf_xIzq; xPixel2 < zonaGraf_xDer; xPixel2 = xPixel2 + pixelesSegmentoChico) //xp=tiempos en milisegundos que caracteriza una divisiones del eje: tiempo o distancia
                         {
 
                             //dibuja ticks chicos
-                            tiempo = (tam8 + (xPixel2 - zonaGraf_xIzq)) * tiemposDistanciasPorPixel;
+                            tiempo = (xpDesplazado + (xPixel2 - zonaGraf_xIzq)) * tiemposDistanciasPorPixel;
 
                             pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), (int)xPixel2, posicionYdesplazador, (int)xPixel2, posicionYdesplazador + tam1);
 
@@ -547,16 +547,16 @@ namespace CSampler_Pro
                         }
 
                         pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), zonaGraf_xIzq, posicionYdesplazador, zonaGraf_xDer, posicionYdesplazador);
-                        tam8 = (tiempoInicioPantalla + desplaz2) / tiemposDistanciasPorPixel;
-                        tam9 = (int)(tam8 / pixelesSegmentoChico);
-                        recorrerDesde = (int)tam8 - (tam9 * (int)pixelesSegmentoChico);
-                        int n4 = tam9;
+                        xpDesplazado = (tiempoInicioPantalla + desplaz2) / tiemposDistanciasPorPixel;
+                        xp2Desplazado = (int)(xpDesplazado / pixelesSegmentoChico);
+                        recorrerDesde = (int)xpDesplazado - (xp2Desplazado * (int)pixelesSegmentoChico);
+                        int n4 = xp2Desplazado;
 
                         for(xPixel = recorrerDesde + zonaGraf_xIzq; xPixel < zonaGraf_xDer; xPixel = xPixel + pixelesSegmentoChico) //xp=tiempos en milisegundos que caracteriza una divisiones del eje: tiempo o distancia
                         {
 
                             //dibuja ticks chicos
-                            tiempo = (tam8 + (xPixel - zonaGraf_xIzq)) * tiemposDistanciasPorPixel;
+                            tiempo = (xpDesplazado + (xPixel - zonaGraf_xIzq)) * tiemposDistanciasPorPixel;
 
                             pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), (int)xPixel, posicionYdesplazador, (int)xPixel, posicionYdesplazador + tam1);
 
@@ -694,10 +694,10 @@ namespace CSampler_Pro
 
                 // Filter labels are inset by 0.5 % of the plot width and 0.35 % of the group
                 // height, and stacked downwards one text line each.
-                strX1 = anchoZonaGraficable * 0.5f / 100;
-                strX2 = altoGrupoActual * 0.35f / 100;
+                margenIzqFiltros = anchoZonaGraficable * 0.5f / 100;
+                margenSupFiltros = altoGrupoActual * 0.35f / 100;
 
-                int yFiltro = (int)yArribaActual + (int)strX2;
+                int yFiltro = (int)yArribaActual + (int)margenSupFiltros;
                 for(int fpla = 0; fpla < Paneles[ panelActual ].getGrupoRenderable(ind).getCantFiltros(); fpla++)
                 {
                     string texto = Paneles[ panelActual ].getGrupoRenderable(ind).getFiltro(fpla);
@@ -712,18 +712,18 @@ namespace CSampler_Pro
                     if(recalcularGrafico)
                     {
                         pantallaOcultaGr.FillRectangle(new SolidBrush(Color.FromArgb(240, 240, 240)), new Rectangle(zonaGraf_xIzq + 1, yFiltro, (int)anchoZonaGraficable - 2, (int)tamFiltro.Height));
-                        pantallaOcultaGr.DrawString(texto, new Font("Tahoma", 7, FontStyle.Regular), new SolidBrush(Color.Red), zonaGraf_xIzq + strX1, yFiltro);
+                        pantallaOcultaGr.DrawString(texto, new Font("Tahoma", 7, FontStyle.Regular), new SolidBrush(Color.Red), zonaGraf_xIzq + margenIzqFiltros, yFiltro);
                     }
-                    if(strX1 + tamFiltro.Width > strXmaximo)
+                    if(margenIzqFiltros + tamFiltro.Width > strXmaximo)
                     {
-                        strXmaximo = (int)strX1 + (int)tamFiltro.Width;
+                        strXmaximo = (int)margenIzqFiltros + (int)tamFiltro.Width;
                     }
                     yFiltro = yFiltro + (int)tamFiltro.Height;
                 }
             }
-            // i is the x where the per-channel cursor readouts start, just to the right of the
-            // widest filter label.
-            i = zonaGraf_xIzq + (int)strX1 + strXmaximo;
+            // xInicioLecturas is the x where the per-channel cursor readouts start, just to the right
+            // of the widest filter label.
+            xInicioLecturas = zonaGraf_xIzq + (int)margenIzqFiltros + strXmaximo;
 
             if(recalcularGrafico)
             {
@@ -785,7 +785,7 @@ namespace CSampler_Pro
                     // Drawing is clipped to the group band plus 3 px above and below. Curves that
                     // leave the range are cut off instead of spilling into the neighbouring
                     // groups.
-                    pantallaOcultaGr.SetClip(new Rectangle(zonaGraf_xIzq, (int)yArribaActual - (int)(3), (zonaGraf_xDer - zonaGraf_xIzq), (int)(yAbajoActual - yArribaActual + (6))));
+                    pantallaOcultaGr.SetClip(new Rectangle(zonaGraf_xIzq, (int)yArribaActual - 3, (zonaGraf_xDer - zonaGraf_xIzq), (int)(yAbajoActual - yArribaActual + 6)));
 
                     //indices de los canales a plotear ordenados por mostrar primero el canal seleccionado 
                     int[] indicesCanales;
@@ -966,7 +966,7 @@ namespace CSampler_Pro
                                         tiempo = Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(indiceCanalActual).getDistancia(indiceMuestraHasta);
                                     }
                                 }
-                                int indicePixelPantallaDesde = (int)((float)tiempoTemporal / (float)tiemposDistanciasPorPixel) - pixelInicioPantalla;
+                                int indicePixelPantallaDesde = (int)(tiempoTemporal / tiemposDistanciasPorPixel) - pixelInicioPantalla;
                                 int indicePixelPantallaHasta = (int)(tiempo / tiemposDistanciasPorPixel) - pixelInicioPantalla;
 
                                 //array donde se van a volcar los puntos finales para ploteo de lineas
@@ -980,7 +980,7 @@ namespace CSampler_Pro
                                 float MedidoMin = +9999999;
                                 float MedidoMax = -9999999;
                                 float MedidoMed = 0;
-                                float medida2 = 0;
+                                float sumaMedidos = 0;
                                 float cantidadMuestras = (indiceMuestraHasta - indiceMuestraDesde + 1);
                                 float ValorActual = -1;
 
@@ -1063,11 +1063,11 @@ namespace CSampler_Pro
                                             Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(indiceCanalActual).setTiempoDistanciaMaximoVisible(ValorActual);
                                         }
 
-                                        medida2 = medida2 + pixelesPantalla[ pixelActual - indicePixelPantallaDesde ].getValorElegido();
+                                        sumaMedidos = sumaMedidos + pixelesPantalla[ pixelActual - indicePixelPantallaDesde ].getValorElegido();
 
                                         if(cantidadMuestras != 0)
                                         {
-                                            MedidoMed = medida2 / cantidadMuestras;
+                                            MedidoMed = sumaMedidos / cantidadMuestras;
                                         }
 
                                         Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(indiceCanalActual).setMinimoVisible(MedidoMin);
@@ -1086,30 +1086,30 @@ namespace CSampler_Pro
                                     // the second fills an exactly sized array, because
                                     // DrawRectangles takes the whole array. Each sample is marked
                                     // as a 3 px square centred on its pixel.
-                                    int encuentra = 0;
+                                    int cantPixelesConValor = 0;
                                     for(cortar = indicePixelPantallaDesde; cortar <= indicePixelPantallaHasta; cortar++)
                                     {
                                         if(pixelesPantalla[ cortar - indicePixelPantallaDesde ].getValorElegido() != +9999999)
                                         {
-                                            encuentra++;
+                                            cantPixelesConValor++;
                                         }
                                     }
 
-                                    Rectangle[] rectaPeltas = new Rectangle[encuentra];
+                                    Rectangle[] rectangulosMuestras = new Rectangle[cantPixelesConValor];
                                     int actRect = 0;
                                     for(cortar = indicePixelPantallaDesde; cortar <= indicePixelPantallaHasta; cortar++)
                                     {
                                         if(pixelesPantalla[ cortar - indicePixelPantallaDesde ].getValorElegido() != +9999999)
                                         {
-                                            rectaPeltas[ actRect ].X = cortar - 1 + zonaGraf_xIzq;
-                                            rectaPeltas[ actRect ].Y = (int)pixelesPantalla[ cortar - indicePixelPantallaDesde ].getYvalorElegido() - 1;
-                                            rectaPeltas[ actRect ].Width = 1;
-                                            rectaPeltas[ actRect ].Height = 1;
+                                            rectangulosMuestras[ actRect ].X = cortar - 1 + zonaGraf_xIzq;
+                                            rectangulosMuestras[ actRect ].Y = (int)pixelesPantalla[ cortar - indicePixelPantallaDesde ].getYvalorElegido() - 1;
+                                            rectangulosMuestras[ actRect ].Width = 1;
+                                            rectangulosMuestras[ actRect ].Height = 1;
                                             actRect++;
                                         }
                                     }
                                     Pen pp = new Pen(new SolidBrush(cActual), 3);
-                                    pantallaOcultaGr.DrawRectangles(pp, rectaPeltas);
+                                    pantallaOcultaGr.DrawRectangles(pp, rectangulosMuestras);
                                 }
 
                                 //muestra puntos interpolados con línea recta
@@ -1328,7 +1328,7 @@ namespace CSampler_Pro
                     yAbajoActual = (yAbajoActual - margenInferior);
                     altoGrupoActual = Math.Abs(yAbajoActual - yArribaActual);
 
-                    pantallaOcultaGr.SetClip(new Rectangle(zonaGraf_xIzq, (int)yArribaActual - (int)(3), (zonaGraf_xDer - zonaGraf_xIzq), (int)(yAbajoActual - yArribaActual + (6))));
+                    pantallaOcultaGr.SetClip(new Rectangle(zonaGraf_xIzq, (int)yArribaActual - 3, (zonaGraf_xDer - zonaGraf_xIzq), (int)(yAbajoActual - yArribaActual + 6)));
 
                     //grafica los delta t de los paneles que asi lo requieran
                     for(int i1 = 0, cantidadCanalesGrupo = Paneles[ panelActual ].getGrupoRenderable(ind).getCantCanalesVisualizados(); i1 < cantidadCanalesGrupo; i1++)
@@ -1424,7 +1424,7 @@ namespace CSampler_Pro
                 // width. For example, 800 px and 4 laps give 200 px each. The guard of at least
                 // one lap keeps this division away from zero.
                 int zonaPosibleDeVueltas = zonaGraf_xIzq + (int)tamVueltas.Width;
-                int indiceMuestreo, upplot;
+                int indiceMuestreo, nroVuelta;
                 int indiceLineaDesde = -1;
                 int indiceLineaHasta = -1;
                 float porcDesdeXvuelta = 0;
@@ -1441,17 +1441,17 @@ namespace CSampler_Pro
                         SizeF tamVuelta = pantallaOcultaGr.MeasureString(Muestreos[ indiceMuestreo ].getCantTotalVueltas().ToString(), new Font("Tahoma", 8));
                         int anchoCadaXvueltaCalculado = (zonaGraf_xDer - zonaPosibleDeVueltas) / Muestreos[ indiceMuestreo ].getCantTotalVueltas();
 
-                        for(upplot = 1; upplot <= Muestreos[ indiceMuestreo ].getCantTotalVueltas(); upplot++)
+                        for(nroVuelta = 1; nroVuelta <= Muestreos[ indiceMuestreo ].getCantTotalVueltas(); nroVuelta++)
                         {
                             float xDesde2 = 0;
 
                             if(modoEjeX == MODO_EN_TIEMPOS)
                             {
-                                xDesde2 = Muestreos[ indiceMuestreo ].getTiempoInicioVuelta(upplot);
+                                xDesde2 = Muestreos[ indiceMuestreo ].getTiempoInicioVuelta(nroVuelta);
                             }
                             else
                             {
-                                xDesde2 = Muestreos[ indiceMuestreo ].getDistanciaInicioVuelta(upplot);
+                                xDesde2 = Muestreos[ indiceMuestreo ].getDistanciaInicioVuelta(nroVuelta);
                             }
 
                             ajustaTiempoDistanciaTotal();
@@ -1461,47 +1461,47 @@ namespace CSampler_Pro
                                 // The first lap that contains the window's left edge records how
                                 // far into that lap the edge lies. For example, a lap starting at
                                 // 60000 with duration 90000 and a left edge at 105000 gives 50 %.
-                                if(tiempoDistanciaIzqPantalla >= xDesde2 && tiempoDistanciaIzqPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot)) && indiceLineaDesde == -1)
+                                if(tiempoDistanciaIzqPantalla >= xDesde2 && tiempoDistanciaIzqPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta)) && indiceLineaDesde == -1)
                                 {
-                                    indiceLineaDesde = upplot;
-                                    if(Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot) == 0f)
+                                    indiceLineaDesde = nroVuelta;
+                                    if(Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta) == 0f)
                                     {
                                         porcDesdeXvuelta = 0;
                                     }
                                     else
                                     {
-                                        porcDesdeXvuelta = ((tiempoDistanciaIzqPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot));
+                                        porcDesdeXvuelta = ((tiempoDistanciaIzqPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta));
                                     }
                                 }
                             }
                             else
                             {
-                                if(tiempoDistanciaIzqPantalla >= xDesde2 && tiempoDistanciaIzqPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot)) && indiceLineaDesde == -1)
+                                if(tiempoDistanciaIzqPantalla >= xDesde2 && tiempoDistanciaIzqPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta)) && indiceLineaDesde == -1)
                                 {
-                                    indiceLineaDesde = upplot;
-                                    if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot) == 0f)
+                                    indiceLineaDesde = nroVuelta;
+                                    if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta) == 0f)
                                     {
                                         porcDesdeXvuelta = 0;
                                     }
                                     else
                                     {
-                                        porcDesdeXvuelta = ((tiempoDistanciaIzqPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot));
+                                        porcDesdeXvuelta = ((tiempoDistanciaIzqPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta));
                                     }
                                 }
                             }
 
                             //para ver si la tengo que cerrar en esta vuelta, la condición es que el tiempo o distancia de la derecha de la pantalla se encuentre dentro de la vuelta,
                             //cuando pasa eso, se cierra el cálculo de porcentajes contra la misma vuelta donde se detuvo el punto de la derecha de la pantalla
-                            if(upplot == Muestreos[ indiceMuestreo ].getCantTotalVueltas())
+                            if(nroVuelta == Muestreos[ indiceMuestreo ].getCantTotalVueltas())
                             {
                                 //tiene que ser la ultima vuelta
                                 if(tiempoDistanciaDerPantalla >= xDesde2 && indiceLineaHasta == -1)
                                 {
-                                    indiceLineaHasta = upplot;
+                                    indiceLineaHasta = nroVuelta;
                                     {
                                         if(modoEjeX == MODO_EN_TIEMPOS)
                                         {
-                                            if(Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot) == 0f)
+                                            if(Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta) == 0f)
                                             {
                                                 porcHastaXvuelta = 0;
                                             }
@@ -1512,7 +1512,7 @@ namespace CSampler_Pro
                                         }
                                         else
                                         {
-                                            if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot) == 0f)
+                                            if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta) == 0f)
                                             {
                                                 porcHastaXvuelta = 0;
                                             }
@@ -1530,31 +1530,31 @@ namespace CSampler_Pro
                                 {
                                     // Otherwise the range closes in the lap that contains the
                                     // right edge, at the fraction of that lap it has reached.
-                                    if(tiempoDistanciaDerPantalla >= xDesde2 && tiempoDistanciaDerPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot)) && indiceLineaHasta == -1)
+                                    if(tiempoDistanciaDerPantalla >= xDesde2 && tiempoDistanciaDerPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta)) && indiceLineaHasta == -1)
                                     {
-                                        indiceLineaHasta = upplot;
-                                        if(Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot) == 0f)
+                                        indiceLineaHasta = nroVuelta;
+                                        if(Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta) == 0f)
                                         {
                                             porcHastaXvuelta = 0;
                                         }
                                         else
                                         {
-                                            porcHastaXvuelta = ((tiempoDistanciaDerPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDuracionVuelta(upplot));
+                                            porcHastaXvuelta = ((tiempoDistanciaDerPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDuracionVuelta(nroVuelta));
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    if(tiempoDistanciaDerPantalla >= xDesde2 && tiempoDistanciaDerPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot)) && indiceLineaHasta == -1)
+                                    if(tiempoDistanciaDerPantalla >= xDesde2 && tiempoDistanciaDerPantalla <= (xDesde2 + Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta)) && indiceLineaHasta == -1)
                                     {
-                                        indiceLineaHasta = upplot;
-                                        if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot) == 0f)
+                                        indiceLineaHasta = nroVuelta;
+                                        if(Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta) == 0f)
                                         {
                                             porcHastaXvuelta = 0;
                                         }
                                         else
                                         {
-                                            porcHastaXvuelta = ((tiempoDistanciaDerPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDistanciaVuelta(upplot));
+                                            porcHastaXvuelta = ((tiempoDistanciaDerPantalla - xDesde2) * 100 / Muestreos[ indiceMuestreo ].getDistanciaVuelta(nroVuelta));
                                         }
                                     }
                                 }
@@ -1571,14 +1571,14 @@ namespace CSampler_Pro
                             }
 
                             pantallaOcultaGr.DrawLine(new Pen(Color.Black, 1), new Point(zonaPosibleDeVueltas, altoSeccionGrupos), new Point(zonaPosibleDeVueltas, zonaGraf_ySeparaEncabezDeNombrePaneles));
-                            pantallaOcultaGr.DrawString(upplot.ToString(), new Font("Tahoma", 8), new SolidBrush(Color.Black), new Point(zonaPosibleDeVueltas + (anchoCadaXvueltaCalculado - (int)tamVuelta.Width) / 2, altoSeccionGrupos));
+                            pantallaOcultaGr.DrawString(nroVuelta.ToString(), new Font("Tahoma", 8), new SolidBrush(Color.Black), new Point(zonaPosibleDeVueltas + (anchoCadaXvueltaCalculado - (int)tamVuelta.Width) / 2, altoSeccionGrupos));
 
-                            if(upplot == indiceLineaDesde)
+                            if(nroVuelta == indiceLineaDesde)
                             {
                                 xPosDesdePlotVuelta = zonaPosibleDeVueltas + ((anchoCadaXvueltaCalculado) * porcDesdeXvuelta / 100);
                             }
 
-                            if(upplot == indiceLineaHasta)
+                            if(nroVuelta == indiceLineaHasta)
                             {
                                 xPosHastaPlotVuelta = zonaPosibleDeVueltas + ((anchoCadaXvueltaCalculado) * porcHastaXvuelta / 100);
                             }
@@ -1616,8 +1616,8 @@ namespace CSampler_Pro
                             // ParseExact throws a FormatException. The clock time shown is that
                             // start plus the cursor's milliseconds.
                             DateTime tim = DateTime.ParseExact(Muestreos[ indMaster ].getFechaHora(), "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
-                            DateTime tim3 = tim.AddMilliseconds(tiempoDistanciaCursor1);
-                            extra = "  /  RTC: " + tim3.ToString();
+                            DateTime rtcCursor = tim.AddMilliseconds(tiempoDistanciaCursor1);
+                            extra = "  /  RTC: " + rtcCursor.ToString();
                         }
                         pantallaGr.DrawString("Tiempo: " + herr.milisegs_a_tiempo((long)tiempoDistanciaCursor1) + extra, new Font("Tahoma", 8), new SolidBrush(Color.Red), new Point(zonaGraf_xIzq, control_yInf - 50));
                     }
@@ -1674,12 +1674,12 @@ namespace CSampler_Pro
                     if(baseDeTiempo == 1000L)
                     {
                         string extra = "";
-                        int indttttt = getIndiceMuestreoMaster();
-                        if(indttttt != -1)
+                        int indMaster = getIndiceMuestreoMaster();
+                        if(indMaster != -1)
                         {
-                            DateTime tim = DateTime.ParseExact(Muestreos[ indttttt ].getFechaHora(), "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
-                            DateTime tim3 = tim.AddMilliseconds(tiempoDistanciaCursor2);
-                            extra = "  /  RTC: " + tim3.ToString();
+                            DateTime tim = DateTime.ParseExact(Muestreos[ indMaster ].getFechaHora(), "dd/MM/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                            DateTime rtcCursor = tim.AddMilliseconds(tiempoDistanciaCursor2);
+                            extra = "  /  RTC: " + rtcCursor.ToString();
                         }
                         if(extra == "")
                         {
@@ -1796,12 +1796,12 @@ namespace CSampler_Pro
 
                         // Readouts start at the column end found earlier. Each filter line takes
                         // one text row, in the same order as its label.
-                        int roscal = i;
+                        int xLectura = xInicioLecturas;
                         for(int fcanal = 0; fcanal < Paneles[ panelActual ].getGrupoRenderable(ind).getCantCanalesVisualizados(); fcanal++)
                         {
-                            string plan = Muestreos[ getIndiceMuestreoMaster() ].getArchivoPla();
+                            string archivoPlaMaster = Muestreos[ getIndiceMuestreoMaster() ].getArchivoPla();
                             int vuelta = Muestreos[ getIndiceMuestreoMaster() ].getNroVuelta();
-                            string plac = Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(fcanal).getArchivoPla();
+                            string archivoPlaCanal = Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(fcanal).getArchivoPla();
                             int vueltac = Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(fcanal).getNroVuelta();
                             bool sonDelMismoArchivoYvuelta = false;
 
@@ -1813,7 +1813,7 @@ namespace CSampler_Pro
                             // Both cursor values and the difference are shown only for channels
                             // from the master's file and lap. Other channels show the cursor 1
                             // value alone, in their own colour.
-                            if(plan.CompareTo(plac) == 0 && vuelta == vueltac)
+                            if(archivoPlaMaster.CompareTo(archivoPlaCanal) == 0 && vuelta == vueltac)
                             {
                                 sonDelMismoArchivoYvuelta = true;
                             }
@@ -1922,36 +1922,36 @@ namespace CSampler_Pro
                                 if(sonDelMismoArchivoYvuelta && visibleCursor2)
                                 {
                                     // A column is drawn only if it ends before the min/max/mean
-                                    // block, but roscal still advances, so the later columns keep
+                                    // block, but xLectura still advances, so the later columns keep
                                     // their positions.
-                                    if(roscal + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
+                                    if(xLectura + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
                                     {
-                                        pantallaGr.DrawString("Ӏ", new Font("Segoe UI", 7), new SolidBrush(Color.Red), new PointF(roscal, yPostemporal));
-                                        pantallaGr.DrawString(referencia1, new Font("Tahoma", 7), new SolidBrush(Color.Red), new PointF(roscal + (int)tam4.Width, yPostemporal));
+                                        pantallaGr.DrawString("Ӏ", new Font("Segoe UI", 7), new SolidBrush(Color.Red), new PointF(xLectura, yPostemporal));
+                                        pantallaGr.DrawString(referencia1, new Font("Tahoma", 7), new SolidBrush(Color.Red), new PointF(xLectura + (int)tam4.Width, yPostemporal));
                                     }
-                                    roscal = roscal + (int)anchoNumero.Width + (int)tam4.Width;
+                                    xLectura = xLectura + (int)anchoNumero.Width + (int)tam4.Width;
 
-                                    if(roscal + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
+                                    if(xLectura + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
                                     {
-                                        pantallaGr.DrawString("Ӏ", new Font("Segoe UI", 7), new SolidBrush(Color.Blue), new PointF(roscal, yPostemporal));
-                                        pantallaGr.DrawString(referencia2, new Font("Tahoma", 7), new SolidBrush(Color.Blue), new PointF(roscal + (int)tam4.Width, yPostemporal));
+                                        pantallaGr.DrawString("Ӏ", new Font("Segoe UI", 7), new SolidBrush(Color.Blue), new PointF(xLectura, yPostemporal));
+                                        pantallaGr.DrawString(referencia2, new Font("Tahoma", 7), new SolidBrush(Color.Blue), new PointF(xLectura + (int)tam4.Width, yPostemporal));
                                     }
-                                    roscal = roscal + (int)anchoNumero.Width + (int)tam4.Width;
+                                    xLectura = xLectura + (int)anchoNumero.Width + (int)tam4.Width;
 
-                                    if(roscal + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
+                                    if(xLectura + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
                                     {
-                                        pantallaGr.DrawString("∆", new Font("Segoe UI", 7), new SolidBrush(Color.Blue), new PointF(roscal, yPostemporal));
-                                        pantallaGr.DrawString(diferencia, new Font("Tahoma", 7), new SolidBrush(Color.Blue), new PointF(roscal + (int)tam4.Width, yPostemporal));
+                                        pantallaGr.DrawString("∆", new Font("Segoe UI", 7), new SolidBrush(Color.Blue), new PointF(xLectura, yPostemporal));
+                                        pantallaGr.DrawString(diferencia, new Font("Tahoma", 7), new SolidBrush(Color.Blue), new PointF(xLectura + (int)tam4.Width, yPostemporal));
                                     }
-                                    roscal = roscal + (int)anchoNumero.Width;
+                                    xLectura = xLectura + (int)anchoNumero.Width;
                                 }
                                 else
                                 {
-                                    if(roscal + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
+                                    if(xLectura + (int)anchoNumero.Width <= zonaGraf_xDer - (anchoFinalRef * 3))
                                     {
-                                        pantallaGr.DrawString(referencia1, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(roscal, yPostemporal));
+                                        pantallaGr.DrawString(referencia1, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(xLectura, yPostemporal));
                                     }
-                                    roscal = roscal + (int)anchoNumero.Width;
+                                    xLectura = xLectura + (int)anchoNumero.Width;
                                 }
 
                                 if(sonDelMismoArchivoYvuelta && mostrarMaximoMinimoMedia)
@@ -1973,17 +1973,17 @@ namespace CSampler_Pro
                                         media = Math.Round(Paneles[ panelActual ].getGrupoRenderable(ind).getCanalVisualizado(fcanal).getMediaVisibleCanal(), decismaxmin).ToString("F" + decismaxmin.ToString(), CultureInfo.InvariantCulture);
                                     }
 
-                                    int roscal2 = zonaGraf_xDer - (anchoFinalRef * 3);
-                                    pantallaGr.DrawString("X", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Blue), new PointF(roscal2, yPostemporal));
-                                    pantallaGr.DrawString(minimo, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(roscal2 + (int)tam4.Width, yPostemporal));
+                                    int xMaxMinMed = zonaGraf_xDer - (anchoFinalRef * 3);
+                                    pantallaGr.DrawString("X", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Blue), new PointF(xMaxMinMed, yPostemporal));
+                                    pantallaGr.DrawString(minimo, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(xMaxMinMed + (int)tam4.Width, yPostemporal));
 
-                                    roscal2 = roscal2 + anchoFinalRef;
-                                    pantallaGr.DrawString("W", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Red), new PointF(roscal2, yPostemporal));
-                                    pantallaGr.DrawString(maximo, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(roscal2 + (int)tam4.Width, yPostemporal));
+                                    xMaxMinMed = xMaxMinMed + anchoFinalRef;
+                                    pantallaGr.DrawString("W", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Red), new PointF(xMaxMinMed, yPostemporal));
+                                    pantallaGr.DrawString(maximo, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(xMaxMinMed + (int)tam4.Width, yPostemporal));
 
-                                    roscal2 = roscal2 + anchoFinalRef;
-                                    pantallaGr.DrawString("¡", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Orange), new PointF(roscal2, yPostemporal));
-                                    pantallaGr.DrawString(media, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(roscal2 + (int)tam4.Width, yPostemporal));
+                                    xMaxMinMed = xMaxMinMed + anchoFinalRef;
+                                    pantallaGr.DrawString("¡", new Font("Lucida Bright Math Symbol", 7), new SolidBrush(Color.Orange), new PointF(xMaxMinMed, yPostemporal));
+                                    pantallaGr.DrawString(media, new Font("Tahoma", 7), new SolidBrush(cactual), new PointF(xMaxMinMed + (int)tam4.Width, yPostemporal));
                                 }
                             }
                         }
@@ -2026,29 +2026,29 @@ namespace CSampler_Pro
                             xGraficoCircuito = zonaGraf_xIzq + (anchoZonaGraficable / 2) - (anchoGraficoCircuito / 2);
                             yGraficoCircuito = zonaGraf_ySup + (altoZonaGraficable / 2) - altoGraficoCircuito / 2;
                         }
-                        float dimOriX = difLati / altoGraficoCircuito;
-                        float dimOriY = difLongi / anchoGraficoCircuito;
+                        float latitudPorPixel = difLati / altoGraficoCircuito;
+                        float longitudPorPixel = difLongi / anchoGraficoCircuito;
                         int ptos = 0;
                         float yActual = 0;
                         float xActual = 0;
-                        float tiempoducktamp;
-                        float cursor1, cursor2;
+                        float duracionMuestreo;
+                        float latitudCursor, longitudCursor;
 
-                        tiempoducktamp = Muestreos[ indiceMuestreoMostrarCircuito ].getDuracionLong();
+                        duracionMuestreo = Muestreos[ indiceMuestreoMostrarCircuito ].getDuracionLong();
 
-                        float origenX = Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo();
-                        float origenY = Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo();
+                        float origenLatitud = Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo();
+                        float origenLongitud = Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo();
 
                         for(int i1 = 0; i1 < cantPuntos; i1++)
                         {
                             // Points after the session duration are left out. The unused tail of
                             // circuito stays at (0,0).
-                            if(lati[ i1 ] <= tiempoducktamp)
+                            if(lati[ i1 ] <= duracionMuestreo)
                             {
                                 float latitudActual = latm[ i1 ];
                                 float longitudActual = lonm[ i1 ];
-                                float xpx = xGraficoCircuito + ((longitudActual - origenY) / dimOriY);
-                                float ypx = yGraficoCircuito + altoGraficoCircuito - ((latitudActual - origenX) / dimOriX);
+                                float xpx = xGraficoCircuito + ((longitudActual - origenLongitud) / longitudPorPixel);
+                                float ypx = yGraficoCircuito + altoGraficoCircuito - ((latitudActual - origenLatitud) / latitudPorPixel);
 
                                 circuito[ ptos ].X = (int)xpx;
                                 circuito[ ptos ].Y = (int)ypx;
@@ -2058,28 +2058,28 @@ namespace CSampler_Pro
                                 {
                                     if(lati[ i1 ] <= tiempoDistanciaCursor1)
                                     {
-                                        cursor2 = lonm[ i1 ];
-                                        xActual = xGraficoCircuito + ((cursor2 - origenY) / dimOriY);
+                                        longitudCursor = lonm[ i1 ];
+                                        xActual = xGraficoCircuito + ((longitudCursor - origenLongitud) / longitudPorPixel);
                                     }
 
                                     if(loni[ i1 ] <= tiempoDistanciaCursor1)
                                     {
-                                        cursor1 = latm[ i1 ];
-                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((cursor1 - origenX) / dimOriX);
+                                        latitudCursor = latm[ i1 ];
+                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((latitudCursor - origenLatitud) / latitudPorPixel);
                                     }
                                 }
                                 else
                                 {
                                     if(latd[ i1 ] <= tiempoDistanciaCursor1)
                                     {
-                                        cursor1 = latm[ i1 ];
-                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((cursor1 - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo()) / dimOriX);
+                                        latitudCursor = latm[ i1 ];
+                                        yActual = yGraficoCircuito + altoGraficoCircuito - ((latitudCursor - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(lat).getMinimo()) / latitudPorPixel);
                                     }
 
                                     if(lond[ i1 ] <= tiempoDistanciaCursor1)
                                     {
-                                        cursor2 = lonm[ i1 ];
-                                        xActual = xGraficoCircuito + ((cursor2 - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo()) / dimOriY);
+                                        longitudCursor = lonm[ i1 ];
+                                        xActual = xGraficoCircuito + ((longitudCursor - Muestreos[ indiceMuestreoMostrarCircuito ].getCanal(longi).getMinimo()) / longitudPorPixel);
                                     }
                                 }
                             }
