@@ -373,7 +373,7 @@ namespace CSampler_Pro
             }
 
             // botones selección de panel
-            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == Panel.CONTENIDO_GRAFIXO_XY)
+            if (TP.getPanel(TP.getPanelActual()).getTipoContenido() == Panel.CONTENIDO_GRAFICO_XY)
             {
                 botonGraficoXY.Checked = true;
                 botonReportes.Checked = false;
@@ -575,7 +575,7 @@ namespace CSampler_Pro
         {
             if (botonGraficoXY.Checked)
             {
-                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(Panel.CONTENIDO_GRAFIXO_XY);
+                this.TP.getPanel(TP.getPanelActual()).setTipoContenido(Panel.CONTENIDO_GRAFICO_XY);
                 TP.graficaPlot(true);
                 botonReportes.Checked = false;
             }

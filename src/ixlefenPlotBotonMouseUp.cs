@@ -197,7 +197,7 @@ namespace CSampler_Pro
             if (e.Button == MouseButtons.Right)
             {
                 bool tipoContenidoCanal = false;
-                if (this.Paneles[this.panelActual].getTipoContenido() == Panel.CONTENIDO_GRAFIXO_XY)
+                if (this.Paneles[this.panelActual].getTipoContenido() == Panel.CONTENIDO_GRAFICO_XY)
                     tipoContenidoCanal = true;
 
                 // These stay at -1 when no group has filters, so no legend area can match the hit

@@ -162,7 +162,7 @@ namespace CSampler_Pro
 
                     // The stored flag is the reverse of the field: axis mode 1 is written as 0 and
                     // any other mode as 1.
-                    if (modoEjeX == EJE_X_MODOTIEMPO)
+                    if (modoEjeX == MODO_EN_TIEMPOS)
                         objBinaryWriter.Write((int)0);      // modo tiempo.
                     else objBinaryWriter.Write((int)1);     // modo distancia
 

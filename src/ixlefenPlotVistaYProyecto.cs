@@ -876,7 +876,7 @@ namespace CSampler_Pro
                 {
                     for (int j = 0; j < Paneles[p].getGrupoRenderable(i).getCantCanalesVisualizados(); j++)
                     {
-                        if (modoEjeX == EJE_X_MODOTIEMPO)
+                        if (modoEjeX == MODO_EN_TIEMPOS)
                         {
                             if (Paneles[p].getGrupoRenderable(i).getCanalVisualizado(j).getDuracionTotal() > tiempoDistanciaTotal)
                             {
@@ -902,7 +902,7 @@ namespace CSampler_Pro
 
                 if (getCantMuestreos() == 0)
                 {
-                    if (modoEjeX == EJE_X_MODOTIEMPO)
+                    if (modoEjeX == MODO_EN_TIEMPOS)
                     {
                         tiempoDistanciaTotal = 60000; //1 minuto
                     }
@@ -918,7 +918,7 @@ namespace CSampler_Pro
                     {
                         if (Muestreos[i].getVisible())
                         {
-                            if (modoEjeX == EJE_X_MODOTIEMPO)
+                            if (modoEjeX == MODO_EN_TIEMPOS)
                             {
                                 if (Muestreos[i].getDuracionLong() > tiempoDistanciaTotal)
                                 {
@@ -938,7 +938,7 @@ namespace CSampler_Pro
 
                 if (tiempoDistanciaTotal == 0)
                 {
-                    if (modoEjeX == EJE_X_MODOTIEMPO)
+                    if (modoEjeX == MODO_EN_TIEMPOS)
                     {
                         tiempoDistanciaTotal = 60000; //1 minuto
                     }
